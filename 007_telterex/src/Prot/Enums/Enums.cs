@@ -1,0 +1,139 @@
+namespace Prot.Enums
+{
+    public enum CCMPIEIDS : ushort
+    {
+        CCMP_IE_ID_DUMMY1 = 0,
+        CCMP_IE_ID_DUMMY2,
+        CCMP_IE_ID_CLIENT_REG_RES,
+        CCMP_IE_ID_NETWORK_PROFILE_RES,
+        CCMP_IE_ID_AP_REG_REQ,
+        CCMP_IE_ID_AP_REG_RES,
+        CCMP_IE_ID_CONNECT_RES,
+        CCMP_IE_ID_DUMMY3,
+        CCMP_IE_ID_DUMMY4,
+        CCMP_IE_ID_DUMMY5,
+        CCMP_IE_ID_DUMMY6,
+        CCMP_IE_ID_DISCONNECT,
+        CCMP_IE_ID_DUMMY7,
+        CCMP_IE_ID_DUMMY8,
+        CCMP_IE_ID_TRACE_RES,
+        CCMP_IE_ID_ONGOING_LOG,
+        CCMP_IE_ID_RET_LOG_FILE_RES,
+        CCMP_IE_ID_REPORT_FILE_REQ,
+        CCMP_IE_ID_ACCESS_REQ,
+        CCMP_IE_ID_ACCESS_RES,
+        CCMP_IE_ID_LOGIN_REQ,
+        CCMP_IE_ID_LOGIN_RES,
+        CCMP_IE_ID_PASS_RET_REQ,
+        CCMP_IE_ID_PASS_RET_RES,
+        CCMP_IE_ID_DUMMY9,
+        CCMP_IE_ID_DUMMY10,
+        CCMP_IE_ID_BIN_FILE_REQ,
+        CCMP_IE_ID_BIN_FILE_RES,
+        CCMP_IE_ID_CLIENT_REG_REQ,
+        CCMP_IE_ID_DUMMY15,
+        CCMP_IE_ID_CONNECT_REPORT,
+        CCMP_IE_ID_AP_UNREG_REQ,
+        CCMP_IE_ID_AP_UNREG_RES,
+        CCMP_IE_ID_DUMMY16,
+        CCMP_IE_ID_LOGGER_INFO_RES,        
+        CCMP_IE_ID_DUMMY11,
+        CCMP_IE_ID_DUMMY12,
+        CCMP_IE_ID_DUMMY13,
+        CCMP_IE_ID_EXTENDED_LIFE_REQ,
+        CCMP_IE_ID_CONDOR_CONF_RES,
+        CCMP_IE_ID_TOPOLOGY_REQ,
+        CCMP_IE_ID_TOPOLOGY_RES,
+        CCMP_IE_ID_CACHE_RET_REQ,
+        CCMP_IE_ID_CACHE_RET_RES,
+        CCMP_IE_ID_NON_VISIBLE_REP_REQ,
+        CCMP_IE_ID_LOCATION_REPORT,        
+        CCMP_IE_ID_CRITICAL_ERROR_LOG_REQ,
+        CCMP_IE_ID_VERSION_UPDATE,
+        CCMP_IE_ID_STATISTIC_FILES_RES,
+        CCMP_IE_ID_STATISTIC_INFO_RES,            
+        CCMP_IE_ID_CONNECT_REQ,
+        CCMP_IE_ID_MEASURMENT_PARAMS,
+        CCMP_IE_ID_LOGGER_PROF_RES,
+        CCMP_IE_ID_SERVER_INFO_RES,
+        CCMP_NUMBER_OF_IES,
+	    CCMP_IE_ID_HEADER
+    }
+
+    public enum CCMPReqIDS
+    {
+        CCMP_REQ_ID_CLIENT_REG = 0,
+        CCMP_REQ_ID_AP_REG ,             
+        CCMP_REQ_DUMMY1,               
+        CCMP_REQ_ID_REPORT_LOG_FILE,
+        CCMP_REQ_DUMMY2,                
+        CCMP_REQ_DUMMY3,                  
+        CCMP_REQ_ID_DISCONNECT_REQ,   
+        CCMP_REQ_DUMMY4,
+        CCMP_REQ_ID_ACCESS_REQ,
+        CCMP_REQ_ID_LOGIN_REQ, 
+        CCMP_REQ_ID_PASS_RET,
+        CCMP_REQ_DUMMY5,  
+        CCMP_REQ_ID_BIN_FILE_REQ, 
+        CCMP_REQ_ID_CON_REPORT,
+        CCMP_REQ_ID_AP_UNREG_REQ,
+        CCMP_REQ_ID_EXTENDED_LIFE,
+        CCMP_REQ_ID_TOPOLOGY_REQ,
+        CCMP_REQ_ID_CACHE_RETRIVE,	
+        CCMP_REQ_ID_CON_REQ,
+        CCMP_REQ_MAX_ID,
+    }
+
+    public enum CCMPResIDS
+    {
+        CCMP_RES_ID_CLIENT_REG = 0,
+        CCMP_RES_ID_AP_REG,
+        CCMP_RES_DUMMY1,
+        CCMP_RES_ID_REPORT_LOG_FILE,
+        CCMP_RES_DUMMY2,
+        CCMP_RES_DUMMY3,
+        CCMP_RES_DUMMY4,
+        CCMP_RES_DUMMY5,
+        CCMP_RES_ID_ACCESS_RES,		
+        CCMP_RES_ID_LOGIN_RES,		
+        CCMP_RES_ID_PASS_RET,	
+        CCMP_RES_DUMMY6,	
+        CCMP_RES_ID_BIN_FILE_RES, 	
+        CCMP_RES_ID_CON_REPORT,	
+        CCMP_RES_ID_AP_UNREG_RES,
+        CCMP_RES_ID_EXTENDED_LIFE,
+        CCMP_RES_ID_TOPOLOGY_RES,
+        CCMP_RES_ID_CACHE_RETRIVE,	
+        CCMP_RES_ID_CON_RES,
+    }
+
+    public enum EApAccessibilityIds
+    {
+        NOT_MEASURED = 0,
+        NO_GW,
+        KNOWN_GW,
+        INTERNET_ACCESS
+    }
+
+    public enum EApStateIds
+    {
+        AP_STATE_IGNORE = 0,
+        AP_STATE_BLOCKED,
+        AP_STATE_NOT_AUTHORIZED,
+        AP_STATE_AUTHORIZED,
+        AP_STATE_ACNR,
+        AP_STATE_NON_TELTEREX
+    }
+
+    public enum ECStatus : byte
+    {
+        STATUS_OK = 0,
+        STATUS_FAIL,
+        STATUS_CANCELED,
+        STATUS_TIMEOUT,
+        STATUS_PARAM_ERROR,
+        STATUS_PROTOCOL_ERROR = 9,
+        STATUS_USER_DOES_NOT_EXIST = 18,
+        STATUS_PWD_RETRIEVE_ERROR = 27
+    }
+}

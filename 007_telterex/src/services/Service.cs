@@ -1,0 +1,7 @@
+namespace services
+{
+    public interface Service
+    {
+        ServiceHeader SrvcHeader { get; set; }   
+    }
+}
