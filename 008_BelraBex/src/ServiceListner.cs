@@ -178,13 +178,13 @@ namespace BelraBex
             string Msg = String.Empty;
             while (true)
             {
-                if (Util.LogType.LOG_TYPE_GUI == _LogType)
+                if (Util.LogType.MainGUI == _LogType)
                 {
-                    Msg = Util.Log.ReadLog(Util.LogType.LOG_TYPE_GUI);
+                    Msg = Util.Log.ReadLog(Util.LogType.MainGUI);
                 }
                 else
                 {
-                    Msg = Util.Log.ReadLog(Util.LogType.LOG_TYPE_DEBUG);                    
+                    Msg = Util.Log.ReadLog(Util.LogType.Service);                    
                 }
 
                 if (null == Msg)
