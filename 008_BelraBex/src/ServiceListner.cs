@@ -10,7 +10,7 @@ namespace BelraBex
     class ServiceListner : MessageWindow
     {
         #region Member variables
-        private Util.RegKey m_Regkey;
+        private ServiceRegKey m_Regkey;
         private bool m_ClientInDebugMode;
         private IWiFiEvents m_WiFiEvents;
         private IServerEvents m_ServerEventsHandler;
@@ -24,7 +24,7 @@ namespace BelraBex
             m_WiFiEvents = _WiFiEvents;
             m_ServerEventsHandler = _ServerEventsHandler;
 
-            m_Regkey = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
+            m_Regkey = new ServiceRegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
         }
 
         protected override void WndProc(ref Microsoft.WindowsCE.Forms.Message m)

@@ -6,12 +6,12 @@ namespace BelraBex
     public class ServiceQuery
     {
         #region Variables
-        private static Util.RegKey m_Regkey;
+        private static ServiceRegKey m_Regkey;
         #endregion
 
         public static void Init()
         {
-            m_Regkey = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
+            m_Regkey = new ServiceRegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
         }
 
         public static void Dispose()
