@@ -1,0 +1,60 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+
+/// <summary>Starts the install folder's programs as a user would, each test with a home of its own.</summary>
+static class Programs
+{
+    public static string Bin
+    {
+        get { return Path.GetDirectoryName(typeof(Programs).Assembly.Location); }
+    }
+
+    public static string NewHome()
+    {
+        string home = Path.Combine(Path.GetTempPath(), "trx-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(home);
+        return home;
+    }
+
+    public static Process Start(string exe, string args, string home, params string[] env)
+    {
+        ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + Path.Combine(Bin, exe) + "\" " + args);
+        info.UseShellExecute = false;
+        info.WorkingDirectory = Bin;
+        info.EnvironmentVariables["HOME"] = home;
+        info.EnvironmentVariables["MONO_IOMAP"] = "all";
+        info.EnvironmentVariables.Remove("HANDHELD_DIR");
+        info.EnvironmentVariables.Remove("XDG_CONFIG_HOME");
+        for (int i = 0; i + 1 < env.Length; i += 2)
+        {
+            info.EnvironmentVariables[env[i]] = env[i + 1];
+        }
+        return Process.Start(info);
+    }
+
+    public static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    public static void Kill(Process p)
+    {
+        try
+        {
+            if (!p.HasExited)
+            {
+                p.Kill();
+            }
+        }
+        catch (InvalidOperationException)
+        {
+        }
+    }
+}
