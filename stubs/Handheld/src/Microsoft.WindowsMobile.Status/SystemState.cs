@@ -9,7 +9,7 @@ namespace Microsoft.WindowsMobile.Status
         /// <summary>Connections up: the cradle's desktop link and the Wi-Fi radio's association.</summary>
         public static int ConnectionsNetworkCount
         {
-            get { return (CradlePresent ? 1 : 0); }
+            get { return (CradlePresent ? 1 : 0) + (Handheld.Radio.WiFiRadio.Associated != null ? 1 : 0); }
         }
 
         public static string PhoneOperatorName
