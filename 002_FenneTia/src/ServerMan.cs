@@ -294,26 +294,26 @@ namespace FenneTia
 			}
 			switch (sRes.ID)
 			{
-				case Enums.CCMPResIDS.ID_RES_CLIENT_REGISTRATION:
+				case Enums.CCMPResIDS.CCMP_RES_ID_CLIENT_REG:
 					success = HandleClientRegRes(sRes);
 					break;
 
-				case Enums.CCMPResIDS.ID_RES_LOGIN:
+				case Enums.CCMPResIDS.CCMP_RES_ID_LOGIN_RES:
 					success = HandleLoginRes(sRes);
 					Engine.ClientNotifier.LoginRes((Enums.ECStatus)m_msgToGui);
 					break;
 
-				case Enums.CCMPResIDS.ID_RES_CONNECT:
+				case Enums.CCMPResIDS.CCMP_RES_ID_CON_RES:
 					Log.EngineLog("Connected to server");
 					success = HandleConRes(sRes);
 					break;
 
-				case Enums.CCMPResIDS.ID_RES_TOPOLOGY:
+				case Enums.CCMPResIDS.CCMP_RES_ID_TOPOLOGY_RES:
 					success = HandleTopologyRes(sRes);
 					if ((m_msgToGui.GetType() == typeof(System.Int16)))
 						Engine.ClientNotifier.TopologyRes((System.Int16)m_msgToGui);
 					break;
-				case Enums.CCMPResIDS.ID_RES_CONNECTION_REPORT:
+				case Enums.CCMPResIDS.CCMP_RES_ID_CON_REPORT:
 					if (sRes == null)
 						Log.SrvrLog("Got con rep res: null");
 					else
@@ -487,7 +487,7 @@ namespace FenneTia
 			ResConnect rc = sRes as ResConnect;
 			if (rc != null)
 			{
-				if (((Response)rc).Status == Enums.ECStatus.SUCCESS)
+				if (((Response)rc).Status == Enums.ECStatus.STATUS_OK)
 				{
 					m_SrvrStatus = ESrvrStatus.CONNECTED;
 					if (m_ConReq.OneTouch != null)
@@ -509,12 +509,12 @@ namespace FenneTia
 		{
 			bool success = false;
 
-			m_msgToGui = Enums.ECStatus.FAILED;
+			m_msgToGui = Enums.ECStatus.STATUS_FAIL;
 
 			LoginServiceResponse lr = sRes as LoginServiceResponse;
 			if (lr != null && lr.Response != null)
 			{
-				if (lr.Response.ConnStatues == Enums.ECStatus.SUCCESS)
+				if (lr.Response.ConnStatues == Enums.ECStatus.STATUS_OK)
 				{
 					Profs.Server.CurrApSrvrIP = lr.Response.AppServerIP;
 					Profs.Server.CurrCommSrvrIP = lr.Response.CommServerIP;
@@ -524,7 +524,7 @@ namespace FenneTia
 					Log.SrvrLog("Uid: {0} ssn: {1} comIP: {2}", lr.Response.CnuId.Value, lr.Response.Cookie, lr.Response.CommServerIP);
 
 					m_SrvrStatus = ESrvrStatus.CONNECT_REQ;
-					m_msgToGui = Enums.ECStatus.SUCCESS;
+					m_msgToGui = Enums.ECStatus.STATUS_OK;
 					success = true;
 				}
 				else
@@ -586,8 +586,8 @@ namespace FenneTia
 							topoItem.MacAddr, updatedApInfo.IsCP, topoItem.ApServiceType.ServiceType);
 						switch (topoItem.ApServiceType.ServiceType)
 						{
-							case Enums.EServiceType.INTERNET: updatedApInfo.IsCP = false; break;
-							case Enums.EServiceType.CP: updatedApInfo.IsCP = true; break;
+							case Enums.EServiceType.eServiceNone: updatedApInfo.IsCP = false; break;
+							case Enums.EServiceType.eServiceCaptivePortal: updatedApInfo.IsCP = true; break;
 						}
 
 						if (!updatedApInfo.IsCP && !updatedApInfo.CanBeAccessed)
@@ -595,10 +595,10 @@ namespace FenneTia
 							Log.SrvrLog("-Vrf: {0}, SRVR Acblty: {1}", updatedApInfo.Verified, topoItem.Accessability.AccessibilityIds);
 							switch (topoItem.Accessability.AccessibilityIds)
 							{
-								case Enums.EApAccessibilityIds.SUCCESS:
+								case Enums.EApAccessibilityIds.INTERNET_ACCESS:
 									updatedApInfo.Verified = true; break;
-								case Enums.EApAccessibilityIds.ERROR_AP_UNREACHABLE:
-								case Enums.EApAccessibilityIds.ERROR_AP_HANDSHAKE_FAILED:
+								case Enums.EApAccessibilityIds.NO_GW:
+								case Enums.EApAccessibilityIds.KNOWN_GW:
 									updatedApInfo.Verified = false; break;
 							}
 						}

@@ -991,7 +991,7 @@ namespace SolleRio
         {
             switch (state)
             {
-                case ECStatus.WFM_SUCC:
+                case ECStatus.STATUS_OK:
                     if (User.IsGuest)
                     {
                         m_LabelSrvrData.Text = "Welcome Guest";
@@ -1003,7 +1003,7 @@ namespace SolleRio
                     break;
                 // On bad credentials the user is warned, the login falls back to a guest login,
                 // and the label shows the connecting text.
-                case ECStatus.WFM_USR_AUTH_FAIL:
+                case ECStatus.STATUS_FAIL:
                     MsgBox.Warn(Resources.Strings.WrongUsrPass);
                     ServiceNotifier.GuestLoginToServer();                
                     SetConnectingAsText();

@@ -4,7 +4,6 @@ using System.Net;
 using Prot.Enums;
 using SolveTo;
 using Util;
-using Util.ByteConvertionUtil;
 
 using Comm;
 using CommEngine;

@@ -1,4 +1,4 @@
-using Prot.Profs;
+using static Prot.Profs;
 using SolveTo;
 using telterex.cl;
 using Util;

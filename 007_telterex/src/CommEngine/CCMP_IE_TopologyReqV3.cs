@@ -3,7 +3,6 @@ using System.Net;
 using SolveTo;
 using Prot.Enums;
 using Util;
-using Util.ByteConvertionUtil;
 
 namespace CommEngine
 {
@@ -31,7 +30,7 @@ namespace CommEngine
         /// otherwise.
         /// </summary>
         private CT_NetworkType m_apBand = new CT_NetworkType(CT_NetworkType.INFRASTRUCTURE);
-        private CT_Cipher m_encType = new CT_Cipher(ECipher.CT_NONE);
+        private CT_Cipher m_encType = new CT_Cipher(ECipher.NONE);
         private byte m_keyEncIdx;
         /// <summary>
         /// Held as CT_Accessibility here, while the V3 response carries the same field as

@@ -4,7 +4,6 @@ using System.Net;
 using SolveTo;
 using Prot.Enums;
 using Util;
-using Util.ByteConvertionUtil;
 
 
 namespace CommEngine

@@ -2,7 +2,6 @@ using System;
 using Prot.Enums;
 using SolveTo;
 using Util;
-using Util.ByteConvertionUtil;
 
 namespace SolveTo
 {

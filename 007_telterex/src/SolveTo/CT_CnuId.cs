@@ -1,6 +1,5 @@
 using Prot.Enums;
 using Util;
-using Util.ByteConvertionUtil;
 
 namespace SolveTo
 {

@@ -1,5 +1,4 @@
 using Util;
-using Util.ByteConvertionUtil;
 
 namespace SolveTo
 {

@@ -67,22 +67,22 @@ namespace SolveTo
 				res = "None";
 			}
 
-			if ((val & (int)Prot.Enums.EMsrType.EMT_ACC_CHGD) != 0)
+			if ((val & (int)Prot.Enums.EMsrType.MSR_TYPE_ACCESSIBILITY_STATE_CHANGED) != 0)
 			{
 				res += " AccChgd";
 			}
 
-			if ((val & (int)Prot.Enums.EMsrType.EMT_CP) != 0)
+			if ((val & (int)Prot.Enums.EMsrType.MSR_TYPE_CAPTIVE_PORTAL_DETECTED) != 0)
 			{
 				res += " CP";
 			}
 
-			if ((val & (int)Prot.Enums.EMsrType.EMT_DF_AP) != 0)
+			if ((val & (int)Prot.Enums.EMsrType.MSR_TYPE_DEFAULT_AP) != 0)
 			{
 				res += " DfAP";
 			}
 
-			if ((val & (int)Prot.Enums.EMsrType.EMT_LNG_TRP) != 0)
+			if ((val & (int)Prot.Enums.EMsrType.MSR_TYPE_LONG_TRIP_MEASURED) != 0)
 			{
 				res += " LngTrp";
 			}

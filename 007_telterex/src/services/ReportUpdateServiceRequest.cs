@@ -4,7 +4,6 @@ using CommEngine;
 using Util;
 using Comm;
 using Prot;
-using Util.NetServices.Hessian;
 
 namespace services
 {

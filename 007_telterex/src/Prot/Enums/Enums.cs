@@ -134,6 +134,7 @@ namespace Prot.Enums
         STATUS_PARAM_ERROR,
         STATUS_PROTOCOL_ERROR = 9,
         STATUS_USER_DOES_NOT_EXIST = 18,
+        ERROR_USER_ALREADY_EXISTS,
         STATUS_PWD_RETRIEVE_ERROR = 27
     }
 }

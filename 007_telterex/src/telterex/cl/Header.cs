@@ -1,6 +1,5 @@
 using Util;
 using Prot;
-using Util.ByteConvertionUtil;
 using Prot.Enums;
 using SolveTo;
 using CommEngine;
