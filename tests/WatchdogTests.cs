@@ -1,6 +1,7 @@
 using System.IO;
 using Xunit;
 
+[Collection("Machine-wide state")]
 public class WatchdogTests
 {
     [Fact]

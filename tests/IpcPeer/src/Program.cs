@@ -18,6 +18,7 @@ namespace IpcPeer
 
         protected override void WndProc(ref Microsoft.WindowsCE.Forms.Message m)
         {
+            Console.WriteLine("IpcPeer window {0}: message {1}, WParam {2}", Hwnd, m.Msg, m.WParam);
             switch (m.Msg)
             {
                 case 20001: // TELTEREX_CLIENT_UP_MSG, WParam: the client's window
@@ -46,7 +47,7 @@ namespace IpcPeer
         static void Main()
         {
             PeerWindow window = new PeerWindow();
-            Console.WriteLine(window.Hwnd);
+            Console.WriteLine("IpcPeer window {0} up", window.Hwnd);
             DateTime end = DateTime.Now.AddSeconds(60);
             while (!window.Quit && DateTime.Now < end)
             {
