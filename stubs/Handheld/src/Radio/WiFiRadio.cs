@@ -97,13 +97,7 @@ namespace Handheld.Radio
             }
             foreach (Spot s in ReadSpots())
             {
-                Bss b = new Bss();
-                b.Ssid = s.Hidden ? "" : s.Ssid;
-                b.Mac = s.Mac;
-                b.Rssi = s.Rssi;
-                b.Privacy = s.Security != "OPEN";
-                b.Auth = (s.Security == "WPA" || s.Security == "WPA2") ? s.Security : "Open";
-                res.Add(b);
+                res.Add(ToBss(s, s.Hidden ? "" : s.Ssid));
             }
             return res;
         }
@@ -175,13 +169,7 @@ namespace Handheld.Radio
                     if (FormatMac(s.Mac) == bssid && s.Ssid == state.GetValueOrDefault("SSID", "") &&
                         (s.Security == "OPEN" || s.Key == state.GetValueOrDefault("Key", "")))
                     {
-                        Bss b = new Bss();
-                        b.Ssid = s.Ssid;
-                        b.Mac = s.Mac;
-                        b.Rssi = s.Rssi;
-                        b.Privacy = s.Security != "OPEN";
-                        b.Auth = (s.Security == "WPA" || s.Security == "WPA2") ? s.Security : "Open";
-                        return b;
+                        return ToBss(s, s.Ssid);
                     }
                 }
                 return null;
@@ -239,6 +227,17 @@ namespace Handheld.Radio
                 File.WriteAllLines(FilePath("preferred.txt"), lines.ToArray());
             }
             return true;
+        }
+
+        private static Bss ToBss(Spot _Spot, string _Ssid)
+        {
+            Bss b = new Bss();
+            b.Ssid = _Ssid;
+            b.Mac = _Spot.Mac;
+            b.Rssi = _Spot.Rssi;
+            b.Privacy = _Spot.Security != "OPEN";
+            b.Auth = (_Spot.Security == "WPA" || _Spot.Security == "WPA2") ? _Spot.Security : "Open";
+            return b;
         }
 
         private static List<Spot> ReadSpots()
