@@ -10,12 +10,19 @@ using Xunit;
 /// <summary>
 /// The client's bridge (BelraBex) and a window in another process (bin/IpcPeer.exe, answering as
 /// the service does) exchange window messages through coredll's PostMessage.
-/// In the collection of the tests that start programs found by name on the whole machine
-/// (ElmeNix) or write the shared device state, so that they do not run side by side.
+/// Each test has a device of its own (HANDHELD_DIR), shared with the peer; in the collection of
+/// the tests that set it or start programs found by name on the whole machine (ElmeNix).
 /// </summary>
-[Collection("Machine-wide state")]
+[Collection("Handheld")]
 public class IpcTests
 {
+    public IpcTests()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "ipc-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("HANDHELD_DIR", dir);
+    }
+
     class Events : IWiFiEvents, IServerEvents, IWiFiListUpdater
     {
         public List<string> Calls = new List<string>();
@@ -51,7 +58,7 @@ public class IpcTests
     public void ClientAndServiceWindowsExchangeMessages()
     {
         string windows = Path.Combine(Handheld.DeviceState.Folder, "windows");
-        Process peer = Programs.Start("IpcPeer.exe", "", Environment.GetEnvironmentVariable("HOME"));
+        Process peer = Programs.Start("IpcPeer.exe", "", Environment.GetEnvironmentVariable("HOME"), "HANDHELD_DIR", Handheld.DeviceState.Folder);
         try
         {
             // The peer's window is registered before the client's broadcast goes out.

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-[Collection("Machine-wide state")]
+[Collection("Handheld")]
 public class WatchdogTests
 {
     [Fact]
