@@ -102,7 +102,7 @@ namespace TelteRexServer
                 ClientState client = Client(clientId);
                 client.UserName = name;
                 client.Session = m_Random.Next(1, int.MaxValue);
-                if (ie.MacAddr != null && ie.MacAddr.Value != null)
+                if (ie.MacAddr != null && IsMac(ie.MacAddr.Value))
                     client.Spot = SpotOf(ie.MacAddr.Value, ie.SsId == null ? null : ie.SsId.Value).Mac;
                 rsp.CommServerIP = new CT_IPAddr(LocalBytes());
                 rsp.AppServerIP = new CT_IPAddr(LocalBytes());
@@ -121,7 +121,7 @@ namespace TelteRexServer
         public ResConnect telterexClConnect(ReqConnect req)
         {
             ClientState client = Client(req.Header.Cnc);
-            if (req.Bssid != null)
+            if (IsMac(req.Bssid))
                 client.Spot = SpotOf(req.Bssid, req.Ssid).Mac;
             if (req.OneTouch != null)
                 client.Buttons = req.OneTouch;
@@ -147,7 +147,7 @@ namespace TelteRexServer
             bool changed = false;
             foreach (CCMP_IE_TopologyReqV3 item in items)
             {
-                if (item == null || item.MacAddr == null || item.MacAddr.Value == null)
+                if (item == null || item.MacAddr == null || !IsMac(item.MacAddr.Value))
                     continue;
                 Spot spot = SpotOf(item.MacAddr.Value, item.SsId == null ? null : item.SsId.Value);
                 byte[] mask = (item.MeasurmentMask == null) ? null : FieldOf(item.MeasurmentMask, "value") as byte[];
@@ -175,7 +175,7 @@ namespace TelteRexServer
             StringBuilder report = new StringBuilder();
             foreach (CCMP_IE_TopologyReqV3 item in items)
             {
-                if (item == null || item.MacAddr == null || item.MacAddr.Value == null)
+                if (item == null || item.MacAddr == null || !IsMac(item.MacAddr.Value))
                     continue;
                 Spot spot = m_Spots[MacText(item.MacAddr.Value)];
                 short users = UsersOn(spot.Mac);
@@ -206,7 +206,7 @@ namespace TelteRexServer
             ClientState client = Client(req.SrvcHeader.CNCID);
             CCMP_IE_ConnectionReport rep = req.ConnectionReport;
             CT_MacAddr mac = (rep == null) ? null : FieldOf(rep, "m_macAddr") as CT_MacAddr;
-            if (mac != null && mac.Value != null)
+            if (mac != null && IsMac(mac.Value))
                 client.Spot = SpotOf(mac.Value, null).Mac;
             CT_ConntectionQuality quality = (rep == null) ? null : FieldOf(rep, "m_connQ") as CT_ConntectionQuality;
             m_Server.Record("reportUpdate: client {0} on spot {1}, quality {2}, ip {3}", client.Id, client.Spot,
@@ -369,6 +369,14 @@ namespace TelteRexServer
         private static string Text(byte[] _Bytes)
         {
             return (_Bytes == null) ? "" : Encoding.ASCII.GetString(_Bytes).TrimEnd('\0');
+        }
+
+        /// <summary>
+        /// A MAC of zeros is what a client not on any spot sends.
+        /// </summary>
+        private static bool IsMac(byte[] _Mac)
+        {
+            return _Mac != null && Array.Exists(_Mac, b => b != 0);
         }
 
         private static string MacText(byte[] _Mac)
