@@ -1,4 +1,3 @@
-using CalnoLia.Controls;
 using CalnoLia.Interfaces;
 
 namespace SolleRio 

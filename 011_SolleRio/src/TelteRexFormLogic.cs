@@ -12,7 +12,7 @@ namespace SolleRio
     using Microsoft.WindowsMobile.Status;
     using Microsoft.Win32;
     using Prot.Enums;
-    using Prot.Profs;
+    using static Prot.Profs;
     using BelraBex;
     using Util;
     using CalnoLia;

@@ -5,7 +5,7 @@ using System.Linq;
 using BelraBex;
 using Comm;
 using SolleRio.Resources;
-using Prot.Profs;
+using static Prot.Profs;
 using Util;
 
 using Microsoft.WindowsCE.Forms;

@@ -6,10 +6,7 @@ using System.Windows.Forms;
 using SolleRio;
 using BelraBex;
 
-using SolleRio.ActionMgr;
-using SolleRio.ConnMgr;
 
-using com.telterex.responses;
 using CalnoLia.SPControls;
 
 

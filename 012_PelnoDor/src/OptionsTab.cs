@@ -5,10 +5,7 @@ using System.Windows.Forms;
 
 using SolleRio;
 using BelraBex;
-using SolleRio.ConnMgr;
 
-using com.telterex.responses;
-using SolleRio.ActionMgr;
 using PelnoDor;
 
 namespace PelnoDor

@@ -193,6 +193,12 @@ namespace CalnoLia.Notification
         /// Does NOT gray out label
         /// </summary>
         Disabled = 0x08,
+
+        /// <summary>
+        /// Accept: submits the bubble's form, whose answer comes back as ResponseSubmitted; a
+        /// bubble with no form gets the command (LeftSoftKeyClick). The bubble then closes.
+        /// </summary>
+        OK = Submit,
     }
 
     /// <summary>
