@@ -133,7 +133,7 @@ namespace TelteRexServer
             catch (Exception e)
             {
                 Exception inner = (e is TargetInvocationException && e.InnerException != null) ? e.InnerException : e;
-                Record("!Fault: {0}", inner);
+                Record("!Fault: {0}: {1}", inner.GetType().Name, inner.Message);
                 output.WriteFault(inner is CHessianException ? "ProtocolException" : "ServiceException", inner.Message);
             }
             output.Complete();
