@@ -1,6 +1,7 @@
 using System.IO;
 using Xunit;
 
+[Collection("Handheld")]
 public class WatchdogTests
 {
     [Fact]
