@@ -24,15 +24,17 @@ namespace FenneTia
         #endregion
 
         #region Member functions
+        protected BaseMan()
+        {
+            m_MsgQueue = Queue.Synchronized(new Queue());
+            m_PendingReqEvent = new AutoResetEvent(false);
+        }
+
         /// <summary>
         /// Queues a message for the manager's thread and wakes it.
         /// </summary>
         public void AddMsg(object _MsgObj)
         {
-            if (m_MsgQueue == null)
-            {
-                return;
-            }
             lock (m_MsgQueue.SyncRoot)
             {
                 AddMsgLogic(_MsgObj);
@@ -46,12 +48,11 @@ namespace FenneTia
         }
 
         /// <summary>
-        /// Creates the queue and starts the manager's thread, which waits for the first message.
+        /// Starts the manager's thread, which handles what was queued before; it waits for a message
+        /// or EventWaitTimeOut first.
         /// </summary>
         protected virtual void Start()
         {
-            m_MsgQueue = Queue.Synchronized(new Queue());
-            m_PendingReqEvent = new AutoResetEvent(false);
             m_StopReq = false;
             m_Thread = Globals.StartThread(new ThreadStart(Run), GetType().Name);
         }
@@ -66,10 +67,7 @@ namespace FenneTia
         /// </summary>
         public void SignalPendingReq()
         {
-            if (m_PendingReqEvent != null)
-            {
-                m_PendingReqEvent.Set();
-            }
+            m_PendingReqEvent.Set();
         }
 
         /// <summary>

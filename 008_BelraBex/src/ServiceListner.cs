@@ -7,7 +7,7 @@ namespace BelraBex
     /// <summary>
     /// This class is for parceling TelteRexService messages into form events.
     /// </summary>
-    class ServiceListner : MessageWindow
+    public class ServiceListner : MessageWindow
     {
         #region Member variables
         private ServiceRegKey m_Regkey;

@@ -1,0 +1,303 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Microsoft.Win32;
+using Microsoft.WindowsMobile.Status;
+using BelraBex;
+using Comm;
+using Util;
+
+namespace FenneTia
+{
+    /// <summary>
+    /// The service's core: finds the Wi-Fi adapter, keeps the OS's original preferred-networks
+    /// list, owns the service's window (ServiceWindow), the access-point list (APListMan), the
+    /// connection manager's thread (Cmm) and the Internet check (WiFiMan). The state that clients
+    /// read is written to HKCU\Software\PelbeVik (Consts.Reg) and to ConList/LockedList.
+    /// </summary>
+    public static class Engine
+    {
+        public enum EngineStartErrors
+        {
+            NoError,
+            WIFINotFound,
+            ActivSync
+        }
+
+        #region Member variables
+        /// <summary>
+        /// The OS's preferred networks as they were at start, kept in the PrefSpots folder too, so a
+        /// later run or Uninstall restores them when this run could not.
+        /// </summary>
+        private const string OriginalListFileName = "Original.lst";
+
+        private static ServiceWindow m_ServiceWindow;
+        private static APListMan m_APListMan;
+        private static Cmm m_Cmm;
+        private static WiFiMan m_WiFiMan;
+        private static List<APInfo> m_OriginalList;
+        private static string m_AdapterName;
+        private static volatile bool m_QuitService = false;
+        /// <summary>
+        /// The values this process wrote last: a value is written only when it changes.
+        /// </summary>
+        private static Dictionary<string, object> m_RegValues = new Dictionary<string, object>();
+        #endregion
+
+        #region Member functions
+        public static EngineStartErrors Start()
+        {
+            m_ServiceWindow = new ServiceWindow();
+            Log.Open(true, m_ServiceWindow, LogType.Service);
+            Log.Open(true, m_ServiceWindow, LogType.Server);
+            Log.EngineLog("Engine start, ver {0}", BaseParams.SWVersion);
+
+            bool hasWiFi = WiFiImpl.IsWiFi;
+            SetReg(Consts.Reg.HasWiFi, hasWiFi ? 1 : 0);
+            if (!hasWiFi)
+            {
+                Log.EngineLog("!*No Wi-Fi adapter");
+                return EngineStartErrors.WIFINotFound;
+            }
+            m_AdapterName = WiFiImpl.AdapterName;
+            SetReg(Consts.Reg.AdapterName, m_AdapterName);
+            SetReg(Consts.Reg.AdapterMac, Globals.MacAddrByteArrayToMacAddrStr(WiFiImpl.GetAdapterMacAddrOldFrmt()));
+
+            // The service does not manage the Wi-Fi while the device sits in its cradle.
+            SetReg(Consts.Reg.ActivSyncMode, 0);
+            if (SystemState.CradlePresent)
+            {
+                Log.EngineLog("!*Device in its cradle");
+                return EngineStartErrors.ActivSync;
+            }
+
+            KeepOriginalList();
+
+            m_APListMan = new APListMan();
+            m_WiFiMan = new WiFiMan();
+            m_Cmm = new Cmm();
+
+            m_ServiceWindow.BroadcastServiceUp();
+            return EngineStartErrors.NoError;
+        }
+
+        public static void Stop()
+        {
+            if (m_Cmm != null)
+            {
+                m_Cmm.StopMan(10000);
+            }
+            if (m_APListMan != null)
+            {
+                m_APListMan.SaveCache();
+            }
+            if (m_ServiceWindow != null)
+            {
+                Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_TERMINATED_MSG);
+                Log.EngineLog("Engine stopped");
+                m_ServiceWindow.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// Puts back the OS's preferred networks that this run found at start.
+        /// </summary>
+        public static void RestoreOriginalList()
+        {
+            if (m_OriginalList != null)
+            {
+                if (ZeroConfig.SetPrefList(m_AdapterName, m_OriginalList))
+                {
+                    Globals.DeleteFile(Globals.TelterexPrefSpotsPath(OriginalListFileName));
+                }
+                m_OriginalList = null;
+            }
+        }
+
+        /// <summary>
+        /// True when one of the saved networks holds a key that the engine's list does not know.
+        /// </summary>
+        public static bool CheckForUnknownSpot(List<AccessPoint> _Spots)
+        {
+            foreach (AccessPoint spot in _Spots)
+            {
+                APInfo ap = spot as APInfo;
+                if (!m_APListMan.KnowsKey(spot.Name, (ap != null) ? ap.Password : String.Empty))
+                {
+                    Log.EngineLog("Unknown key of {0}", spot.Name);
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        /// <summary>
+        /// The OS's original preferred networks back (when a run left them changed) and the
+        /// product's own settings removed: its registry keys, the keys it saved, its spot cache.
+        /// </summary>
+        public static void Uninstall()
+        {
+            string origFile = Globals.TelterexPrefSpotsPath(OriginalListFileName);
+            List<APInfo> original = LoadList(origFile);
+            if (original != null)
+            {
+                ZeroConfig.SetPrefList(WiFiImpl.AdapterName, original);
+            }
+            Registry.CurrentUser.DeleteSubKeyTree(Consts.Reg.GloabalServiceKey, false);
+            Registry.CurrentUser.DeleteSubKeyTree(Consts.Reg.GloabalClientKey, false);
+            try
+            {
+                Directory.Delete(Globals.TelterexPrefSpotsFolder, true);
+            }
+            catch (Exception)
+            {
+            }
+            Globals.DeleteFile(APListMan.CacheFilePath);
+        }
+
+        internal static void OnQuitService()
+        {
+            Log.EngineLog("Quit service requested");
+            m_QuitService = true;
+        }
+
+        /// <summary>
+        /// Posts a service message to every client.
+        /// </summary>
+        internal static void Notify(ServiceListner.EServiceMessages _Msg)
+        {
+            m_ServiceWindow.Notify(_Msg, 0);
+        }
+
+        /// <summary>
+        /// Writes a value of HKCU\Software\PelbeVik. The key is opened for each write and closed,
+        /// so a client's writes in between are kept.
+        /// </summary>
+        internal static void SetReg(string _Name, object _Value)
+        {
+            lock (m_RegValues)
+            {
+                object last;
+                if (m_RegValues.TryGetValue(_Name, out last) && last.Equals(_Value))
+                {
+                    return;
+                }
+                m_RegValues[_Name] = _Value;
+                RegKey key = new RegKey(Registry.CurrentUser, Consts.Reg.GloabalServiceKey, true);
+                if (_Value is int)
+                {
+                    key.Set(_Name, (int)_Value);
+                }
+                else
+                {
+                    key.Set(_Name, (string)_Value);
+                }
+                key.Close();
+            }
+        }
+
+        /// <summary>
+        /// Reads a value that a client wrote (ServiceNotifier.ManualConnect, LoginToServer).
+        /// </summary>
+        internal static string GetRegStr(string _Name)
+        {
+            RegKey key = new RegKey(Registry.CurrentUser, Consts.Reg.GloabalServiceKey, false);
+            string val = key.GetStr(_Name, String.Empty);
+            key.Close();
+            return val ?? String.Empty;
+        }
+
+        internal static int GetRegInt(string _Name, int _Def)
+        {
+            RegKey key = new RegKey(Registry.CurrentUser, Consts.Reg.GloabalServiceKey, false);
+            int val = key.GetInt(_Name, _Def);
+            key.Close();
+            return val;
+        }
+
+        /// <summary>
+        /// The list left by a run that did not restore it is the original; else the OS's list now.
+        /// </summary>
+        private static void KeepOriginalList()
+        {
+            string origFile = Globals.TelterexPrefSpotsPath(OriginalListFileName);
+            m_OriginalList = LoadList(origFile);
+            if (m_OriginalList == null)
+            {
+                m_OriginalList = ZeroConfig.GetPrefList(m_AdapterName);
+                SaveList(origFile, m_OriginalList);
+            }
+            Log.EngineLog("Original list: {0} networks", m_OriginalList.Count);
+        }
+
+        private static void SaveList(string _File, List<APInfo> _List)
+        {
+            try
+            {
+                using (BinaryWriter bw = new BinaryWriter(File.Open(_File, FileMode.Create, FileAccess.Write)))
+                {
+                    bw.Write(_List.Count);
+                    foreach (APInfo ap in _List)
+                    {
+                        ap.Save(bw, false);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Log.EngineLog("!*Couldnt save {0}: {1}", _File, e.Message);
+            }
+        }
+
+        private static List<APInfo> LoadList(string _File)
+        {
+            if (!File.Exists(_File))
+            {
+                return null;
+            }
+            List<APInfo> list = new List<APInfo>();
+            try
+            {
+                using (BinaryReader br = new BinaryReader(File.OpenRead(_File)))
+                {
+                    int count = br.ReadInt32();
+                    for (int i = 0; i < count; i++)
+                    {
+                        APInfo ap = new APInfo();
+                        ap.Load(br);
+                        list.Add(ap);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
+                Log.EngineLog("!*Couldnt load {0}: {1}", _File, e.Message);
+                return null;
+            }
+            return list;
+        }
+        #endregion
+
+        #region Properties
+        public static bool QuitService
+        {
+            get { return m_QuitService; }
+        }
+
+        public static Cmm Cmm
+        {
+            get { return m_Cmm; }
+        }
+
+        public static APListMan APListMan
+        {
+            get { return m_APListMan; }
+        }
+
+        public static WiFiMan WiFiMan
+        {
+            get { return m_WiFiMan; }
+        }
+        #endregion
+    }
+}
