@@ -151,7 +151,8 @@ namespace SolleRio
 		public ListViewItem GetNew()
 		{
 			ListViewItem NewItem = m_ObjPool.GetNew() as ListViewItem;
-			// Pooled items keep earlier state, so color, text and columns are reset.
+			// Pooled items keep earlier state, so selection, color, text and columns are reset.
+			NewItem.Selected = false;
 			NewItem.BackColor = TelteRexFormLogic.UnqInst.APListView.BackColor;
 			NewItem.Text = string.Empty;
 			NewItem.SubItems.Clear();

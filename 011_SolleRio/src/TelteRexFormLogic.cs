@@ -1034,9 +1034,6 @@ namespace SolleRio
         public void LoadOptions()
         {
             RegKey key = new RegKey();
-            // The do-nothing startup choice is checked before the stored startup flags are
-            // applied.
-            m_DoNothingOnStartup.Checked = true;
             try
             {
                 Microsoft.Win32.RegistryKey zKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex");
@@ -1057,6 +1054,9 @@ namespace SolleRio
             m_CheckBoxTodayPlugIn.Tag = null;
             m_TurnOnStartUp.Checked = key.GetBool("TurnOnStartup", false);
             m_PromptOnStartup.Checked = key.GetBool("PromptOnStartup", false);
+            // The three startup choices exclude each other: do-nothing is checked when neither
+            // stored flag is.
+            m_DoNothingOnStartup.Checked = !m_TurnOnStartUp.Checked && !m_PromptOnStartup.Checked;
             m_CheckBoxSounds.Checked = key.GetBool("DisableSounds", false);
             // With no stored value, the power mode defaults to 1.
             m_WiFiTab.PowerOperMode = (WiFiTab.ModeOfOperation)key.GetInt("PowerMode", 1);

@@ -205,8 +205,9 @@ namespace PelnoDor
             m_HomeTb.WiFiOnOffBtn.Clicked += new EventHandler(WiFiOnOff_Click);
             m_HomeTb.AutoManualBtn.Clicked += new EventHandler(AutoManual_Click);
             // Both startup radio buttons report to one handler, which reads the chosen option from
-            // the form logic.
-            m_OptionsTb.RdBtnAskConfirm.CheckStateChanged += new EventHandler(OnRadioBtnStrtup_Click);
+            // the form logic. CheckedChanged: Mono raises CheckStateChanged only for a click, not
+            // when the options tab sets Checked.
+            m_OptionsTb.RdBtnAskConfirm.CheckedChanged += new EventHandler(OnRadioBtnStrtup_Click);
             m_HomeTb.TxtBxPswd.GotFocus += new EventHandler(UserOrPswdTextBox_GotFocus);
             m_HomeTb.TxtBxPswd.LostFocus += new EventHandler(UserOrPswdTextBox_LostFocus);
             m_HomeTb.TxtBxPswd.TextChanged += new EventHandler(UserOrPswdTextBox_TextChanged);
@@ -216,7 +217,7 @@ namespace PelnoDor
 
 
             // "Options Tab" Elements
-            m_OptionsTb.RdBtnTurnWiFiOn.CheckStateChanged += new EventHandler(OnRadioBtnStrtup_Click);
+            m_OptionsTb.RdBtnTurnWiFiOn.CheckedChanged += new EventHandler(OnRadioBtnStrtup_Click);
             m_OptionsTb.CheckBoxGPS.CheckStateChanged += new EventHandler(m_CheckBoxGPS_CheckStateChanged);
             m_OptionsTb.CheckBoxSounds.CheckStateChanged += new EventHandler(m_CheckBoxSounds_CheckStateChanged);
                                     
