@@ -1,0 +1,265 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using BelraBex;
+using PelnoDor;
+using SolleRio;
+using Xunit;
+
+/// <summary>
+/// The main window (TelteRexSmrtPhnFrm and its TelteRexFormLogic) in this process, on a device of
+/// its own (HANDHELD_DIR), with the real service already running from its watchdog (ElmeNix.exe,
+/// which runs PelbeVik.exe), as on a handheld that started it at boot. The service's Internet
+/// check goes to a closed local port.
+/// </summary>
+[Collection("Handheld")]
+public class GuiTests : IDisposable
+{
+    private Process m_Watchdog;
+    private TelteRexSmrtPhnFrm m_Form;
+
+    private static TelteRexFormLogic Logic
+    {
+        get { return TelteRexFormLogic.UnqInst; }
+    }
+
+    public GuiTests()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "gui-tests-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("HANDHELD_DIR", dir);
+        File.WriteAllText(Path.Combine(dir, "spots.txt"), "Harbour, 02-47-55-49-00-01, -45, open, , 0\n" +
+            "Mill, 02-47-55-49-00-02, -60, WPA, millkey1, 0\nQuay, 02-47-55-49-00-03, -88, open, , 0\n");
+        // No spot known from an earlier run (the service's cache keeps keys).
+        File.Delete(Util.Globals.TelteRexDataPath("Cache"));
+        Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\TelteRex", false);
+        // The state a service left: in manual mode, so that it joins no spot by itself.
+        Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\PelbeVik", false);
+        Util.RegKey key = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
+        key.Set(Util.Consts.Reg.AutuMode, 0);
+        key.Close();
+        key = new Util.RegKey();
+        key.Set("EulaShown", true);
+        key.Close();
+        m_Watchdog = Programs.Start("ElmeNix.exe", "", Environment.GetEnvironmentVariable("HOME"),
+            "HANDHELD_DIR", dir, "http_proxy", "http://127.0.0.1:1");
+        // The service gave its first list (the totals follow the lists) before the window opens.
+        Until(() => ServiceInt(Util.Consts.Reg.TotalAPNum) == 3);
+        StartWindow();
+    }
+
+    public void Dispose()
+    {
+        if (null != m_Form && !m_Form.IsDisposed)
+        {
+            Logic.OnQuit(null, EventArgs.Empty);
+        }
+        m_Watchdog.WaitForExit(10000);
+        Programs.Kill(m_Watchdog);
+        // What the watchdog left running on this test's device (by its id).
+        foreach (Process p in Process.GetProcesses())
+        {
+            try
+            {
+                if (File.ReadAllText("/proc/" + p.Id + "/environ").Contains(Handheld.DeviceState.Folder))
+                {
+                    Programs.Kill(p);
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+
+    [Fact]
+    public void HomeTurnsWiFiOffAndOnAndFollowsTheSpots()
+    {
+        Until(() => Logic.TotalAPsText.Text == "3 spots, 0 verified");
+        Logic.OnWiFiOnOff();
+        Until(() => !Handheld.Radio.WiFiRadio.On && Logic.StatusLabelText == "Wi-Fi is off");
+        Logic.OnWiFiOnOff();
+        Until(() => Handheld.Radio.WiFiRadio.On && ServiceQuery.WiFiIsOn);
+        Logic.OnAutoManual();
+        Until(() => ServiceQuery.IsAutoMode && Logic.MenuItmAutoManual.Text == "Switch to Manual");
+        Logic.SliderPowerValueChanged(2);
+        Assert.Equal(2, new Util.RegKey().GetInt("PowerMode", 1));
+    }
+
+    [Fact]
+    public void SpotsListSortsAndJoinsALockedSpotWithItsKey()
+    {
+        Until(() => Logic.APListView.Items.Count == 3);
+        Sort("Name");
+        Assert.Equal("Quay Poor Open|Mill Good Locked|Harbour Strong Open", Rows());
+        Sort("Name");
+        Assert.Equal("Harbour Strong Open|Mill Good Locked|Quay Poor Open", Rows());
+        Logic.OnAPListFilter(Logic.ShowStrongAP, EventArgs.Empty);
+        Assert.Equal("Harbour Strong Open|Mill Good Locked", Rows());
+
+        Select("Mill");
+        Answer(() => Logic.OnConnect(), "millkey1");
+        Until(() => ServiceQuery.ConnectedSSID == "Mill" && Rows().StartsWith("Mill Good Key entered|"));
+    }
+
+    [Fact]
+    public void EmptyKeyIsRefusedAndJoinsNothing()
+    {
+        Until(() => Logic.APListView.Items.Count == 3);
+        Select("Mill");
+        string message = Answer(() => Logic.OnConnect(), "");
+        Assert.Equal("The key cannot be empty.", message);
+        Thread.Sleep(1000);
+        Assert.Null(Handheld.Radio.WiFiRadio.Associated);
+    }
+
+    [Fact]
+    public void OptionsAreReadBackAfterCloseWhichLeavesTheServiceRunning()
+    {
+        OptionsTab options = Find<OptionsTab>(m_Form);
+        options.CheckBoxSounds.CheckState = CheckState.Checked;
+        options.RdBtnAskConfirm.Checked = true;
+        Assert.Equal("WLAN1 00-0C-29-00-00-01", Answer(() => Logic.OnAbout(null, EventArgs.Empty), null));
+        Logic.OnClose(null, EventArgs.Empty);
+        Thread.Sleep(2000);
+        Assert.False(m_Watchdog.HasExited);
+
+        StartWindow();
+        options = Find<OptionsTab>(m_Form);
+        Assert.True(options.CheckBoxSounds.Checked && options.RdBtnAskConfirm.Checked && !options.RdBtnDoNothing.Checked);
+        Logic.OnQuit(null, EventArgs.Empty);
+        Assert.True(m_Watchdog.WaitForExit(15000));
+    }
+
+    private void StartWindow()
+    {
+        m_Form = new TelteRexSmrtPhnFrm();
+        m_Form.Show();
+        Until(() => Logic.APListView.Items.Count > 0 && ServiceKnown());
+    }
+
+    /// <summary>
+    /// The window has the service's handle (its answer to the window's broadcast): a window of
+    /// another process on this test's device.
+    /// </summary>
+    private static bool ServiceKnown()
+    {
+        IntPtr hwnd = (IntPtr)typeof(ServiceNotifier).GetField("m_ServiceHWND", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        string window = Path.Combine(Handheld.DeviceState.Folder, "windows", hwnd.ToString());
+        return File.Exists(window) && File.ReadAllText(window).Trim() != Process.GetCurrentProcess().Id.ToString();
+    }
+
+    /// <summary>
+    /// Runs _Action (which opens a dialog) while a timer answers the dialog: the key dialog gets
+    /// _Key and OK; a message box or the About box is closed. Returns what the dialog showed.
+    /// </summary>
+    private string Answer(Action _Action, string _Key)
+    {
+        string shown = null;
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        timer.Interval = 300;
+        timer.Tick += delegate
+        {
+            foreach (Form dlg in Application.OpenForms)
+            {
+                if (!dlg.Visible)
+                {
+                    continue;
+                }
+                if (dlg is CalnoLia.Interfaces.IEditBox)
+                {
+                    shown = dlg.Text;
+                    Find<TextBox>(dlg).Text = _Key;
+                }
+                else if (dlg is CalnoLia.Interfaces.IAboutDlg)
+                {
+                    shown = dlg.Controls.Find("LabelCard", true)[0].Text + " " + dlg.Controls.Find("MacInfoLabel", true)[0].Text;
+                }
+                else if (dlg.GetType().Name == "MessageBoxForm")
+                {
+                    // Mono's message box draws its text itself (the field msgbox_text).
+                    shown = (string)dlg.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dlg);
+                }
+                else
+                {
+                    continue;
+                }
+                dlg.DialogResult = DialogResult.OK;
+                return;
+            }
+        };
+        timer.Start();
+        _Action();
+        timer.Stop();
+        return shown;
+    }
+
+    private void Sort(string _By)
+    {
+        foreach (MenuItem item in m_Form.Menu.MenuItems[1].MenuItems)
+        {
+            foreach (MenuItem sortItem in item.MenuItems)
+            {
+                if (sortItem.Text.StartsWith(_By))
+                {
+                    Logic.OnSort(sortItem, EventArgs.Empty);
+                }
+            }
+        }
+    }
+
+    private static void Select(string _Name)
+    {
+        foreach (ListViewItem row in Logic.APListView.Items)
+        {
+            row.Selected = row.SubItems[1].Text == _Name;
+        }
+    }
+
+    private static string Rows()
+    {
+        string rows = "";
+        foreach (ListViewItem row in Logic.APListView.Items)
+        {
+            rows += (rows.Length > 0 ? "|" : "") + row.SubItems[1].Text + " " + row.SubItems[2].Text + " " + row.SubItems[3].Text;
+        }
+        return rows;
+    }
+
+    private static T Find<T>(Control _Parent) where T : Control
+    {
+        foreach (Control child in _Parent.Controls)
+        {
+            T found = child as T ?? Find<T>(child);
+            if (null != found)
+            {
+                return found;
+            }
+        }
+        return null;
+    }
+
+    private static int ServiceInt(string _Name)
+    {
+        Util.RegKey key = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", false);
+        int value = key.GetInt(_Name, 0);
+        key.Close();
+        return value;
+    }
+
+    /// <summary>
+    /// Pumps this thread's window messages (the service's messages are handled here) until _Cond holds.
+    /// </summary>
+    private static void Until(Func<bool> _Cond)
+    {
+        for (int i = 0; i < 1000 && !_Cond(); i++)
+        {
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+        Assert.True(_Cond(), null == Logic ? "no window" : string.Format("window: '{0}', '{1}', {2}", Logic.StatusLabelText, Logic.TotalAPsText.Text, Rows()));
+    }
+}
