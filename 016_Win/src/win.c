@@ -1,5 +1,7 @@
 /* win.dll: TelteRex's own native helper. Process calls: a program is found by the name of its
-   executable, either as the process itself or as the assembly that mono runs. */
+   executable, either as the process itself or as the assembly that mono runs, among the processes
+   of this device: several devices share this machine, each with its handheld folder (HANDHELD_DIR,
+   else $HOME/.handheld). */
 #include <dirent.h>
 #include <signal.h>
 #include <stdio.h>
@@ -14,6 +16,35 @@ static const char *base_name(const char *path)
     const char *b = strrchr(path, '\\');
     if (b > s) s = b;
     return s ? s + 1 : path;
+}
+
+/* The handheld folder of an environment: HANDHELD_DIR, else $HOME/.handheld. */
+static void device_of(const char *handheld, const char *home, char *out, size_t n)
+{
+    if (handheld && *handheld)
+        snprintf(out, n, "%s", handheld);
+    else
+        snprintf(out, n, "%s/.handheld", home ? home : ".");
+}
+
+/* 1 when process pid runs on this process's device. */
+static int same_device(int pid)
+{
+    char path[64], env[65536], mine[1024], theirs[1024];
+    const char *handheld = NULL, *home = NULL;
+    snprintf(path, sizeof path, "/proc/%d/environ", pid);
+    FILE *f = fopen(path, "r");
+    if (!f) return 0;
+    size_t len = fread(env, 1, sizeof env - 1, f);
+    fclose(f);
+    env[len] = 0;
+    for (const char *v = env; v < env + len; v += strlen(v) + 1) {
+        if (strncmp(v, "HANDHELD_DIR=", 13) == 0) handheld = v + 13;
+        else if (strncmp(v, "HOME=", 5) == 0) home = v + 5;
+    }
+    device_of(handheld, home, theirs, sizeof theirs);
+    device_of(getenv("HANDHELD_DIR"), getenv("HOME"), mine, sizeof mine);
+    return strcmp(mine, theirs) == 0;
 }
 
 /* 1 when process pid runs the executable name. */
@@ -45,7 +76,7 @@ static int each_process(const char *name, int kill_them)
     if (!d || !name) return 0;
     while ((e = readdir(d))) {
         int pid = atoi(e->d_name);
-        if (pid <= 0 || pid == self || !runs(pid, name)) continue;
+        if (pid <= 0 || pid == self || !runs(pid, name) || !same_device(pid)) continue;
         count++;
         if (kill_them) kill(pid, SIGKILL);
     }
