@@ -1,0 +1,205 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Threading;
+using Xunit;
+
+/// <summary>
+/// The service (PelbeVik.exe and its Engine) as a user meets it: started in a home of its own with
+/// the radio stand-in's spots, a client of the project's own (bin/EngineClient.exe, BelraBex in
+/// another process) giving commands and reading the service's messages and values, the test sites
+/// of CfgParams.xml served here.
+/// </summary>
+[Collection("Handheld")]
+public class EngineTests : IDisposable
+{
+    const string OriginalList = "OldOpen\t\n";
+    readonly string m_Home = Programs.NewHome();
+    readonly string m_Device;
+    readonly string m_CfgFile = Path.Combine(Programs.Bin, "CfgParams.xml");
+    readonly string m_CfgBefore;
+    readonly HttpListener m_Site = new HttpListener();
+    readonly List<string> m_Lines = new List<string>();
+    Process m_Service;
+    Process m_Client;
+
+    public EngineTests()
+    {
+        m_Device = Path.Combine(m_Home, ".handheld");
+        Directory.CreateDirectory(m_Device);
+        File.WriteAllText(Path.Combine(m_Device, "spots.txt"),
+            "HomeNet, 00-11-22-33-44-01, -45, WPA, secret123, 0\nCafe, 00-11-22-33-44-02, -62, open, , 0\n" +
+            "Library, 00-11-22-33-44-03, -55, open, , 0\nOffice, 00-11-22-33-44-04, -70, WEP, abcde, 0\n");
+        File.WriteAllText(Path.Combine(m_Device, "preferred.txt"), OriginalList);
+        // The EULA was accepted; the service starts in manual mode.
+        SetReg("telterex", "EulaShown", 1);
+        SetReg("pelbevik", "AutuMode", 0);
+
+        string site = string.Format("http://127.0.0.1:{0}/", Programs.FreePort());
+        m_Site.Prefixes.Add(site);
+        m_Site.Start();
+        Thread server = new Thread(delegate()
+        {
+            try
+            {
+                while (true)
+                {
+                    m_Site.GetContext().Response.Close();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        });
+        server.IsBackground = true;
+        server.Start();
+        m_CfgBefore = File.Exists(m_CfgFile) ? File.ReadAllText(m_CfgFile) : null;
+        File.WriteAllText(m_CfgFile, string.Format("<InitCfg><m_CnnWebSite>{0}</m_CnnWebSite><m_BbcWebSite>{0}</m_BbcWebSite></InitCfg>", site));
+
+        m_Service = Programs.Start("PelbeVik.exe", "", m_Home);
+        ProcessStartInfo client = new ProcessStartInfo("mono", "\"" + Path.Combine(Programs.Bin, "EngineClient.exe") + "\"");
+        client.UseShellExecute = false;
+        client.RedirectStandardInput = true;
+        client.RedirectStandardOutput = true;
+        client.WorkingDirectory = Programs.Bin;
+        client.EnvironmentVariables["HOME"] = m_Home;
+        client.EnvironmentVariables["MONO_IOMAP"] = "all";
+        client.EnvironmentVariables.Remove("HANDHELD_DIR");
+        m_Client = Process.Start(client);
+        m_Client.OutputDataReceived += delegate(object _S, DataReceivedEventArgs _E)
+        {
+            lock (m_Lines)
+            {
+                m_Lines.Add(_E.Data);
+                Monitor.PulseAll(m_Lines);
+            }
+        };
+        m_Client.BeginOutputReadLine();
+        WaitFor("ready");
+    }
+
+    public void Dispose()
+    {
+        // The service, the client and the watchdog the client started all run with this home.
+        foreach (string dir in Directory.GetDirectories("/proc"))
+        {
+            try
+            {
+                // A process that ended (a zombie) has no command line and no environment to read.
+                if (File.ReadAllText(Path.Combine(dir, "cmdline")).Length > 0 &&
+                    File.ReadAllText(Path.Combine(dir, "environ")).Contains("HOME=" + m_Home + "\0"))
+                {
+                    Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+        m_Site.Stop();
+        if (m_CfgBefore != null)
+        {
+            File.WriteAllText(m_CfgFile, m_CfgBefore);
+        }
+        else
+        {
+            File.Delete(m_CfgFile);
+        }
+    }
+
+    [Fact]
+    public void AutoModeConnectsToTheBestOpenSpotAndTellsTheClient()
+    {
+        Send("auto");
+        WaitFor("WiFiConnect");
+        Assert.Equal(new[] { "TryingToConnect Library", "WiFiAssociated Library", "VerifyingAP Library", "WiFiConnect" },
+            m_Lines.GetRange(m_Lines.IndexOf("TryingToConnect Library"), 4));
+
+        Send("values");
+        Assert.EndsWith("Adapter=WLAN1 00-0C-29-00-00-01 Total=4 Open=2 Locked=2 CP=0 Verified=1 Connected=Library", WaitFor("values"));
+        Send("lists");
+        WaitFor("  Office locked");
+        Assert.Equal(new[] { "ConList", "  Cafe open", "  Library open verified", "LockedList", "  HomeNet locked", "  Office locked" },
+            m_Lines.GetRange(m_Lines.IndexOf("ConList"), 6));
+    }
+
+    [Fact]
+    public void ManualConnectWithAKeyThenQuitPutsTheOriginalListBack()
+    {
+        Process second = Programs.Start("PelbeVik.exe", "", m_Home);
+        Assert.True(second.WaitForExit(20000), "a second copy ends at once");
+
+        Send("connect 00-11-22-33-44-01 wrong");
+        WaitFor("ManualConFailed HomeNet");
+        Send("connect 00-11-22-33-44-01 secret123");
+        WaitFor("ManualConnectDone");
+        Assert.Equal("HomeNet\tsecret123\nOldOpen\t\n", Preferred());
+
+        Send("quit");
+        WaitFor("ServiceTerminated");
+        Assert.True(m_Service.WaitForExit(20000));
+        Assert.Equal(OriginalList, Preferred());
+    }
+
+    [Fact]
+    public void UninstallPutsTheListBackAndRemovesTheSettings()
+    {
+        Send("connect 00-11-22-33-44-01 secret123");
+        WaitFor("ManualConnectDone");
+        // The service ends without restoring the list (killed), as when the device is switched off.
+        m_Service.Kill();
+        Assert.True(m_Service.WaitForExit(20000));
+
+        Process uninstall = Programs.Start("Uninstall.exe", "", m_Home);
+        Assert.True(uninstall.WaitForExit(30000));
+        Assert.Equal(OriginalList, Preferred());
+        Assert.False(Directory.Exists(Path.Combine(m_Home, ".mono/registry/CurrentUser/software/pelbevik")));
+        Assert.False(Directory.Exists(Path.Combine(m_Home, ".mono/registry/CurrentUser/software/telterex")));
+        Assert.False(Directory.Exists(Path.Combine(m_Home, ".config/TelteRex/PrefSpots")));
+    }
+
+    string Preferred()
+    {
+        return File.ReadAllText(Path.Combine(m_Device, "preferred.txt"));
+    }
+
+    void SetReg(string _Key, string _Name, int _Value)
+    {
+        string dir = Path.Combine(m_Home, ".mono/registry/CurrentUser/software", _Key);
+        Directory.CreateDirectory(dir);
+        File.WriteAllText(Path.Combine(dir, "values.xml"),
+            string.Format("<values><value name=\"{0}\" type=\"int\">{1}</value></values>", _Name, _Value));
+    }
+
+    void Send(string _Command)
+    {
+        m_Client.StandardInput.WriteLine(_Command);
+        m_Client.StandardInput.Flush();
+    }
+
+    /// <summary>
+    /// The first line of the client that starts with _Start, waiting up to 30 s for it.
+    /// </summary>
+    string WaitFor(string _Start)
+    {
+        DateTime end = DateTime.Now.AddSeconds(30);
+        lock (m_Lines)
+        {
+            while (true)
+            {
+                string line = m_Lines.Find(delegate(string _L) { return _L != null && _L.StartsWith(_Start); });
+                if (line != null)
+                {
+                    return line;
+                }
+                if (DateTime.Now > end)
+                {
+                    throw new TimeoutException(_Start + " did not come; client said: " + string.Join(" | ", m_Lines.ToArray()));
+                }
+                Monitor.Wait(m_Lines, 200);
+            }
+        }
+    }
+}
