@@ -200,7 +200,7 @@ namespace FenneTia
 
         /// <summary>
         /// A lost association is a disconnect; one the service did not make (a run before this one)
-        /// is taken as the connection.
+        /// is taken as the connection, its Internet checked.
         /// </summary>
         private void CheckAssociation()
         {
@@ -215,6 +215,11 @@ namespace FenneTia
             }
             if (assoc.Length > 0)
             {
+                APInfo ap = Engine.APListMan.FindAPInList(WiFiImpl.GetAssociatedMacAddr());
+                if (ap != null)
+                {
+                    ap.Verified = Engine.WiFiMan.TestInternet();
+                }
                 Connected(assoc);
             }
         }
