@@ -91,7 +91,7 @@ namespace OneTouch
         /// </summary>
         private void SetActiveBtn(int btnIdx)
         {
-            DirectoryInfo currLinkInfo = new DirectoryInfo(Path.Combine("\\Application Data\\TelteRex\\links", btnIdx.ToString()));
+            DirectoryInfo currLinkInfo = new DirectoryInfo(Path.Combine(Util.BaseParams.InitCfg.OneTouchLinksFolder, btnIdx.ToString()));
 
             try { currLinkInfo.Delete(true); }
             catch { }

@@ -102,7 +102,7 @@ namespace OneTouch
 			_Panel.Location = new System.Drawing.Point(this.ButtonClose.Left, this.ButtonClose.Bottom + 10);
 			// Panels fill the area below the top buttons, from the Close button's left edge to the
 			// Edit button's right edge.
-			_Panel.Size = new System.Drawing.Size(this.ButtonEdit.Right - this.ButtonClose.Left + 1, this.Height - this.ButtonClose.Bottom - 15);
+			_Panel.Size = new System.Drawing.Size(this.ButtonEdit.Right - this.ButtonClose.Left + 1, this.ClientSize.Height - this.ButtonClose.Bottom - 15);
 			_Panel.Visible = false;
 			this.Controls.Add(_Panel);
 		}

@@ -83,7 +83,7 @@ namespace OneTouch
             InitializeComponent();
 
             // Only the top level is read now. Subfolders are read when they are expanded.
-            m_root.FullPath = @"\Windows\Favorites";
+            m_root.FullPath = OpenNETCF.Environment2.GetFolderPath(OpenNETCF.Environment2.SpecialFolder.Favorites);
             m_root.ImageIndex = 0;
             m_FavoritesTree.Nodes.Add(m_root);
 
@@ -579,12 +579,12 @@ namespace OneTouch
                 }
                 else
                 {
-                    // Only checks the name for validity. The name kept is the unfiltered text, and
-                    // an unusable name falls back to "Link".
+                    // The name keeps the text with its invalid file characters replaced, and an
+                    // unusable name falls back to "Link".
                     string strVal = Globals.RemoveInvalidFileChars(TextBoxUrlName.Text);
                     if (strVal != string.Empty)
                     {
-                        m_UrlName = TextBoxUrlName.Text;
+                        m_UrlName = strVal;
                     }
                     else
                     {

@@ -33,13 +33,15 @@ namespace OneTouch
             // Keeps the focused row selected across the rebuild, since BuildOneTouchForm clears
             // all items; falls back to row 0.
             ListViewItem FocusedItem = AppsListView.FocusedItem;
+            // The row is read before the rebuild: a removed item has no index.
+            int focusedIdx = (FocusedItem != null) ? FocusedItem.Index : 0;
             ControlForm.BuildOneTouchForm(AppsListView);
             if (FocusedItem == null) {
                 if (this.AppsListView.Items.Count > 0) {
                     this.AppsListView.Items[0].Selected = true;
                 }
             } else {
-                this.AppsListView.Items[FocusedItem.Index].Selected = true;
+                this.AppsListView.Items[focusedIdx].Selected = true;
             }
         }
 
