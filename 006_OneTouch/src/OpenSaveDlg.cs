@@ -117,6 +117,10 @@ namespace OneTouch
             // Layout stays suspended until the worker sends its null end marker through
             // AddObjectToListFunc.
             m_AppsList.SuspendLayout();
+            // The worker invokes onto this control, so its window must exist before the worker
+            // starts (the handheld made it with the control).
+            if (!IsHandleCreated)
+                CreateHandle();
             Thread.Sleep(250);
             // The list is filled on a worker thread. Items reach the list through Invoke, on the
             // UI thread.
