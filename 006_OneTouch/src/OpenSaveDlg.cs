@@ -83,7 +83,7 @@ namespace OneTouch
             InitializeComponent();
 
             // Only the top level is read now. Subfolders are read when they are expanded.
-            m_root.FullPath = @"\Windows\Favorites";
+            m_root.FullPath = OpenNETCF.Environment2.GetFolderPath(OpenNETCF.Environment2.SpecialFolder.Favorites);
             m_root.ImageIndex = 0;
             m_FavoritesTree.Nodes.Add(m_root);
 
@@ -117,6 +117,10 @@ namespace OneTouch
             // Layout stays suspended until the worker sends its null end marker through
             // AddObjectToListFunc.
             m_AppsList.SuspendLayout();
+            // The worker invokes onto this control, so its window must exist before the worker
+            // starts (the handheld made it with the control).
+            if (!IsHandleCreated)
+                CreateHandle();
             Thread.Sleep(250);
             // The list is filled on a worker thread. Items reach the list through Invoke, on the
             // UI thread.
@@ -579,12 +583,12 @@ namespace OneTouch
                 }
                 else
                 {
-                    // Only checks the name for validity. The name kept is the unfiltered text, and
-                    // an unusable name falls back to "Link".
+                    // The name keeps the text with its invalid file characters replaced, and an
+                    // unusable name falls back to "Link".
                     string strVal = Globals.RemoveInvalidFileChars(TextBoxUrlName.Text);
                     if (strVal != string.Empty)
                     {
-                        m_UrlName = TextBoxUrlName.Text;
+                        m_UrlName = strVal;
                     }
                     else
                     {
