@@ -8,6 +8,9 @@ using System.Diagnostics;
 using BelraBex;
 using Util;
 using Prot.Enums;
+using SolleRio;
+using ScanUpdatedInvoker = SolleRio.NullParameterInvoker;
+using CacheUpdatedInvoker = SolleRio.NullParameterInvoker;
 
 
 namespace DorneTro

@@ -6,10 +6,10 @@ namespace SolleRio
     /// Delegate shapes for calls that pass one value, or none.
     /// </summary>
     internal delegate void StringParameterInvoker(String _SSID);
-    internal delegate void NullParameterInvoker();
-    internal delegate void ClientRegResInvoker(Boolean _Success);
-    internal delegate void SrvLoginResInvoker(Prot.Enums.ECStatus _Status);
-    internal delegate void SrvTopologyResInvoker(Int16 NumUsrsOnSpot);
+    public delegate void NullParameterInvoker();
+    public delegate void ClientRegResInvoker(Boolean _Success);
+    public delegate void SrvLoginResInvoker(Prot.Enums.ECStatus _Status);
+    public delegate void SrvTopologyResInvoker(Int16 NumUsrsOnSpot);
 
 
     /// <summary>
