@@ -19,7 +19,7 @@ namespace TelteRex
 			try
 			{
 				Util.MsgBox.ModuleName = "TelteRex";
-				Log.Open(true, new DemiNotif(), Util.LogType.MainGUI);
+				Log.Open(true, new ServiceNotifier(), Util.LogType.MainGUI);
 
 				System.Windows.Forms.Application.Run( new TelteRexSmrtPhnFrm() );
 			}

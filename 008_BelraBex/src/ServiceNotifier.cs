@@ -8,7 +8,7 @@ namespace BelraBex
     /// 1. generate an event. 
     /// 2. Call a static method. e.g. ServiceNotifier.QuitService().
     /// </summary>
-    public class ServiceNotifier
+    public class ServiceNotifier : Util.ILogEvents
     {
         #region Member variables
         public static IntPtr HWND_BROADCAST = (IntPtr)0xFFFF;
@@ -134,6 +134,14 @@ namespace BelraBex
         public static void NotifyService(EClientMessages _ClientMessage)
         {
             PostMessage(m_ServiceHWND, (uint)_ClientMessage, IntPtr.Zero, 0);
+        }
+
+        /// <summary>
+        /// A line was added to this client's log: debug clients (DorneTro) read it.
+        /// </summary>
+        public void DebugLogAdded(Util.LogType _LogType)
+        {
+            PostMessage(HWND_BROADCAST, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_DEBUG_LOG_MSG, IntPtr.Zero, (byte)_LogType);
         }
         #endregion
     }

@@ -12,10 +12,12 @@ namespace DorneTro
 	public class CacheTab : IWiFiListUpdater
 	{
 		ListView m_ListView;
+		bool m_UpdatePending;
 
 		public CacheTab()
 		{
 			m_ListView = TelteRexApp.m_DorneTroForm.CacheListView;
+			m_ListView.VisibleChanged += new EventHandler(OnVisibleChanged);
 		}
 
 		public void FormLoading()
@@ -28,6 +30,13 @@ namespace DorneTro
 		/// </summary>
 		public void Update()
 		{
+			// Under Mono a list view whose items change while it is hidden loses its column
+			// headers, so a hidden list is read when its page shows.
+			m_UpdatePending = !m_ListView.Visible;
+			if (m_UpdatePending)
+			{
+				return;
+			}
 			m_ListView.BeginUpdate();
 			ClearList();
 			ServiceQuery.ReadConnectList(this);
@@ -42,6 +51,14 @@ namespace DorneTro
 		{
 			ClearList();
 			ServiceNotifier.ClearCache();
+		}
+
+		void OnVisibleChanged(object sender, EventArgs e)
+		{
+			if (m_ListView.Visible && m_UpdatePending)
+			{
+				Update();
+			}
 		}
 
 		#region IWiFiListUpdater

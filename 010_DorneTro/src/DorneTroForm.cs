@@ -397,6 +397,8 @@ namespace DorneTro
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(240, 294);
+            // The lists' font for every control: a button 20 pixels high shows no text in a larger one.
+            this.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
             this.Controls.Add(this.TabControl);
             this.KeyPreview = true;
             this.Name = "DorneTroForm";
@@ -415,6 +417,7 @@ namespace DorneTro
 
         public void ScanUpdated()
         {
+            Invoke(m_ScanUpdatedFunc, new object[] { });
         }
 
 
