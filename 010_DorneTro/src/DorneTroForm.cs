@@ -8,6 +8,9 @@ using System.Diagnostics;
 using BelraBex;
 using Util;
 using Prot.Enums;
+using SolleRio;
+using ScanUpdatedInvoker = SolleRio.NullParameterInvoker;
+using CacheUpdatedInvoker = SolleRio.NullParameterInvoker;
 
 
 namespace DorneTro
@@ -394,6 +397,8 @@ namespace DorneTro
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
             this.AutoScroll = true;
             this.ClientSize = new System.Drawing.Size(240, 294);
+            // The lists' font for every control: a button 20 pixels high shows no text in a larger one.
+            this.Font = new System.Drawing.Font("Tahoma", 8F, System.Drawing.FontStyle.Regular);
             this.Controls.Add(this.TabControl);
             this.KeyPreview = true;
             this.Name = "DorneTroForm";
@@ -412,6 +417,7 @@ namespace DorneTro
 
         public void ScanUpdated()
         {
+            Invoke(m_ScanUpdatedFunc, new object[] { });
         }
 
 
