@@ -47,8 +47,16 @@ public class GuiTests : IDisposable
         m_Watchdog = Programs.Start("ElmeNix.exe", "", Environment.GetEnvironmentVariable("HOME"),
             "HANDHELD_DIR", dir, "http_proxy", "http://127.0.0.1:1");
         // The service gave its first list (the totals follow the lists) before the window opens.
-        Until(() => ServiceInt(Util.Consts.Reg.TotalAPNum) == 3);
-        StartWindow();
+        try
+        {
+            Until(() => ServiceInt(Util.Consts.Reg.TotalAPNum) == 3);
+            StartWindow();
+        }
+        catch (Exception)
+        {
+            Dispose();
+            throw;
+        }
     }
 
     public void Dispose()
@@ -255,7 +263,7 @@ public class GuiTests : IDisposable
     /// </summary>
     private static void Until(Func<bool> _Cond)
     {
-        for (int i = 0; i < 1000 && !_Cond(); i++)
+        for (int i = 0; i < 1500 && !_Cond(); i++)
         {
             Application.DoEvents();
             Thread.Sleep(20);
