@@ -5,11 +5,17 @@
 // process id, so a broadcast finds every window. A datagram is three little-endian 64-bit numbers:
 // Msg, WParam, LParam. A background thread receives them and hands each to the thread that made
 // the window, where WndProc runs when that thread pumps (Application.Run or Application.DoEvents).
+// The shell's WM_NOTIFY (stubs/Tray) carries its NMSHN as data instead: after the three numbers
+// come idFrom, code and lParam (64-bit) and the link's UTF-16 text; this window builds the NMSHN
+// (hwndFrom, idFrom, code, lParam, dwReturn, then the link pointer in the first 32-bit half of the
+// union) in its own memory, passes its address as LParam and frees it after WndProc. The link text
+// lies below 2 GB, where the handheld's 32-bit pointers reach.
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -19,8 +25,16 @@ namespace Microsoft.WindowsCE.Forms
     {
         private const int HWND_BROADCAST = 0xFFFF;
         private const int PACKET_SIZE = 24;
+        private const int NOTIFY_SIZE = 48;
+        private const int WM_NOTIFY = 0x004E;
 
-        private delegate void DeliverInvoker(Message _Msg);
+        private delegate void DeliverInvoker(Message _Msg, byte[] _Notify);
+
+        [DllImport("libc")]
+        private static extern IntPtr mmap(IntPtr _Addr, UIntPtr _Length, int _Prot, int _Flags, int _Fd, IntPtr _Offset);
+
+        [DllImport("libc")]
+        private static extern int munmap(IntPtr _Addr, UIntPtr _Length);
 
         private Socket m_Socket;
         private Control m_Owner;
@@ -85,7 +99,7 @@ namespace Microsoft.WindowsCE.Forms
 
         private void Receive()
         {
-            byte[] packet = new byte[PACKET_SIZE];
+            byte[] packet = new byte[65536];
             while (!m_Disposed)
             {
                 int length;
@@ -97,15 +111,21 @@ namespace Microsoft.WindowsCE.Forms
                 {
                     return;
                 }
-                if (PACKET_SIZE != length || m_Disposed)
+                if ((PACKET_SIZE != length && length < NOTIFY_SIZE) || m_Disposed)
                 {
                     continue;
                 }
                 Message msg = Message.Create(m_Hwnd, (int)BitConverter.ToInt64(packet, 0),
                     (IntPtr)BitConverter.ToInt64(packet, 8), (IntPtr)BitConverter.ToInt64(packet, 16));
+                byte[] notify = null;
+                if (length >= NOTIFY_SIZE && WM_NOTIFY == msg.Msg)
+                {
+                    notify = new byte[length - PACKET_SIZE];
+                    Array.Copy(packet, PACKET_SIZE, notify, 0, notify.Length);
+                }
                 try
                 {
-                    m_Owner.BeginInvoke(new DeliverInvoker(Deliver), msg);
+                    m_Owner.BeginInvoke(new DeliverInvoker(Deliver), msg, notify);
                 }
                 catch (Exception)
                 {
@@ -114,12 +134,64 @@ namespace Microsoft.WindowsCE.Forms
             }
         }
 
-        private void Deliver(Message _Msg)
+        private void Deliver(Message _Msg, byte[] _Notify)
         {
-            if (!m_Disposed)
+            if (m_Disposed)
+            {
+                return;
+            }
+            if (null == _Notify)
             {
                 WndProc(ref _Msg);
+                return;
             }
+            int ptr = IntPtr.Size;
+            IntPtr nmshn = Marshal.AllocHGlobal(ptr + 24);
+            int linkSize = _Notify.Length - 24 + 2;
+            IntPtr link = LowAlloc(linkSize);
+            try
+            {
+                Marshal.WriteIntPtr(nmshn, IntPtr.Zero);
+                Marshal.WriteInt32(nmshn, ptr, (int)BitConverter.ToInt64(_Notify, 0));
+                Marshal.WriteInt32(nmshn, ptr + 4, (int)BitConverter.ToInt64(_Notify, 8));
+                Marshal.WriteInt32(nmshn, ptr + 8, (int)BitConverter.ToInt64(_Notify, 16));
+                Marshal.WriteInt32(nmshn, ptr + 12, 0);
+                Marshal.WriteInt32(nmshn, ptr + 16, (int)(long)link);
+                Marshal.WriteInt32(nmshn, ptr + 20, 0);
+                if (IntPtr.Zero != link)
+                {
+                    Marshal.Copy(_Notify, 24, link, linkSize - 2);
+                    Marshal.WriteInt16(link, linkSize - 2, 0);
+                }
+                _Msg.LParam = nmshn;
+                WndProc(ref _Msg);
+            }
+            finally
+            {
+                Marshal.FreeHGlobal(nmshn);
+                if (IntPtr.Zero != link)
+                {
+                    munmap(link, (UIntPtr)(ulong)linkSize);
+                }
+            }
+        }
+
+        /// <summary>Memory below 2 GB (read and write, private), or IntPtr.Zero.</summary>
+        private static IntPtr LowAlloc(int _Size)
+        {
+            for (long hint = 0x10000000; hint < 0x70000000; hint += 0x01000000)
+            {
+                IntPtr p = mmap((IntPtr)hint, (UIntPtr)(ulong)_Size, 3, 0x22, -1, IntPtr.Zero);
+                if ((long)p > 0 && (long)p + _Size < 0x7FFFFFFF)
+                {
+                    return p;
+                }
+                if ((long)p != -1)
+                {
+                    munmap(p, (UIntPtr)(ulong)_Size);
+                }
+            }
+            return IntPtr.Zero;
         }
     }
 }
