@@ -171,7 +171,9 @@ namespace FenneTia
 
         /// <summary>
         /// Writes a value of HKCU\Software\PelbeVik. The key is opened for each write and closed,
-        /// so a client's writes in between are kept.
+        /// so a client's writes in between are kept. Mono rewrites the key's file in place: when
+        /// the file was read while another process rewrote it, the values this process wrote
+        /// before are written again with it.
         /// </summary>
         internal static void SetReg(string _Name, object _Value)
         {
@@ -183,16 +185,24 @@ namespace FenneTia
                     return;
                 }
                 m_RegValues[_Name] = _Value;
-                RegKey key = new RegKey(Registry.CurrentUser, Consts.Reg.GloabalServiceKey, true);
-                if (_Value is int)
+                try
                 {
-                    key.Set(_Name, (int)_Value);
+                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Consts.Reg.GloabalServiceKey))
+                    {
+                        foreach (KeyValuePair<string, object> val in m_RegValues)
+                        {
+                            if ((val.Key == _Name) || !val.Value.Equals(key.GetValue(val.Key)))
+                            {
+                                key.SetValue(val.Key, val.Value, (val.Value is int) ? RegistryValueKind.DWord : RegistryValueKind.String);
+                            }
+                        }
+                        key.Flush();
+                    }
                 }
-                else
+                catch (Exception e)
                 {
-                    key.Set(_Name, (string)_Value);
+                    Log.EngineLog(true, "!*Can't set {0}: {1}", _Name, e.Message);
                 }
-                key.Close();
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Microsoft.Win32;
 
 namespace BelraBex
@@ -23,18 +24,37 @@ namespace BelraBex
 
         public string GetStr(string _ValueStr, string _DefVal)
         {
-            Util.RegKey Key = new Util.RegKey(m_Hive, m_KeyPath, m_WriteAble);
-            string Val = Key.GetStr(_ValueStr, _DefVal);
-            Key.Close();
-            return Val;
+            return Read(_ValueStr, _DefVal) as string;
         }
 
         public int GetInt(string _ValueStr, int _DefVal)
         {
-            Util.RegKey Key = new Util.RegKey(m_Hive, m_KeyPath, m_WriteAble);
-            int Val = Key.GetInt(_ValueStr, _DefVal);
-            Key.Close();
-            return Val;
+            return (int)Read(_ValueStr, _DefVal);
+        }
+
+        /// <summary>
+        /// Mono rewrites the key's file in place: a read while the service writes finds no values,
+        /// and is made again.
+        /// </summary>
+        private object Read(string _ValueStr, object _DefVal)
+        {
+            for (int i = 0; i < 20; i++)
+            {
+                RegistryKey key = m_WriteAble ? m_Hive.CreateSubKey(m_KeyPath) : m_Hive.OpenSubKey(m_KeyPath);
+                if (key == null)
+                {
+                    break;
+                }
+                int count = key.ValueCount;
+                object val = key.GetValue(_ValueStr, _DefVal);
+                key.Close();
+                if (count > 0)
+                {
+                    return val;
+                }
+                Thread.Sleep(10);
+            }
+            return _DefVal;
         }
 
         /// <summary>
