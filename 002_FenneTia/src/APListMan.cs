@@ -206,11 +206,6 @@ namespace FenneTia
             return false;
         }
 
-        internal APInfo FindBySsid(string _Ssid)
-        {
-            return m_APList.FindBySsid(_Ssid) as APInfo;
-        }
-
         /// <summary>
         /// True when a spot of this name is kept with this key.
         /// </summary>
