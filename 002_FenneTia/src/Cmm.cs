@@ -49,14 +49,6 @@ namespace FenneTia
             SignalPendingReq();
         }
 
-        protected override void AddMsgLogic(object _MsgObj)
-        {
-            if (!m_MsgQueue.Contains(_MsgObj))
-            {
-                m_MsgQueue.Enqueue(_MsgObj);
-            }
-        }
-
         protected override void ProcessMsg()
         {
             while (m_MsgQueue.Count > 0 && !IsStopping)
