@@ -144,6 +144,25 @@ public class EngineTests : IDisposable
     }
 
     [Fact]
+    public void ARunAfterAKilledOneStillRestoresTheFirstOriginalList()
+    {
+        Send("connect 00-11-22-33-44-01 secret123");
+        WaitFor("ManualConnectDone");
+        m_Service.Kill();
+        Assert.True(m_Service.WaitForExit(20000));
+
+        // As the watchdog does: the next run finds the list the killed one changed.
+        m_Service = Programs.Start("PelbeVik.exe", "", m_Home);
+        for (int i = 0; i < 30 && !m_Service.HasExited; i++)
+        {
+            Send("quit");
+            m_Service.WaitForExit(1000);
+        }
+        Assert.True(m_Service.HasExited);
+        Assert.Equal(OriginalList, Preferred());
+    }
+
+    [Fact]
     public void UninstallPutsTheListBackAndRemovesTheSettings()
     {
         Send("connect 00-11-22-33-44-01 secret123");
