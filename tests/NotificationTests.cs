@@ -5,8 +5,11 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
+using BelraBex;
 using CalnoLia.Notification;
 using Microsoft.WindowsCE.Forms;
+using PelnoDor;
+using SolleRio;
 using Xunit;
 
 /// <summary>
@@ -68,10 +71,79 @@ public class NotificationTests
 
     static void Pump(Func<bool> _Done)
     {
-        for (int i = 0; i < 100 && !_Done(); i++)
+        for (int i = 0; i < 1200 && !_Done(); i++)
         {
             Application.DoEvents();
             Thread.Sleep(50);
+        }
+    }
+
+    /// <summary>
+    /// The main window with the real service (run by its watchdog, in manual mode, its Internet
+    /// check going to a closed port): the spot it joined leaves the radio's range, and the
+    /// bubble's Auto key puts the service in automatic mode.
+    /// </summary>
+    [Fact]
+    public void LostSpotBubbleAutoKeyPutsTheServiceInAutoMode()
+    {
+        string dir = Handheld.DeviceState.Folder;
+        string spots = Path.Combine(dir, "spots.txt");
+        File.WriteAllText(spots, "Harbour, 02-47-55-49-00-01, -45, open, , 0\nQuay, 02-47-55-49-00-03, -60, open, , 0\n");
+        Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\PelbeVik", false);
+        Util.RegKey key = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
+        key.Set(Util.Consts.Reg.AutuMode, 0);
+        key.Close();
+        key = new Util.RegKey();
+        key.Set("EulaShown", true);
+        key.Close();
+        Process watchdog = Programs.Start("ElmeNix.exe", "", Environment.GetEnvironmentVariable("HOME"),
+            "HANDHELD_DIR", dir, "http_proxy", "http://127.0.0.1:1");
+        try
+        {
+            Pump(delegate
+            {
+                Util.RegKey values = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", false);
+                int found = values.GetInt(Util.Consts.Reg.TotalAPNum, 0);
+                values.Close();
+                return 2 == found;
+            });
+            new TelteRexSmrtPhnFrm().Show();
+            TelteRexFormLogic logic = TelteRexFormLogic.UnqInst;
+            // The window knows the service's window (the service answered its broadcast).
+            System.Reflection.FieldInfo service = typeof(ServiceNotifier).GetField("m_ServiceHWND", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+            Pump(() => logic.APListView.Items.Count == 2 && File.Exists(Path.Combine(dir, "windows", service.GetValue(null).ToString())));
+            foreach (ListViewItem row in logic.APListView.Items)
+            {
+                row.Selected = row.SubItems[1].Text == "Harbour";
+            }
+            logic.OnConnect();
+            Pump(() => ServiceQuery.ConnectedSSID == "Harbour" && logic.APListView.Items[0].SubItems[1].Text == "Harbour");
+
+            File.WriteAllText(spots, "Quay, 02-47-55-49-00-03, -60, open, , 0\n");
+            Pump(() => File.Exists(Path.Combine(dir, "tray/1")));
+            Assert.Contains("The connection to Harbour was lost.", Tray("list"));
+            Tray("press", "1", "left");
+            Pump(() => ServiceQuery.IsAutoMode);
+            Assert.True(ServiceQuery.IsAutoMode);
+            logic.OnQuit(null, EventArgs.Empty);
+            Assert.True(watchdog.WaitForExit(15000));
+        }
+        finally
+        {
+            Programs.Kill(watchdog);
+            foreach (Process p in Process.GetProcesses())
+            {
+                try
+                {
+                    if (File.ReadAllText("/proc/" + p.Id + "/environ").Contains(dir))
+                    {
+                        Programs.Kill(p);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
         }
     }
 
