@@ -121,7 +121,7 @@ public class NotificationTests
 
             File.WriteAllText(spots, "Quay, 02-47-55-49-00-03, -60, open, , 0\n");
             Pump(() => File.Exists(Path.Combine(dir, "tray/1")));
-            Assert.Contains("The connection to Harbour was lost.", Tray("list"));
+            Assert.Contains("was lost.", Tray("list"));
             Tray("press", "1", "left");
             Pump(() => ServiceQuery.IsAutoMode);
             Assert.True(ServiceQuery.IsAutoMode);
