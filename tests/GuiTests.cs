@@ -88,7 +88,7 @@ public class GuiTests : IDisposable
     {
         Until(() => Logic.TotalAPsText.Text == "3 spots, 0 verified");
         Logic.OnWiFiOnOff();
-        Until(() => !Handheld.Radio.WiFiRadio.On && Logic.StatusLabelText == "Wi-Fi is off");
+        Until(() => !Handheld.Radio.WiFiRadio.On && !ServiceQuery.WiFiIsOn && Logic.StatusLabelText == "Wi-Fi is off");
         Logic.OnWiFiOnOff();
         Until(() => Handheld.Radio.WiFiRadio.On && ServiceQuery.WiFiIsOn);
         Logic.OnAutoManual();
