@@ -189,6 +189,41 @@ namespace FenneTia
         }
 
         /// <summary>
+        /// The spots in range at the last scan.
+        /// </summary>
+        internal List<APInfo> GetSeen()
+        {
+            List<APInfo> res = new List<APInfo>();
+            lock (m_APList)
+            {
+                foreach (APInfo ap in m_APList)
+                {
+                    if (ap.Seen)
+                    {
+                        res.Add(ap);
+                    }
+                }
+            }
+            return res;
+        }
+
+        /// <summary>
+        /// A spot's verified or captive-portal state changed (the server's topology): a spot learnt
+        /// so is kept in the cache; the caller rebuilds the lists once for all.
+        /// </summary>
+        public void APStateChangedNoRebuild(APInfo _AP)
+        {
+            lock (m_APList)
+            {
+                if (_AP.Verified || _AP.IsCP)
+                {
+                    _AP.IsCached = true;
+                }
+            }
+            Log.EngineLog("{0}: {1}{2}", _AP.Name, _AP.Verified ? "verified" : "not verified", _AP.IsCP ? ", captive portal" : "");
+        }
+
+        /// <summary>
         /// True when a spot in range is a captive portal.
         /// </summary>
         internal bool SeesCP()

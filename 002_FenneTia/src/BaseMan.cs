@@ -49,9 +49,9 @@ namespace FenneTia
 
         /// <summary>
         /// Starts the manager's thread, which handles what was queued before; it waits for a message
-        /// or EventWaitTimeOut first.
+        /// or EventWaitTimeOut first. The Engine starts its managers (Cmm.StartCMM).
         /// </summary>
-        protected virtual void Start()
+        protected internal virtual void Start()
         {
             m_StopReq = false;
             m_Thread = Globals.StartThread(new ThreadStart(Run), GetType().Name);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Threading;
 using Microsoft.WindowsMobile.Status;
 using BelraBex;
@@ -12,7 +13,8 @@ namespace FenneTia
     /// The connection manager, on its own thread: handles the clients' Wi-Fi commands, scans every
     /// BaseParams.MinimumTimeBetweenScans ms while the radio is on, gives the list to the clients
     /// when it changed, follows the association, and in auto mode connects to the best spot it
-    /// may use, telling the clients each step.
+    /// may use, telling the clients each step. The server session (ServerMan) is active while the
+    /// device is on a spot; a downloaded update is told to the clients.
     /// </summary>
     public class Cmm : BaseMan
     {
@@ -30,6 +32,11 @@ namespace FenneTia
         /// The clients were told that auto mode found nothing to connect to, since the last new round.
         /// </summary>
         private bool m_NoSpotNotified = false;
+        /// <summary>
+        /// The ServerMan could not reach the server nor the test sites: the connection's Internet is
+        /// checked on this thread.
+        /// </summary>
+        private volatile bool m_CheckInternet = false;
         #endregion
 
         public Cmm()
@@ -45,6 +52,8 @@ namespace FenneTia
         public void StartCMM()
         {
             Log.EngineLog("CMM start, {0} mode", m_AutoMode ? "auto" : "manual");
+            // The server session first: a connection this thread finds activates it.
+            Engine.ServerMan.Start();
             Start();
             SignalPendingReq();
         }
@@ -59,6 +68,12 @@ namespace FenneTia
             {
                 return;
             }
+            if (m_CheckInternet)
+            {
+                m_CheckInternet = false;
+                CheckInternetLost();
+            }
+            NotifyUpdate();
 
             bool inCradle = SystemState.CradlePresent;
             if (inCradle && !m_InCradle)
@@ -125,6 +140,10 @@ namespace FenneTia
 
                 case EClientMessages.TELTEREX_CLIENT_MANUAL_CONNECT_MSG:
                     ManualConnect();
+                    break;
+
+                case EClientMessages.TELTEREX_CLIENT_SERVER_LOGIN_MSG:
+                    ServerLogin();
                     break;
 
                 case EClientMessages.TELTEREX_CLIENT_START_GPS_MSG:
@@ -223,6 +242,7 @@ namespace FenneTia
             m_NoSpotNotified = false;
             Engine.SetReg(Consts.Reg.ConSSID, _SSID);
             Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_WIFI_CONNECT_MSG);
+            Engine.ServerMan.SetActiveMode(EActiveMode.REGULAR, "Cmm");
         }
 
         private void Disconnected()
@@ -233,6 +253,7 @@ namespace FenneTia
                 m_ConnectedSSID = String.Empty;
                 Engine.SetReg(Consts.Reg.ConSSID, String.Empty);
                 Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_WIFI_DISCONNECT_MSG);
+                Engine.ServerMan.SetActiveMode(EActiveMode.NON_ACTIVE, "Cmm");
             }
         }
 
@@ -345,6 +366,83 @@ namespace FenneTia
                 Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_MANUAL_CONNECT_DONE_MSG);
             }
             return true;
+        }
+
+        /// <summary>
+        /// The account a client chose (UserName, UserPassword in the registry); no name is the guest.
+        /// </summary>
+        private void ServerLogin()
+        {
+            string name = Engine.GetRegStr(Consts.Reg.UserNameToCon);
+            string pswd = Engine.GetRegStr(Consts.Reg.UserPasswordToCon);
+            if (name.Length == 0)
+            {
+                name = BaseParams.InitCfg.GuestUserName;
+                pswd = BaseParams.InitCfg.GuestPswd;
+            }
+            Engine.ServerMan.LoginWithDifferentUser(name, pswd);
+        }
+
+        /// <summary>
+        /// The ServerMan ended a round with the server: after a topology (true) or a request that
+        /// failed (false).
+        /// </summary>
+        public void SignalServerCycleComplete(bool _Success)
+        {
+            Log.EngineLog("Server cycle {0}", _Success ? "complete" : "failed");
+        }
+
+        /// <summary>
+        /// The server was not reached and neither was a test site: the connection is checked again.
+        /// </summary>
+        public void CheckIfInternetLost()
+        {
+            m_CheckInternet = true;
+            SignalPendingReq();
+        }
+
+        /// <summary>
+        /// The spot the device is on gets its Internet state anew; auto mode leaves a spot without
+        /// Internet for the next one, a manual connection stays.
+        /// </summary>
+        private void CheckInternetLost()
+        {
+            APInfo ap = Engine.APListMan.FindAPInList(WiFiImpl.GetAssociatedMacAddr());
+            if (m_ConnectedSSID.Length == 0 || ap == null)
+            {
+                return;
+            }
+            WiFiMan.EInetState inet = Engine.WiFiMan.CheckInternet();
+            ap.Verified = (inet == WiFiMan.EInetState.Internet);
+            ap.IsCP = (inet == WiFiMan.EInetState.CaptivePortal);
+            if (m_AutoMode && !ap.Verified)
+            {
+                Log.EngineLog("Internet lost on {0}", ap.Name);
+                m_FailedSpots.Add(ap.MacAddrStr);
+                WiFiImpl.Disconnect();
+                Disconnected();
+            }
+            Engine.APListMan.Rebuild();
+        }
+
+        /// <summary>
+        /// An update the ServerMan downloaded into the install folder (BaseParams.Update) is told to
+        /// the clients, with its path (UpdatePath), then again each SecToShowNotif seconds until
+        /// this version runs.
+        /// </summary>
+        private void NotifyUpdate()
+        {
+            if (BaseParams.Update.UpdateComplete &&
+                BaseParams.Update.TelterexVer > Prot.Profs.Client.SWVersionAsUInt64 &&
+                (DateTime.Now - BaseParams.Update.LastNotifTime).TotalSeconds >= BaseParams.Update.SecToShowNotif)
+            {
+                BaseParams.Update.LastNotifTime = DateTime.Now;
+                BaseParams.Update.Save();
+                string path = Globals.TelteRexPath(Path.GetFileName(BaseParams.Update.Path));
+                Log.EngineLog("Update {0} ready: {1}", BaseParams.Update.TelterexVer, path);
+                Engine.SetReg(Consts.Reg.UpdatePath, path);
+                Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_VERSION_UPDATE);
+            }
         }
         #endregion
     }

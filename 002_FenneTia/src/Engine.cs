@@ -12,7 +12,8 @@ namespace FenneTia
     /// <summary>
     /// The service's core: finds the Wi-Fi adapter, keeps the OS's original preferred-networks
     /// list, owns the service's window (ServiceWindow), the access-point list (APListMan), the
-    /// connection manager's thread (Cmm) and the Internet check (WiFiMan). The state that clients
+    /// connection manager's thread (Cmm), the Internet check (WiFiMan) and the server session
+    /// (ServerMan, whose news ClientNotifier gives the clients). The state that clients
     /// read is written to HKCU\Software\PelbeVik (Consts.Reg) and to ConList/LockedList.
     /// </summary>
     public static class Engine
@@ -35,6 +36,8 @@ namespace FenneTia
         private static APListMan m_APListMan;
         private static Cmm m_Cmm;
         private static WiFiMan m_WiFiMan;
+        private static ServerMan m_ServerMan;
+        private static ClientNotifier m_ClientNotifier;
         private static List<APInfo> m_OriginalList;
         private static string m_AdapterName;
         private static volatile bool m_QuitService = false;
@@ -48,6 +51,7 @@ namespace FenneTia
         public static EngineStartErrors Start()
         {
             m_ServiceWindow = new ServiceWindow();
+            m_ClientNotifier = new ClientNotifier(m_ServiceWindow);
             Log.Open(true, m_ServiceWindow, LogType.Service);
             Log.Open(true, m_ServiceWindow, LogType.Server);
             Log.EngineLog("Engine start, ver {0}", BaseParams.SWVersion);
@@ -75,6 +79,7 @@ namespace FenneTia
 
             m_APListMan = new APListMan();
             m_WiFiMan = new WiFiMan();
+            m_ServerMan = new ServerMan();
             m_Cmm = new Cmm();
 
             m_ServiceWindow.BroadcastServiceUp();
@@ -86,6 +91,10 @@ namespace FenneTia
             if (m_Cmm != null)
             {
                 m_Cmm.StopMan(10000);
+            }
+            if (m_ServerMan != null)
+            {
+                m_ServerMan.StopMan(10000);
             }
             if (m_APListMan != null)
             {
@@ -307,6 +316,16 @@ namespace FenneTia
         public static WiFiMan WiFiMan
         {
             get { return m_WiFiMan; }
+        }
+
+        public static ServerMan ServerMan
+        {
+            get { return m_ServerMan; }
+        }
+
+        public static ClientNotifier ClientNotifier
+        {
+            get { return m_ClientNotifier; }
         }
         #endregion
     }

@@ -8,12 +8,13 @@ using hessiancsharp.io;
 using hessiancsharp.util;
 
 using telterex.cl;
-using telterex.sp;
 
 
 using Util;
 using Comm;
 using Prot;
+using Enums = Prot.Enums;
+using Log = Util.Log;
 using System.Reflection;
 using services;
 using System.Windows.Forms;
@@ -80,7 +81,7 @@ namespace FenneTia
 			}
 		}
 
-		protected override void Start()
+		protected internal override void Start()
 		{
 			if (m_SrvrTrdStarted)
 			{

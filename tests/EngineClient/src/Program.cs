@@ -2,7 +2,7 @@
 // the GUI uses it. BelraBexMan.Start runs the watchdog, which runs the service. Each event the
 // service's messages give is a line on stdout; "ready" once the service's window is known. Each line
 // on stdin is a command: auto, manual, on, off, restart, repair, clearcache, connect <mac> [key],
-// values, lists, quit (the service), exit (this client).
+// login <user> [password], guest, values, lists, quit (the service), exit (this client).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -39,7 +39,7 @@ namespace EngineClient
         public void ClientRegRes(bool _Success) { Out("ClientRegRes " + _Success); }
         public void LoginRes(Prot.Enums.ECStatus _ECStatus) { Out("LoginRes " + _ECStatus); }
         public void TopologyRes(short _NumUsrsOnSpot) { Out("TopologyRes " + _NumUsrsOnSpot); }
-        public void UpdateList(Comm.APInfo _AP) { Out(String.Format("  {0} {1}{2}{3}", _AP.Name, _AP.Locked ? "locked" : "open", _AP.Verified ? " verified" : "", _AP.Seen ? "" : " unseen")); }
+        public void UpdateList(Comm.APInfo _AP) { Out(String.Format("  {0} {1}{2}{3}{4}", _AP.Name, _AP.Locked ? "locked" : "open", _AP.Verified ? " verified" : "", _AP.IsCP ? " cp" : "", _AP.Seen ? "" : " unseen")); }
         public void ClearList() { Out("  (empty)"); }
     }
 
@@ -91,6 +91,8 @@ namespace EngineClient
                     case "repair": ServiceNotifier.RepairWiFi(); break;
                     case "clearcache": ServiceNotifier.ClearCache(); break;
                     case "connect": ServiceNotifier.ManualConnect(arg[1], arg.Length > 2 ? arg[2] : ""); break;
+                    case "login": ServiceNotifier.LoginToServer(arg[1], arg.Length > 2 ? arg[2] : ""); break;
+                    case "guest": ServiceNotifier.GuestLoginToServer(); break;
                     case "quit": ServiceNotifier.QuitService(); break;
                     case "values":
                         Console.WriteLine("values HasWiFi={0} WiFiIsOn={1} Auto={2} Manual={3} Adapter={4} {5} Total={6} Open={7} Locked={8} CP={9} Verified={10} Connected={11}",
