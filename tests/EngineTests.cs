@@ -10,7 +10,8 @@ using Xunit;
 /// The service (PelbeVik.exe and its Engine) as a user meets it: started in a home of its own with
 /// the radio stand-in's spots, a client of the project's own (bin/EngineClient.exe, BelraBex in
 /// another process) giving commands and reading the service's messages and values, the test sites
-/// of CfgParams.xml served here.
+/// of CfgParams.xml served here. Sparams.xml points the server session at this machine, where some
+/// tests run the server stand-in.
 /// </summary>
 [Collection("Handheld")]
 public class EngineTests : IDisposable
@@ -18,8 +19,14 @@ public class EngineTests : IDisposable
     const string OriginalList = "OldOpen\t\n";
     readonly string m_Home = Programs.NewHome();
     readonly string m_Device;
-    readonly string m_CfgFile = Path.Combine(Programs.Bin, "CfgParams.xml");
-    readonly string m_CfgBefore;
+    /// <summary>
+    /// The install folder's settings that these runs write (the service saves User.xml and
+    /// UpdtParams.xml there), as they were before.
+    /// </summary>
+    readonly Dictionary<string, string> m_BinBefore = new Dictionary<string, string>();
+    readonly string m_SrvrData;
+    readonly int m_SrvrPort;
+    TelteRexServer.Server m_Server;
     readonly HttpListener m_Site = new HttpListener();
     readonly List<string> m_Lines = new List<string>();
     Process m_Service;
@@ -55,8 +62,25 @@ public class EngineTests : IDisposable
         });
         server.IsBackground = true;
         server.Start();
-        m_CfgBefore = File.Exists(m_CfgFile) ? File.ReadAllText(m_CfgFile) : null;
-        File.WriteAllText(m_CfgFile, string.Format("<InitCfg><m_CnnWebSite>{0}</m_CnnWebSite><m_BbcWebSite>{0}</m_BbcWebSite></InitCfg>", site));
+        foreach (string name in new[] { "CfgParams.xml", "Sparams.xml", "User.xml", "UpdtParams.xml" })
+        {
+            string file = Path.Combine(Programs.Bin, name);
+            m_BinBefore[file] = File.Exists(file) ? File.ReadAllText(file) : null;
+            File.Delete(file);
+        }
+        File.WriteAllText(Path.Combine(Programs.Bin, "CfgParams.xml"),
+            string.Format("<InitCfg><m_CnnWebSite>{0}</m_CnnWebSite><m_BbcWebSite>{0}</m_BbcWebSite></InitCfg>", site));
+        // The update's port travels as an Int16.
+        m_SrvrPort = new Random().Next(20000, 32000);
+        while (!Programs.IsFree(m_SrvrPort))
+        {
+            m_SrvrPort++;
+        }
+        File.WriteAllText(Path.Combine(Programs.Bin, "Sparams.xml"), string.Format("<SrvrMan><m_FixedGatewayIP>{0}</m_FixedGatewayIP>" +
+            "<m_FixedGatewayPort>{1}</m_FixedGatewayPort><m_MilliSecRetryTimeOutRegular>1000</m_MilliSecRetryTimeOutRegular></SrvrMan>", IPAddress.Loopback, m_SrvrPort));
+        m_SrvrData = Path.Combine(m_Home, "server");
+        Directory.CreateDirectory(m_SrvrData);
+        File.WriteAllText(Path.Combine(m_SrvrData, "users.txt"), "guest@mail.example GUEST_PASSWORD\nann@mail.example s3cret\n");
 
         m_Service = Programs.Start("PelbeVik.exe", "", m_Home);
         ProcessStartInfo client = new ProcessStartInfo("mono", "\"" + Path.Combine(Programs.Bin, "EngineClient.exe") + "\"");
@@ -99,13 +123,20 @@ public class EngineTests : IDisposable
             }
         }
         m_Site.Stop();
-        if (m_CfgBefore != null)
+        if (m_Server != null)
         {
-            File.WriteAllText(m_CfgFile, m_CfgBefore);
+            m_Server.Stop();
         }
-        else
+        foreach (KeyValuePair<string, string> file in m_BinBefore)
         {
-            File.Delete(m_CfgFile);
+            if (file.Value != null)
+            {
+                File.WriteAllText(file.Key, file.Value);
+            }
+            else
+            {
+                File.Delete(file.Key);
+            }
         }
     }
 
@@ -114,8 +145,10 @@ public class EngineTests : IDisposable
     {
         Send("auto");
         WaitFor("WiFiConnect");
+        // The server session's news (activated on connect) may come between.
+        List<string> wifi = m_Lines.FindAll(delegate(string _L) { return _L == null || !_L.StartsWith("ClientRegRes"); });
         Assert.Equal(new[] { "TryingToConnect Library", "WiFiAssociated Library", "VerifyingAP Library", "WiFiConnect" },
-            m_Lines.GetRange(m_Lines.IndexOf("TryingToConnect Library"), 4));
+            wifi.GetRange(wifi.IndexOf("TryingToConnect Library"), 4));
 
         Send("values");
         Assert.EndsWith("Adapter=WLAN1 00-0C-29-00-00-01 Total=4 Open=2 Locked=2 CP=0 Verified=1 Connected=Library", WaitFor("values"));
@@ -177,6 +210,79 @@ public class EngineTests : IDisposable
         Assert.False(Directory.Exists(Path.Combine(m_Home, ".mono/registry/CurrentUser/software/pelbevik")));
         Assert.False(Directory.Exists(Path.Combine(m_Home, ".mono/registry/CurrentUser/software/telterex")));
         Assert.False(Directory.Exists(Path.Combine(m_Home, ".config/TelteRex/PrefSpots")));
+    }
+
+    [Fact]
+    public void OnASpotTheServerSessionRegistersLogsInAsGuestAndTheTopologyMarksTheSpots()
+    {
+        StartServer("00-11-22-33-44-02 7 CP NOT_MEASURED Cafe\n00-11-22-33-44-04 9 NONE INTERNET_ACCESS Office\n");
+        Send("connect 00-11-22-33-44-03");
+        WaitFor("ClientRegRes True");
+        WaitFor("LoginRes STATUS_OK");
+        WaitFor("TopologyRes 1");
+        string records = File.ReadAllText(Path.Combine(m_SrvrData, "server.log"));
+        Assert.Contains("telterexClRegister: new client 1", records);
+        Assert.Contains("login: client 1 user guest@mail.example: STATUS_OK", records);
+        Assert.Contains("telterexClConnect: client 1 user guest@mail.example on spot 00-11-22-33-44-03", records);
+        Assert.Contains("[Library 00-11-22-33-44-03 id 10, 1 users, no CP, INTERNET_ACCESS]", records);
+
+        Send("lists");
+        WaitFor("  Office");
+        Assert.Equal(new[] { "ConList", "  Cafe open cp", "  Library open verified", "LockedList", "  HomeNet locked", "  Office locked verified" },
+            m_Lines.GetRange(m_Lines.IndexOf("ConList"), 6));
+    }
+
+    [Fact]
+    public void AUserLoginSucceedsWithTheRightPasswordAndTheClientHearsOfAWrongOne()
+    {
+        StartServer("");
+        Send("login ann@mail.example s3cret");
+        WaitFor("LoginRes STATUS_OK");
+        Send("login ann@mail.example guess");
+        WaitFor("LoginRes STATUS_FAIL");
+        string records = File.ReadAllText(Path.Combine(m_SrvrData, "server.log"));
+        Assert.Contains("login: client 1 user ann@mail.example: STATUS_OK (user id 2", records);
+        Assert.Contains("login: client 1 user ann@mail.example: STATUS_FAIL", records);
+    }
+
+    [Fact]
+    public void WithTheServerDownTheServiceRetriesUntilItIsBack()
+    {
+        Send("connect 00-11-22-33-44-03");
+        WaitFor("ClientRegRes True");
+        Thread.Sleep(3000);
+        Assert.False(m_Service.HasExited);
+        StartServer("");
+        WaitFor("TopologyRes 1");
+    }
+
+    [Fact]
+    public void AnUpdateTheServerOffersIsDownloadedAndTheClientsAreTold()
+    {
+        Directory.CreateDirectory(Path.Combine(m_SrvrData, "updates"));
+        File.WriteAllText(Path.Combine(m_SrvrData, "updates/TelteRex_9.9.9.9.cab"), "new version");
+        StartServer("");
+        string update = Path.Combine(Programs.Bin, "TelteRex_9.9.9.9.cab");
+        try
+        {
+            Send("connect 00-11-22-33-44-03");
+            Assert.Equal("VersionUpdate " + update, WaitFor("VersionUpdate"));
+            Assert.Equal("new version", File.ReadAllText(update));
+        }
+        finally
+        {
+            File.Delete(update);
+        }
+    }
+
+    /// <summary>
+    /// The server stand-in on Sparams.xml's port, with these spots in its file.
+    /// </summary>
+    void StartServer(string _Spots)
+    {
+        File.WriteAllText(Path.Combine(m_SrvrData, "spots.txt"), _Spots);
+        m_Server = new TelteRexServer.Server(m_SrvrData, IPAddress.Loopback.ToString(), m_SrvrPort, "remoting/HessianService");
+        m_Server.Start();
     }
 
     string Preferred()

@@ -44,7 +44,22 @@ static class Programs
         return port;
     }
 
-    public static void Kill(Process p)
+    public static bool IsFree(int _Port)
+    {
+        try
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, _Port);
+            l.Start();
+            l.Stop();
+            return true;
+        }
+        catch (SocketException)
+        {
+            return false;
+        }
+    }
+
+        public static void Kill(Process p)
     {
         try
         {
