@@ -38,7 +38,7 @@ namespace telterex.cl
             if (CompareToLastOTDataList(this.OneTouch)) { this.OneTouch = null; }
 
             this.OsInfo = new OsInfo();
-            Util.Log.SrvrLog("[bssid:{0}][ssid:{1}][telterexVer:{2}][CellOperator:{3}][DataChannelMask:{4}][Flags:{5}]{OT:{6}}", bssid, ssid, telterexVer, CellOperator,
+            Util.Log.SrvrLog("[bssid:{0}][ssid:{1}][telterexVer:{2}][CellOperator:{3}][DataChannelMask:{4}][Flags:{5}]{{OT:{6}}}", bssid, ssid, telterexVer, CellOperator,
                 DataChannelMask, this.Flags, OTDataToString());
         }
 
