@@ -96,10 +96,10 @@ namespace FenneTia
         }
 
         /// <summary>
-        /// Gives the list to the clients when it changed since they were last given it: ConList,
-        /// LockedList, the totals, SCAN_UPDATED; the cache is saved with it.
+        /// Gives the list to the clients when it changed since they were last given it, or always
+        /// when asked: ConList, LockedList, the totals, SCAN_UPDATED; the cache is saved with it.
         /// </summary>
-        public void Rebuild()
+        public void Rebuild(bool _Always = false)
         {
             List<APInfo> conList = new List<APInfo>();
             List<APInfo> lockedList = new List<APInfo>();
@@ -140,7 +140,7 @@ namespace FenneTia
                         }
                     }
                 }
-                if (built.ToString() == m_LastBuilt)
+                if (!_Always && built.ToString() == m_LastBuilt)
                 {
                     return;
                 }

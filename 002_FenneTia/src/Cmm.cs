@@ -182,6 +182,8 @@ namespace FenneTia
                     Disconnected();
                 }
                 Engine.Notify(on ? ServiceListner.EServiceMessages.TELTEREX_SERVICE_WIFI_ON_MSG : ServiceListner.EServiceMessages.TELTEREX_SERVICE_WIFI_OFF_MSG);
+                // The clients clear their totals on these messages: they are given the list again.
+                Engine.APListMan.Rebuild(true);
             }
         }
 
