@@ -45,6 +45,10 @@ namespace FenneTia
         /// The values this process wrote last: a value is written only when it changes.
         /// </summary>
         private static Dictionary<string, object> m_RegValues = new Dictionary<string, object>();
+        /// <summary>
+        /// The values a client wrote (ServiceNotifier.ManualConnect, LoginToServer, the mode).
+        /// </summary>
+        private static ServiceRegKey m_ClientValues = new ServiceRegKey(Registry.CurrentUser, Consts.Reg.GloabalServiceKey, false);
         #endregion
 
         #region Member functions
@@ -220,18 +224,12 @@ namespace FenneTia
         /// </summary>
         internal static string GetRegStr(string _Name)
         {
-            RegKey key = new RegKey(Registry.CurrentUser, Consts.Reg.GloabalServiceKey, false);
-            string val = key.GetStr(_Name, String.Empty);
-            key.Close();
-            return val ?? String.Empty;
+            return m_ClientValues.GetStr(_Name, String.Empty) ?? String.Empty;
         }
 
         internal static int GetRegInt(string _Name, int _Def)
         {
-            RegKey key = new RegKey(Registry.CurrentUser, Consts.Reg.GloabalServiceKey, false);
-            int val = key.GetInt(_Name, _Def);
-            key.Close();
-            return val;
+            return m_ClientValues.GetInt(_Name, _Def);
         }
 
         /// <summary>
@@ -244,28 +242,9 @@ namespace FenneTia
             if (m_OriginalList == null)
             {
                 m_OriginalList = ZeroConfig.GetPrefList(m_AdapterName);
-                SaveList(origFile, m_OriginalList);
+                APInfo.SaveList(origFile, m_OriginalList, false);
             }
             Log.EngineLog("Original list: {0} networks", m_OriginalList.Count);
-        }
-
-        private static void SaveList(string _File, List<APInfo> _List)
-        {
-            try
-            {
-                using (BinaryWriter bw = new BinaryWriter(File.Open(_File, FileMode.Create, FileAccess.Write)))
-                {
-                    bw.Write(_List.Count);
-                    foreach (APInfo ap in _List)
-                    {
-                        ap.Save(bw, false);
-                    }
-                }
-            }
-            catch (Exception e)
-            {
-                Log.EngineLog("!*Couldnt save {0}: {1}", _File, e.Message);
-            }
         }
 
         private static List<APInfo> LoadList(string _File)

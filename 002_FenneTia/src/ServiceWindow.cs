@@ -16,7 +16,6 @@ namespace FenneTia
     internal class ServiceWindow : MessageWindow, ILogEvents
     {
         #region Member variables
-        private static readonly IntPtr HWND_BROADCAST = (IntPtr)0xFFFF;
         private List<IntPtr> m_Clients = new List<IntPtr>();
         #endregion
 
@@ -29,7 +28,7 @@ namespace FenneTia
         /// </summary>
         public void BroadcastServiceUp()
         {
-            PostMessage(HWND_BROADCAST, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_UP_MSG, Hwnd, 0);
+            PostMessage(ServiceNotifier.HWND_BROADCAST, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_UP_MSG, Hwnd, 0);
         }
 
         public void Notify(ServiceListner.EServiceMessages _Msg, long _LParam)

@@ -5,11 +5,12 @@ using Microsoft.Win32;
 namespace BelraBex
 {
     /// <summary>
-    /// The service's registry key as a client reads it: every read opens the key, reads and closes
-    /// it, so each value is the one the service wrote last. Mono keeps a key's values from the
+    /// The service's registry key as one process reads what another wrote (a client the service's
+    /// values, the service a client's): every read opens the key, reads and closes it, so each value
+    /// is the one written last. Mono keeps a key's values from the
     /// time it was opened for as long as any handle on it stays open in the process.
     /// </summary>
-    class ServiceRegKey
+    public class ServiceRegKey
     {
         private RegistryKey m_Hive;
         private string m_KeyPath;

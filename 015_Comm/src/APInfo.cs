@@ -327,10 +327,10 @@ namespace Comm
 
         /// <summary>
         /// Writes a list the way the clients read ConList/LockedList (BelraBex.ServiceQuery): an Int32
-        /// count, then each entry without secret data. _FileName is in the data folder
-        /// (Consts.Comon.ConListName, LockedListName).
+        /// count, then each entry, without secret data unless asked. _FileName is in the data folder
+        /// (Consts.Comon.ConListName, LockedListName) unless it is a full path.
         /// </summary>
-        public static bool SaveList(string _FileName, ICollection _List)
+        public static bool SaveList(string _FileName, ICollection _List, bool _WithoutSecretData = true)
         {
             bool res = false;
             FileStream fs = null;
@@ -341,7 +341,7 @@ namespace Comm
                 bw.Write((Int32)_List.Count);
                 foreach (APInfo ap in _List)
                 {
-                    ap.Save(bw, true);
+                    ap.Save(bw, _WithoutSecretData);
                 }
                 bw.Flush();
                 res = true;
