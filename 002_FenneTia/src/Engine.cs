@@ -57,7 +57,9 @@ namespace FenneTia
             m_ServiceWindow = new ServiceWindow();
             m_ClientNotifier = new ClientNotifier(m_ServiceWindow);
             Log.Open(true, m_ServiceWindow, LogType.Service);
-            Log.Open(true, m_ServiceWindow, LogType.Server);
+            // Only the service's log is announced: a client reads the service's log for any
+            // announcement that is not the GUI's (ServiceListner.ReadLog).
+            Log.Open(true, new DemiNotif(), LogType.Server);
             Log.EngineLog("Engine start, ver {0}", BaseParams.SWVersion);
 
             bool hasWiFi = WiFiImpl.IsWiFi;

@@ -91,7 +91,7 @@ namespace FenneTia
         }
 
         /// <summary>
-        /// A line was added to the service's or the server's log: debug clients read it.
+        /// A line was added to the service's log: debug clients read it.
         /// </summary>
         public void DebugLogAdded(LogType _LogType)
         {
