@@ -36,16 +36,7 @@ public class GuiTests : IDisposable
         // No spot known from an earlier run (the service's cache keeps keys).
         File.Delete(Util.Globals.TelteRexDataPath("Cache"));
         Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\TelteRex", false);
-        // The state a service left: in manual mode, so that it joins no spot by itself.
-        Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\PelbeVik", false);
-        Util.RegKey key = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
-        key.Set(Util.Consts.Reg.AutuMode, 0);
-        key.Close();
-        key = new Util.RegKey();
-        key.Set("EulaShown", true);
-        key.Close();
-        m_Watchdog = Programs.Start("ElmeNix.exe", "", Environment.GetEnvironmentVariable("HOME"),
-            "HANDHELD_DIR", dir, "http_proxy", "http://127.0.0.1:1");
+        m_Watchdog = Programs.StartServiceInManualMode(dir);
         // The service gave its first list (the totals follow the lists) before the window opens.
         try
         {

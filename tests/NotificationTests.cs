@@ -89,15 +89,7 @@ public class NotificationTests
         string dir = Handheld.DeviceState.Folder;
         string spots = Path.Combine(dir, "spots.txt");
         File.WriteAllText(spots, "Harbour, 02-47-55-49-00-01, -45, open, , 0\nQuay, 02-47-55-49-00-03, -60, open, , 0\n");
-        Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\PelbeVik", false);
-        Util.RegKey key = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
-        key.Set(Util.Consts.Reg.AutuMode, 0);
-        key.Close();
-        key = new Util.RegKey();
-        key.Set("EulaShown", true);
-        key.Close();
-        Process watchdog = Programs.Start("ElmeNix.exe", "", Environment.GetEnvironmentVariable("HOME"),
-            "HANDHELD_DIR", dir, "http_proxy", "http://127.0.0.1:1");
+        Process watchdog = Programs.StartServiceInManualMode(dir);
         try
         {
             Pump(delegate

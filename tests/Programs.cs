@@ -35,6 +35,23 @@ static class Programs
         return Process.Start(info);
     }
 
+    /// <summary>
+    /// Starts the watchdog, and so the service, on the device _Dir as a service left in manual mode
+    /// (it joins no spot by itself), the EULA accepted; its Internet check goes to a closed port.
+    /// </summary>
+    public static Process StartServiceInManualMode(string _Dir)
+    {
+        Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\PelbeVik", false);
+        Util.RegKey key = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
+        key.Set(Util.Consts.Reg.AutuMode, 0);
+        key.Close();
+        key = new Util.RegKey();
+        key.Set("EulaShown", true);
+        key.Close();
+        return Start("ElmeNix.exe", "", Environment.GetEnvironmentVariable("HOME"),
+            "HANDHELD_DIR", _Dir, "http_proxy", "http://127.0.0.1:1");
+    }
+
     public static int FreePort()
     {
         TcpListener l = new TcpListener(IPAddress.Loopback, 0);
