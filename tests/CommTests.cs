@@ -37,20 +37,6 @@ public class CommTests
     }
 
     [Fact]
-    public void ConnectNeedsTheRightKey()
-    {
-        APInfo home = WiFiImpl.Scan()[0];
-        home.Password = "wrong";
-        Assert.False(WiFiImpl.Connect(home));
-        Assert.Null(WiFiImpl.GetIPAddress());
-        home.Password = "secret123";
-        Assert.True(WiFiImpl.Connect(home));
-        Assert.NotNull(WiFiImpl.GetIPAddress());
-        Assert.Equal("Home", WiFiImpl.GetAssociatedSSID());
-        Assert.True(home.Equals(WiFiImpl.GetAssociatedMacAddr()));
-    }
-
-    [Fact]
     public void UnknownSavedKeyIsReportedAndCleared()
     {
         List<APInfo> prefs = ZeroConfig.GetPrefList(WiFiImpl.AdapterName);

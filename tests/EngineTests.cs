@@ -102,21 +102,18 @@ public class EngineTests : IDisposable
         };
         m_Client.BeginOutputReadLine();
         WaitFor("ready");
+        // The client started the watchdog: its service ends at once beside this one, and so does it.
+        // Else it would stand in for a service a test stops.
+        Assert.True(SpinWait.SpinUntil(() => Processes("ElmeNix.exe").Count == 0, 30000));
     }
 
     public void Dispose()
     {
-        // The service, the client and the watchdog the client started all run with this home.
-        foreach (string dir in Directory.GetDirectories("/proc"))
+        foreach (Process p in Processes(""))
         {
             try
             {
-                // A process that ended (a zombie) has no command line and no environment to read.
-                if (File.ReadAllText(Path.Combine(dir, "cmdline")).Length > 0 &&
-                    File.ReadAllText(Path.Combine(dir, "environ")).Contains("HOME=" + m_Home + "\0"))
-                {
-                    Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
-                }
+                p.Kill();
             }
             catch (Exception)
             {
@@ -283,6 +280,32 @@ public class EngineTests : IDisposable
         File.WriteAllText(Path.Combine(m_SrvrData, "spots.txt"), _Spots);
         m_Server = new TelteRexServer.Server(m_SrvrData, IPAddress.Loopback.ToString(), m_SrvrPort, "remoting/HessianService");
         m_Server.Start();
+    }
+
+    /// <summary>
+    /// The processes run with this home (the service, the client, the watchdog the client started)
+    /// whose command line holds _Exe.
+    /// </summary>
+    List<Process> Processes(string _Exe)
+    {
+        List<Process> res = new List<Process>();
+        foreach (string dir in Directory.GetDirectories("/proc"))
+        {
+            try
+            {
+                // A process that ended (a zombie) has no command line and no environment to read.
+                string cmdline = File.ReadAllText(Path.Combine(dir, "cmdline"));
+                if (cmdline.Length > 0 && cmdline.Contains(_Exe) &&
+                    File.ReadAllText(Path.Combine(dir, "environ")).Contains("HOME=" + m_Home + "\0"))
+                {
+                    res.Add(Process.GetProcessById(int.Parse(Path.GetFileName(dir))));
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+        return res;
     }
 
     string Preferred()

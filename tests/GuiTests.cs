@@ -58,6 +58,7 @@ public class GuiTests : IDisposable
         }
         m_Watchdog.WaitForExit(10000);
         Programs.Kill(m_Watchdog);
+        File.Delete(Path.Combine(Programs.Bin, "Sparams.xml"));
         // What the watchdog left running on this test's device (by its id).
         foreach (Process p in Process.GetProcesses())
         {

@@ -13,7 +13,7 @@ using SolleRio;
 using Xunit;
 
 /// <summary>
-/// The GUI's notifications (job 9): win.dll's bubbles and CalnoLia's TelterexNotification in the
+/// The GUI's notifications: win.dll's bubbles and CalnoLia's TelterexNotification in the
 /// shell's tray, answered with the tray tool (stubs/Tray/tray) as a user would; Invite and the web
 /// page through the shell's stand-ins (stubs/Shell). Each test has a device of its own.
 /// </summary>
@@ -123,6 +123,7 @@ public class NotificationTests
         finally
         {
             Programs.Kill(watchdog);
+            File.Delete(Path.Combine(Programs.Bin, "Sparams.xml"));
             foreach (Process p in Process.GetProcesses())
             {
                 try

@@ -37,10 +37,13 @@ static class Programs
 
     /// <summary>
     /// Starts the watchdog, and so the service, on the device _Dir as a service left in manual mode
-    /// (it joins no spot by itself), the EULA accepted; its Internet check goes to a closed port.
+    /// (it joins no spot by itself), the EULA accepted; its Internet check and its server session
+    /// (Sparams.xml, which the caller deletes) go to a closed local port.
     /// </summary>
     public static Process StartServiceInManualMode(string _Dir)
     {
+        File.WriteAllText(Path.Combine(Bin, "Sparams.xml"),
+            "<SrvrMan><m_FixedGatewayIP>127.0.0.1</m_FixedGatewayIP><m_FixedGatewayPort>1</m_FixedGatewayPort></SrvrMan>");
         Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree("Software\\PelbeVik", false);
         Util.RegKey key = new Util.RegKey(Microsoft.Win32.Registry.CurrentUser, "Software\\PelbeVik", true);
         key.Set(Util.Consts.Reg.AutuMode, 0);
@@ -76,7 +79,7 @@ static class Programs
         }
     }
 
-        public static void Kill(Process p)
+    public static void Kill(Process p)
     {
         try
         {

@@ -185,10 +185,9 @@ namespace FenneTia
         }
 
         /// <summary>
-        /// Writes a value of HKCU\Software\PelbeVik. The key is opened for each write and closed,
-        /// so a client's writes in between are kept. Mono rewrites the key's file in place: when
-        /// the file was read while another process rewrote it, the values this process wrote
-        /// before are written again with it.
+        /// Writes a value of HKCU\Software\PelbeVik, from a copy of the key read just before
+        /// (OpenServiceKey), so a client's writes in between are kept. When a client wrote the file
+        /// from an older copy, the values this process wrote before are written again with it.
         /// </summary>
         internal static void SetReg(string _Name, object _Value)
         {
@@ -202,7 +201,7 @@ namespace FenneTia
                 m_RegValues[_Name] = _Value;
                 try
                 {
-                    using (RegistryKey key = Registry.CurrentUser.CreateSubKey(Consts.Reg.GloabalServiceKey))
+                    using (RegistryKey key = OpenServiceKey())
                     {
                         foreach (KeyValuePair<string, object> val in m_RegValues)
                         {
@@ -226,12 +225,55 @@ namespace FenneTia
         /// </summary>
         internal static string GetRegStr(string _Name)
         {
-            return m_ClientValues.GetStr(_Name, String.Empty) ?? String.Empty;
+            // Under SetReg's lock: the key open here would give SetReg this copy, not a new one.
+            lock (m_RegValues)
+            {
+                return m_ClientValues.GetStr(_Name, String.Empty) ?? String.Empty;
+            }
         }
 
         internal static int GetRegInt(string _Name, int _Def)
         {
-            return m_ClientValues.GetInt(_Name, _Def);
+            lock (m_RegValues)
+            {
+                return m_ClientValues.GetInt(_Name, _Def);
+            }
+        }
+
+        /// <summary>
+        /// HKCU\Software\PelbeVik opened afresh. Mono keeps the key in one file, which a writer
+        /// empties and writes whole from its own copy of the key: a copy read while a client
+        /// rewrote the file (found empty or cut short, or changed as it was read) would write the
+        /// client's values back as they were before. The key is read again until its file stayed
+        /// the same while it was read.
+        /// </summary>
+        private static RegistryKey OpenServiceKey()
+        {
+            string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal),
+                ".mono/registry/CurrentUser/" + Consts.Reg.GloabalServiceKey.ToLower().Replace('\\', '/') + "/values.xml");
+            for (int i = 0; ; i++)
+            {
+                string before = ReadAll(file);
+                RegistryKey key = Registry.CurrentUser.CreateSubKey(Consts.Reg.GloabalServiceKey);
+                if (i == 20 || (ReadAll(file) == before && (before.Length == 0 || key.ValueCount > 0)))
+                {
+                    return key;
+                }
+                key.Close();
+                System.Threading.Thread.Sleep(10);
+            }
+        }
+
+        private static string ReadAll(string _File)
+        {
+            try
+            {
+                return File.ReadAllText(_File);
+            }
+            catch (IOException)
+            {
+                return String.Empty;
+            }
         }
 
         /// <summary>
