@@ -35,6 +35,8 @@ namespace ElmeNix
 			{
 				EulaForm Eula = new EulaForm();
 				Application.Run(Eula);
+				// The closed window's destroy reaches the X server only while messages are pumped.
+				Application.DoEvents();
 				
 				// Checking again after the form closes means closing it without accepting ends the
 				// process here.
