@@ -105,7 +105,9 @@ namespace OneTouch
             m_AppsList.Columns.Add("Choose Application", m_AppsList.Width - 22, HorizontalAlignment.Center);
 
             m_AddObjectToListFunc = AddObjectToListFunc;
-            ActivateFillListThrd();
+            // The worker invokes onto this control, so it starts once the control's window exists
+            // (the handheld made the window with the control).
+            HandleCreated += delegate { ActivateFillListThrd(); };
 
             TextBoxUrlName.Text = DefUrlName;
             TextBoxUrl.Text = DefUrl;
@@ -117,10 +119,6 @@ namespace OneTouch
             // Layout stays suspended until the worker sends its null end marker through
             // AddObjectToListFunc.
             m_AppsList.SuspendLayout();
-            // The worker invokes onto this control, so its window must exist before the worker
-            // starts (the handheld made it with the control).
-            if (!IsHandleCreated)
-                CreateHandle();
             Thread.Sleep(250);
             // The list is filled on a worker thread. Items reach the list through Invoke, on the
             // UI thread.
