@@ -83,6 +83,10 @@ public class DorneTroTests : IDisposable
         Pump(() => form.ListBoxSrvLog.Items.Count > 0 && form.ListBoxSrvLog.Items[form.ListBoxSrvLog.Items.Count - 1].ToString().EndsWith("-Cache cleared"));
         Pump(() => form.CacheListView.Items.Count == 2);
 
+        // Repair Wifi: the service turns the radio off, then on again.
+        form.MenuItemRepair.PerformClick();
+        Pump(() => Logged(form, "-Wi-Fi radio off") >= 0 && Logged(form, "-Wi-Fi radio on") > Logged(form, "-Wi-Fi radio off"));
+
         // Paused, the service's next lines are not shown.
         form.TabControl.SelectedIndex = 2;
         form.ButtonPauseSrvLog.PerformClick();
@@ -97,6 +101,19 @@ public class DorneTroTests : IDisposable
         Assert.True(service.WaitForExit(15000));
         form.RightSoftKey.MenuItems[0].PerformClick();
         Assert.True(form.IsDisposed);
+    }
+
+    /// <summary>The index of the form's last service log line that ends with _End, else -1.</summary>
+    static int Logged(DorneTroForm _Form, string _End)
+    {
+        for (int i = _Form.ListBoxSrvLog.Items.Count - 1; i >= 0; i--)
+        {
+            if (_Form.ListBoxSrvLog.Items[i].ToString().EndsWith(_End))
+            {
+                return i;
+            }
+        }
+        return -1;
     }
 
     /// <summary>

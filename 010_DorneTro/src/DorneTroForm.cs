@@ -154,6 +154,7 @@ namespace DorneTro
             // MenuItemRepair
             // 
             this.MenuItemRepair.Text = "Repair Wifi";
+            this.MenuItemRepair.Click += new System.EventHandler(this.OnRepair);
             // 
             // TabControl
             // 
@@ -594,6 +595,11 @@ namespace DorneTro
             DialogResult = DialogResult.OK;
 			Close();
 		}
+
+        void OnRepair(object sender, System.EventArgs e)
+        {
+            ServiceNotifier.RepairWiFi();
+        }
 
         private void OnKeyDown(object sender, KeyEventArgs e)
         {
