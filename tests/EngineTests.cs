@@ -28,6 +28,10 @@ public class EngineTests : IDisposable
     readonly int m_SrvrPort;
     TelteRexServer.Server m_Server;
     readonly HttpListener m_Site = new HttpListener();
+    /// <summary>
+    /// The test sites answer with an error: a spot has no Internet.
+    /// </summary>
+    volatile bool m_SiteDown = false;
     readonly List<string> m_Lines = new List<string>();
     Process m_Service;
     Process m_Client;
@@ -53,7 +57,9 @@ public class EngineTests : IDisposable
             {
                 while (true)
                 {
-                    m_Site.GetContext().Response.Close();
+                    HttpListenerResponse res = m_Site.GetContext().Response;
+                    res.StatusCode = m_SiteDown ? 500 : 200;
+                    res.Close();
                 }
             }
             catch (Exception)
@@ -83,6 +89,18 @@ public class EngineTests : IDisposable
         File.WriteAllText(Path.Combine(m_SrvrData, "users.txt"), "guest@mail.example GUEST_PASSWORD\nann@mail.example s3cret\n");
 
         m_Service = Programs.Start("PelbeVik.exe", "", m_Home);
+        StartClient();
+    }
+
+    /// <summary>
+    /// The client, with its lines from the start.
+    /// </summary>
+    void StartClient()
+    {
+        lock (m_Lines)
+        {
+            m_Lines.Clear();
+        }
         ProcessStartInfo client = new ProcessStartInfo("mono", "\"" + Path.Combine(Programs.Bin, "EngineClient.exe") + "\"");
         client.UseShellExecute = false;
         client.RedirectStandardInput = true;
@@ -91,15 +109,19 @@ public class EngineTests : IDisposable
         client.EnvironmentVariables["HOME"] = m_Home;
         client.EnvironmentVariables["MONO_IOMAP"] = "all";
         client.EnvironmentVariables.Remove("HANDHELD_DIR");
-        m_Client = Process.Start(client);
-        m_Client.OutputDataReceived += delegate(object _S, DataReceivedEventArgs _E)
+        Process started = Process.Start(client);
+        started.OutputDataReceived += delegate(object _S, DataReceivedEventArgs _E)
         {
             lock (m_Lines)
             {
-                m_Lines.Add(_E.Data);
-                Monitor.PulseAll(m_Lines);
+                if (started == m_Client)
+                {
+                    m_Lines.Add(_E.Data);
+                    Monitor.PulseAll(m_Lines);
+                }
             }
         };
+        m_Client = started;
         m_Client.BeginOutputReadLine();
         WaitFor("ready");
         // The client started the watchdog: its service ends at once beside this one, and so does it.
@@ -153,6 +175,18 @@ public class EngineTests : IDisposable
         WaitFor("  Office locked");
         Assert.Equal(new[] { "ConList", "  Cafe open", "  Library open verified", "LockedList", "  HomeNet locked", "  Office locked" },
             m_Lines.GetRange(m_Lines.IndexOf("ConList"), 6));
+        // Refresh: the client cleared its list for a new one.
+        WaitFor("ScanUpdated", Send("restart"));
+    }
+
+    [Fact]
+    public void ClearCacheMakesAutoModeTryTheSpotsThatFailedAgain()
+    {
+        m_SiteDown = true;
+        Send("auto");
+        WaitFor("AutomaticConFailed");
+        m_SiteDown = false;
+        WaitFor("WiFiConnect", Send("clearcache"));
     }
 
     [Fact]
@@ -166,11 +200,23 @@ public class EngineTests : IDisposable
         Send("connect 00-11-22-33-44-01 secret123");
         WaitFor("ManualConnectDone");
         Assert.Equal("HomeNet\tsecret123\nOldOpen\t\n", Preferred());
+        // Again to the spot now verified: the client, which marked its row, gets the list again.
+        int from = Send("connect 00-11-22-33-44-01");
+        WaitFor("ManualConnectDone", from);
+        WaitFor("ScanUpdated", from);
 
         Send("quit");
         WaitFor("ServiceTerminated");
         Assert.True(m_Service.WaitForExit(20000));
         Assert.Equal(OriginalList, Preferred());
+    }
+
+    [Fact]
+    public void AManualConnectToASpotGoneFromRangeFailsWithItsName()
+    {
+        File.WriteAllText(Path.Combine(m_Device, "spots.txt"), "HomeNet, 00-11-22-33-44-01, -45, WPA, secret123, 0\n");
+        WaitFor("ScanUpdated", m_Lines.Count);
+        WaitFor("ManualConFailed Office", Send("connect 00-11-22-33-44-04 abcde"));
     }
 
     [Fact]
@@ -201,6 +247,13 @@ public class EngineTests : IDisposable
         m_Service.Kill();
         Assert.True(m_Service.WaitForExit(20000));
 
+        // With no Wi-Fi card the list can't be put back: it is kept for the next time.
+        string system = Path.Combine(m_Device, "system.txt");
+        File.WriteAllText(system, "WiFiCard=0\n");
+        Assert.True(Programs.Start("Uninstall.exe", "", m_Home).WaitForExit(30000));
+        Assert.True(File.Exists(Path.Combine(m_Home, ".config/TelteRex/PrefSpots/Original.lst")));
+        File.Delete(system);
+
         Process uninstall = Programs.Start("Uninstall.exe", "", m_Home);
         Assert.True(uninstall.WaitForExit(30000));
         Assert.Equal(OriginalList, Preferred());
@@ -227,6 +280,13 @@ public class EngineTests : IDisposable
         WaitFor("  Office");
         Assert.Equal(new[] { "ConList", "  Cafe open cp", "  Library open verified", "LockedList", "  HomeNet locked", "  Office locked verified" },
             m_Lines.GetRange(m_Lines.IndexOf("ConList"), 6));
+
+        // A client that comes up later is given the session's news.
+        Send("exit");
+        Assert.True(m_Client.WaitForExit(20000));
+        StartClient();
+        WaitFor("LoginRes STATUS_OK");
+        WaitFor("TopologyRes 1");
     }
 
     [Fact]
@@ -262,7 +322,14 @@ public class EngineTests : IDisposable
         string update = Path.Combine(Programs.Bin, "TelteRex_9.9.9.9.cab");
         try
         {
+            // Downloaded while no client is up: the client that comes next is told.
             Send("connect 00-11-22-33-44-03");
+            WaitFor("ClientRegRes True");
+            Send("exit");
+            Assert.True(m_Client.WaitForExit(20000));
+            string values = Path.Combine(m_Home, ".mono/registry/CurrentUser/software/pelbevik/values.xml");
+            Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(values).Contains(update), 30000));
+            StartClient();
             Assert.Equal("VersionUpdate " + update, WaitFor("VersionUpdate"));
             Assert.Equal("new version", File.ReadAllText(update));
         }
@@ -321,26 +388,35 @@ public class EngineTests : IDisposable
             string.Format("<values><value name=\"{0}\" type=\"int\">{1}</value></values>", _Name, _Value));
     }
 
-    void Send(string _Command)
+    /// <summary>
+    /// Sends _Command; returns the number of the client's lines before it.
+    /// </summary>
+    int Send(string _Command)
     {
+        int before;
+        lock (m_Lines)
+        {
+            before = m_Lines.Count;
+        }
         m_Client.StandardInput.WriteLine(_Command);
         m_Client.StandardInput.Flush();
+        return before;
     }
 
     /// <summary>
-    /// The first line of the client that starts with _Start, waiting up to 30 s for it.
+    /// The first line of the client from line _From on that starts with _Start, waiting up to 30 s for it.
     /// </summary>
-    string WaitFor(string _Start)
+    string WaitFor(string _Start, int _From = 0)
     {
         DateTime end = DateTime.Now.AddSeconds(30);
         lock (m_Lines)
         {
             while (true)
             {
-                string line = m_Lines.Find(delegate(string _L) { return _L != null && _L.StartsWith(_Start); });
-                if (line != null)
+                int found = m_Lines.FindIndex(_From, delegate(string _L) { return _L != null && _L.StartsWith(_Start); });
+                if (found >= 0)
                 {
-                    return line;
+                    return m_Lines[found];
                 }
                 if (DateTime.Now > end)
                 {

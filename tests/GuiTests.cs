@@ -82,7 +82,7 @@ public class GuiTests : IDisposable
         Logic.OnWiFiOnOff();
         Until(() => !Handheld.Radio.WiFiRadio.On && !ServiceQuery.WiFiIsOn && Logic.StatusLabelText == "Wi-Fi is off");
         Logic.OnWiFiOnOff();
-        Until(() => Handheld.Radio.WiFiRadio.On && ServiceQuery.WiFiIsOn);
+        Until(() => Handheld.Radio.WiFiRadio.On && ServiceQuery.WiFiIsOn && Logic.StatusLabelText == "Disconnected");
         Logic.OnAutoManual();
         Until(() => ServiceQuery.IsAutoMode && Logic.MenuItmAutoManual.Text == "Switch to Manual");
         Logic.SliderPowerValueChanged(2);
@@ -103,6 +103,9 @@ public class GuiTests : IDisposable
         Select("Mill");
         Answer(() => Logic.OnConnect(), "millkey1");
         Until(() => ServiceQuery.ConnectedSSID == "Mill" && Rows().StartsWith("Mill Good Key entered|"));
+        // The spot is lost.
+        File.WriteAllText(Path.Combine(Handheld.DeviceState.Folder, "spots.txt"), "Harbour, 02-47-55-49-00-01, -45, open, , 0\n");
+        Until(() => Logic.StatusLabelText == "Disconnected" && Logic.SignalText.Text == "");
     }
 
     [Fact]

@@ -23,6 +23,10 @@ namespace FenneTia
         /// What the clients were last given; Rebuild writes only when it differs.
         /// </summary>
         private string m_LastBuilt = null;
+        /// <summary>
+        /// The spots' names (by MAC) as the clients were given them, those gone from range too.
+        /// </summary>
+        private Dictionary<string, string> m_GivenNames = new Dictionary<string, string>();
         #endregion
 
         public APListMan()
@@ -145,6 +149,10 @@ namespace FenneTia
                     return;
                 }
                 m_LastBuilt = built.ToString();
+                foreach (APInfo ap in m_APList)
+                {
+                    m_GivenNames[ap.MacAddrStr] = ap.Name;
+                }
                 APInfo.SaveList(Consts.Comon.ConListName, conList);
                 APInfo.SaveList(Consts.Comon.LockedListName, lockedList);
                 SaveCache();
@@ -260,11 +268,28 @@ namespace FenneTia
         }
 
         /// <summary>
+        /// The name a client was given for the spot of this MAC; empty when none.
+        /// </summary>
+        internal string GivenName(string _MacAddrStr)
+        {
+            lock (m_APList)
+            {
+                string name;
+                return m_GivenNames.TryGetValue(_MacAddrStr, out name) ? name : String.Empty;
+            }
+        }
+
+        /// <summary>
         /// A new scan from nothing: the spots in range are forgotten until the radio reports them
-        /// again; cached ones stay, out of range.
+        /// again; cached ones stay, out of range. The clients, which clear their list for it, are
+        /// given the next one whatever it holds.
         /// </summary>
         internal void ClearScan()
         {
+            lock (m_APList)
+            {
+                m_LastBuilt = null;
+            }
             Update(new List<APInfo>());
         }
 

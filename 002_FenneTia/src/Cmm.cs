@@ -37,6 +37,10 @@ namespace FenneTia
         /// checked on this thread.
         /// </summary>
         private volatile bool m_CheckInternet = false;
+        /// <summary>
+        /// The update's version this run knows of: a newer one is told at once.
+        /// </summary>
+        private long m_UpdateVer = BaseParams.Update.TelterexVer;
         #endregion
 
         public Cmm()
@@ -125,6 +129,7 @@ namespace FenneTia
                     break;
 
                 case EClientMessages.TELTEREX_CLIENT_CLEAR_CACHE_MSG:
+                    NewRound();
                     Engine.APListMan.ClearCache();
                     Engine.APListMan.Rebuild();
                     Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_CACHE_UPDATE_MSG);
@@ -160,11 +165,15 @@ namespace FenneTia
             m_NoSpotNotified = false;
         }
 
+        /// <summary>
+        /// AutuMode is the mode; ManualMode is set while a connection is held outside auto mode: with
+        /// neither, a client shows the device as disconnected.
+        /// </summary>
         private void SetMode(bool _Auto)
         {
             m_AutoMode = _Auto;
             Engine.SetReg(Consts.Reg.AutuMode, _Auto ? 1 : 0);
-            Engine.SetReg(Consts.Reg.ManualMode, _Auto ? 0 : 1);
+            Engine.SetReg(Consts.Reg.ManualMode, (!_Auto && m_ConnectedSSID.Length > 0) ? 1 : 0);
         }
 
         /// <summary>
@@ -243,6 +252,7 @@ namespace FenneTia
             m_ConnectedSSID = _SSID;
             m_NoSpotNotified = false;
             Engine.SetReg(Consts.Reg.ConSSID, _SSID);
+            Engine.SetReg(Consts.Reg.ManualMode, m_AutoMode ? 0 : 1);
             Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_WIFI_CONNECT_MSG);
             Engine.ServerMan.SetActiveMode(EActiveMode.REGULAR, "Cmm");
         }
@@ -254,6 +264,7 @@ namespace FenneTia
                 Log.EngineLog("Disconnected from {0}", m_ConnectedSSID);
                 m_ConnectedSSID = String.Empty;
                 Engine.SetReg(Consts.Reg.ConSSID, String.Empty);
+                Engine.SetReg(Consts.Reg.ManualMode, 0);
                 Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_WIFI_DISCONNECT_MSG);
                 Engine.ServerMan.SetActiveMode(EActiveMode.NON_ACTIVE, "Cmm");
             }
@@ -307,7 +318,7 @@ namespace FenneTia
             if (ap == null)
             {
                 Log.EngineLog("!*No spot {0}", mac);
-                Engine.SetReg(Consts.Reg.ManualConFailed, mac);
+                Engine.SetReg(Consts.Reg.ManualConFailed, Engine.APListMan.GivenName(mac));
                 Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_MAN_CONNECT_FAILED_MSG);
                 return;
             }
@@ -358,11 +369,12 @@ namespace FenneTia
             if (!_Manual && !_AP.Verified)
             {
                 WiFiImpl.Disconnect();
-                Engine.APListMan.Rebuild();
+                Engine.APListMan.Rebuild(true);
                 return false;
             }
             Connected(ssid);
-            Engine.APListMan.Rebuild();
+            // The clients marked the spot's row while connecting: they get the list again.
+            Engine.APListMan.Rebuild(true);
             if (_Manual)
             {
                 Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_MANUAL_CONNECT_DONE_MSG);
@@ -430,20 +442,27 @@ namespace FenneTia
         /// <summary>
         /// An update the ServerMan downloaded into the install folder (BaseParams.Update) is told to
         /// the clients, with its path (UpdatePath), then again each SecToShowNotif seconds until
-        /// this version runs.
+        /// this version runs; a newer version at once. It counts as told once a client heard it.
         /// </summary>
         private void NotifyUpdate()
         {
+            if (BaseParams.Update.TelterexVer != m_UpdateVer)
+            {
+                m_UpdateVer = BaseParams.Update.TelterexVer;
+                BaseParams.Update.LastNotifTime = DateTime.MinValue;
+            }
             if (BaseParams.Update.UpdateComplete &&
                 BaseParams.Update.TelterexVer > Prot.Profs.Client.SWVersionAsUInt64 &&
                 (DateTime.Now - BaseParams.Update.LastNotifTime).TotalSeconds >= BaseParams.Update.SecToShowNotif)
             {
-                BaseParams.Update.LastNotifTime = DateTime.Now;
-                BaseParams.Update.Save();
                 string path = Globals.TelteRexPath(Path.GetFileName(BaseParams.Update.Path));
-                Log.EngineLog("Update {0} ready: {1}", BaseParams.Update.TelterexVer, path);
                 Engine.SetReg(Consts.Reg.UpdatePath, path);
-                Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_VERSION_UPDATE);
+                if (Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_VERSION_UPDATE))
+                {
+                    Log.EngineLog("Update {0} ready: {1}", BaseParams.Update.TelterexVer, path);
+                    BaseParams.Update.LastNotifTime = DateTime.Now;
+                    BaseParams.Update.Save();
+                }
             }
         }
         #endregion

@@ -154,15 +154,16 @@ namespace FenneTia
         {
             string origFile = Globals.TelterexPrefSpotsPath(OriginalListFileName);
             List<APInfo> original = LoadList(origFile);
-            if (original != null)
-            {
-                ZeroConfig.SetPrefList(WiFiImpl.AdapterName, original);
-            }
+            // The PrefSpots folder, the original list in it, stays until the list is put back.
+            bool restored = (original == null) || ZeroConfig.SetPrefList(WiFiImpl.AdapterName, original);
             Registry.CurrentUser.DeleteSubKeyTree(Consts.Reg.GloabalServiceKey, false);
             Registry.CurrentUser.DeleteSubKeyTree(Consts.Reg.GloabalClientKey, false);
             try
             {
-                Directory.Delete(Globals.TelterexPrefSpotsFolder, true);
+                if (restored)
+                {
+                    Directory.Delete(Globals.TelterexPrefSpotsFolder, true);
+                }
             }
             catch (Exception)
             {
@@ -177,11 +178,11 @@ namespace FenneTia
         }
 
         /// <summary>
-        /// Posts a service message to every client.
+        /// Posts a service message to every client; true when there was one.
         /// </summary>
-        internal static void Notify(ServiceListner.EServiceMessages _Msg)
+        internal static bool Notify(ServiceListner.EServiceMessages _Msg)
         {
-            m_ServiceWindow.Notify(_Msg, 0);
+            return m_ServiceWindow.Notify(_Msg, 0);
         }
 
         /// <summary>

@@ -31,7 +31,10 @@ namespace FenneTia
             PostMessage(ServiceNotifier.HWND_BROADCAST, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_UP_MSG, Hwnd, 0);
         }
 
-        public void Notify(ServiceListner.EServiceMessages _Msg, long _LParam)
+        /// <summary>
+        /// True when a client was told.
+        /// </summary>
+        public bool Notify(ServiceListner.EServiceMessages _Msg, long _LParam)
         {
             lock (m_Clients)
             {
@@ -39,6 +42,7 @@ namespace FenneTia
                 {
                     PostMessage(client, (uint)_Msg, Hwnd, _LParam);
                 }
+                return m_Clients.Count > 0;
             }
         }
 
@@ -50,6 +54,11 @@ namespace FenneTia
                 case EClientMessages.TELTEREX_CLIENT_UP_MSG:
                     AddClient(m.WParam);
                     PostMessage(m.WParam, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_HWND_MSG, Hwnd, 0);
+                    // A client that comes up after the server session began is given its news.
+                    foreach (KeyValuePair<ServiceListner.EServiceMessages, long> news in Engine.ClientNotifier.News)
+                    {
+                        PostMessage(m.WParam, (uint)news.Key, Hwnd, news.Value);
+                    }
                     break;
 
                 case EClientMessages.TELTEREX_CLIENT_HWND_MSG:
