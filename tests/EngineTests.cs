@@ -175,7 +175,9 @@ public class EngineTests : IDisposable
         WaitFor("  Office locked");
         Assert.Equal(new[] { "ConList", "  Cafe open", "  Library open verified", "LockedList", "  HomeNet locked", "  Office locked" },
             m_Lines.GetRange(m_Lines.IndexOf("ConList"), 6));
-        // Refresh: the client cleared its list for a new one.
+        // Refresh: the client cleared its list for a new one, which comes even when it is the same
+        // spots in the same order (the second time).
+        WaitFor("ScanUpdated", Send("restart"));
         WaitFor("ScanUpdated", Send("restart"));
     }
 
