@@ -87,6 +87,7 @@ public class GuiTests : IDisposable
         Until(() => ServiceQuery.IsAutoMode && Logic.MenuItmAutoManual.Text == "Switch to Manual");
         Logic.SliderPowerValueChanged(2);
         Assert.Equal(2, new Util.RegKey().GetInt("PowerMode", 1));
+        Until(() => Handheld.Radio.WiFiRadio.PowerMode == 2);
     }
 
     [Fact]

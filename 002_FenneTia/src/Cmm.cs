@@ -137,6 +137,7 @@ namespace FenneTia
 
                 case EClientMessages.TELTEREX_CLIENT_RELOAD_PARAMS_MSG:
                     BaseParams.LoadAll();
+                    Engine.SetPowerMode();
                     break;
 
                 case EClientMessages.TELTEREX_CLIENT_DEVICE_WOKE_MSG:

@@ -49,6 +49,10 @@ namespace FenneTia
         /// The values a client wrote (ServiceNotifier.ManualConnect, LoginToServer, the mode).
         /// </summary>
         private static ServiceRegKey m_ClientValues = new ServiceRegKey(Registry.CurrentUser, Consts.Reg.GloabalServiceKey, false);
+        /// <summary>
+        /// The window's settings (HKCU\Software\TelteRex, names in Globals).
+        /// </summary>
+        private static ServiceRegKey m_GUIValues = new ServiceRegKey(Registry.CurrentUser, Consts.Reg.GloabalClientKey, false);
         #endregion
 
         #region Member functions
@@ -82,6 +86,8 @@ namespace FenneTia
             }
 
             KeepOriginalList();
+
+            SetPowerMode();
 
             m_APListMan = new APListMan();
             m_WiFiMan = new WiFiMan();
@@ -169,6 +175,14 @@ namespace FenneTia
             {
             }
             Globals.DeleteFile(APListMan.CacheFilePath);
+        }
+
+        /// <summary>
+        /// The adapter's power mode as the window's slider left it (WiFiTab.ModeOfOperation).
+        /// </summary>
+        internal static void SetPowerMode()
+        {
+            WiFiImpl.SetPowerMode(m_GUIValues.GetInt(Globals.RegPowerMode, 1));
         }
 
         internal static void OnQuitService()

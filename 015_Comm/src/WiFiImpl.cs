@@ -106,6 +106,15 @@ namespace Comm
         {
             WiFiRadio.Disassociate();
         }
+
+        /// <summary>
+        /// The adapter's power mode: 0 performance, 1 default, 2 power save.
+        /// </summary>
+        public static void SetPowerMode(int _Mode)
+        {
+            Log.EngineLog("Power mode {0}", _Mode);
+            WiFiRadio.PowerMode = _Mode;
+        }
     }
 
     /// <summary>

@@ -3,7 +3,7 @@
 // it runs, one spot a line:
 //     SSID, MAC, signal dBm, open|WEP|WPA|WPA2, key, hidden(0|1)
 // e.g. "HomeNet, 00-11-22-33-44-55, -45, WPA, secret123, 0". Lines starting with # are skipped.
-// The radio's own state (on/off, association) is radio.txt and the OS's preferred-networks list is
+// The radio's own state (on/off, association, power mode) is radio.txt and the OS's preferred-networks list is
 // preferred.txt, both beside it, so every process on the machine sees the same device.
 // system.txt settings: WiFiCard=0 (no card), WiFiAdapterName, WiFiAdapterMac, WiFiIP (the address
 // the network hands out while associated, 127.0.0.1 unless set).
@@ -82,6 +82,21 @@ namespace Handheld.Radio
                     {
                         state.Remove("BSSID");
                     }
+                    WriteState(state);
+                }
+            }
+        }
+
+        /// <summary>The adapter's power mode: 0 performance, 1 default (none set), 2 power save.</summary>
+        public static int PowerMode
+        {
+            get { return Int32.Parse(ReadState().GetValueOrDefault("PowerMode", "1"), CultureInfo.InvariantCulture); }
+            set
+            {
+                lock (m_Lock)
+                {
+                    Dictionary<string, string> state = ReadState();
+                    state["PowerMode"] = value.ToString(CultureInfo.InvariantCulture);
                     WriteState(state);
                 }
             }
