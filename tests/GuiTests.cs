@@ -91,6 +91,19 @@ public class GuiTests : IDisposable
     }
 
     [Fact]
+    public void TurnWiFiOnAtStartTurnsItOnWhenTheServiceStartsAgain()
+    {
+        Find<OptionsTab>(m_Form).RdBtnTurnWiFiOn.Checked = true;
+        Logic.OnWiFiOnOff();
+        Until(() => !Handheld.Radio.WiFiRadio.On);
+        Logic.OnQuit(null, EventArgs.Empty);
+        Assert.True(m_Watchdog.WaitForExit(15000));
+        m_Watchdog = Programs.StartServiceInManualMode(Handheld.DeviceState.Folder);
+        Until(() => Handheld.Radio.WiFiRadio.On);
+        StartWindow();
+    }
+
+    [Fact]
     public void SpotsListSortsAndJoinsALockedSpotWithItsKey()
     {
         Until(() => Logic.APListView.Items.Count == 3);

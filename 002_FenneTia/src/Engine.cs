@@ -87,6 +87,12 @@ namespace FenneTia
 
             KeepOriginalList();
 
+            // The window's choice for the service's start: turn Wi-Fi on, ask first, or leave it.
+            if (!WiFiOnOff.Enabled && (m_GUIValues.GetInt(Globals.RegTurnOnStartup, 0) == 1 ||
+                (m_GUIValues.GetInt(Globals.RegPromptOnStartup, 0) == 1 && MsgBox.Que("Wi-Fi is off. Turn it on?"))))
+            {
+                WiFiOnOff.Enabled = true;
+            }
             SetPowerMode();
 
             m_APListMan = new APListMan();
