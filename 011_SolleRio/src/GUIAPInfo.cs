@@ -328,6 +328,9 @@ namespace SolleRio
         [DllImport("win.dll", EntryPoint = "SetNotifHandler")]
         public static extern void SetNotifHandler(IntPtr _Hwnd);		//Unmanaged notif HWND
 
+        [DllImport("win.dll", EntryPoint = "SetNotifSilent")]
+        public static extern void SetNotifSilent(bool _Silent);
+
         [DllImport("win.dll", EntryPoint = "RemoveAllNotifs")]
         private static extern void RemoveAllNotifs();
 

@@ -1081,6 +1081,7 @@ namespace SolleRio
                     break;
             }
             key.Close();
+            SetSounds();
         }
 
         /// <summary>
@@ -1112,7 +1113,21 @@ namespace SolleRio
             // The service is told to reload only after the key is closed, after all values are
             // written.
             key.Close();   
+            SetSounds();
             ServiceNotifier.ReloadParams();
+        }
+
+        /// <summary>
+        /// The notifications (the GUI's and win.dll's) play their sound only with sounds enabled.
+        /// </summary>
+        private void SetSounds()
+        {
+            RegKey key = new RegKey();
+            // DisableSounds holds the "Enable sounds" box's ticked state: set means sounds on.
+            bool silent = !key.GetBool(Globals.RegDisableSounds, false);
+            key.Close();
+            CalnoLia.Notification.TelterexNotification.Silent = silent;
+            GUINative.SetNotifSilent(silent);
         }
 
         /// <summary>

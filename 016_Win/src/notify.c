@@ -1,7 +1,7 @@
 /* win.dll: TelteRex's own native helper. Notifications: the shell's bubbles about a lost or failed
    connection, a failed automatic connect and ActiveSync. Their soft keys send WM_COMMAND to the
    GUI's notification window (SetNotifHandler): 1001 switches to automatic mode, 1002 turns Wi-Fi
-   off, IDOK only closes the bubble. SetPowerNotify asks the OS for its power notifications and
+   off, IDOK only closes the bubble. SetNotifSilent(1) shows them without a sound. SetPowerNotify asks the OS for its power notifications and
    sends that window 1003 when the device wakes. */
 #include <pthread.h>
 #include <stdint.h>
@@ -42,6 +42,7 @@ uint32_t StopPowerNotifications(void *h);
 #define WM_COMMAND 0x0111
 #define IDOK 1
 #define SHNP_INFORM 0x1B1
+#define SHNF_SILENT 0x0020
 #define NOTIF_SOFTKEY_FLAGS_DISMISS 0
 #define PBT_RESUME 0x00000002
 
@@ -51,6 +52,7 @@ enum { NOTIF_DISCONNECT = 1, NOTIF_BAD_CONNECT, NOTIF_AUTO_FAIL, NOTIF_ACTIV_SYN
 /* TelteRex's own notifications, apart from the GUI's (CalnoLia). */
 static const GUID s_Clsid = { 0x5e0c2d71, 0x8a4b, 0x4f1e, { 0x9c, 0x3d, 0x27, 0x41, 0xb6, 0x0f, 0x88, 0x13 } };
 static intptr_t s_NotifHwnd;
+static int s_Silent;
 
 /* The spot's name as HTML text. */
 static void html_encode(const char *in, char *out, size_t n)
@@ -86,6 +88,7 @@ static void show(unsigned id, const char *text, const char *left, unsigned leftC
     nd.dwID = id;
     nd.npPriority = SHNP_INFORM;
     nd.csDuration = 15;
+    nd.grfFlags = s_Silent ? SHNF_SILENT : 0;
     nd.clsid = s_Clsid;
     nd.hwndSink = s_NotifHwnd;
     nd.pszHTML = html;
@@ -103,6 +106,11 @@ static void show(unsigned id, const char *text, const char *left, unsigned leftC
 void SetNotifHandler(intptr_t hwnd)
 {
     s_NotifHwnd = hwnd;
+}
+
+void SetNotifSilent(int silent)
+{
+    s_Silent = silent;
 }
 
 void ShowDisconnectNotif(const char *apName)

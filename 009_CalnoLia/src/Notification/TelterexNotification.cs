@@ -20,6 +20,10 @@ namespace CalnoLia.Notification
         // The class of the GUI's notifications in the shell; the id tells them apart.
         private static Guid m_Clsid = new Guid("3b7d9e42-6c15-4a8f-b2e0-51d4c9a7f306");
         private const SHNUM ALL_FIELDS = SHNUM.PRIORITY | SHNUM.DURATION | SHNUM.HTML | SHNUM.TITLE | SHNUM.SOFTKEYCMDS;
+        /// <summary>
+        /// Set: the notifications play no sound (the shell's SILENT flag).
+        /// </summary>
+        public static bool Silent = false;
 
         private int m_Id;
         private string m_Caption = String.Empty;
@@ -151,6 +155,7 @@ namespace CalnoLia.Notification
             data.dwID = m_Id;
             data.npPriority = SHNP.INFORM;
             data.csDuration = m_InitialDuration / 1000;
+            data.grfFlags = Silent ? SHNF.SILENT : 0;
             data.clsid = m_Clsid;
             data.hwndSink = m_MsgWindow.Hwnd;
             data.pszHTML = m_Text;
