@@ -87,6 +87,20 @@ public class GuiTests : IDisposable
         Until(() => ServiceQuery.IsAutoMode && Logic.MenuItmAutoManual.Text == "Switch to Manual");
         Logic.SliderPowerValueChanged(2);
         Assert.Equal(2, new Util.RegKey().GetInt("PowerMode", 1));
+        Until(() => Handheld.Radio.WiFiRadio.PowerMode == 2);
+    }
+
+    [Fact]
+    public void TurnWiFiOnAtStartTurnsItOnWhenTheServiceStartsAgain()
+    {
+        Find<OptionsTab>(m_Form).RdBtnTurnWiFiOn.Checked = true;
+        Logic.OnWiFiOnOff();
+        Until(() => !Handheld.Radio.WiFiRadio.On);
+        Logic.OnQuit(null, EventArgs.Empty);
+        Assert.True(m_Watchdog.WaitForExit(15000));
+        m_Watchdog = Programs.StartServiceInManualMode(Handheld.DeviceState.Folder);
+        Until(() => Handheld.Radio.WiFiRadio.On);
+        StartWindow();
     }
 
     [Fact]
