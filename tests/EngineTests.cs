@@ -25,6 +25,10 @@ public class EngineTests : IDisposable
     /// </summary>
     readonly Dictionary<string, string> m_BinBefore = new Dictionary<string, string>();
     readonly string m_SrvrData;
+    /// <summary>
+    /// The file of the service's registry key.
+    /// </summary>
+    readonly string m_Values;
     readonly int m_SrvrPort;
     TelteRexServer.Server m_Server;
     readonly HttpListener m_Site = new HttpListener();
@@ -39,6 +43,7 @@ public class EngineTests : IDisposable
     public EngineTests()
     {
         m_Device = Path.Combine(m_Home, ".handheld");
+        m_Values = Path.Combine(m_Home, ".mono/registry/CurrentUser/software/pelbevik/values.xml");
         Directory.CreateDirectory(m_Device);
         File.WriteAllText(Path.Combine(m_Device, "spots.txt"),
             "HomeNet, 00-11-22-33-44-01, -45, WPA, secret123, 0\nCafe, 00-11-22-33-44-02, -62, open, , 0\n" +
@@ -89,6 +94,8 @@ public class EngineTests : IDisposable
         File.WriteAllText(Path.Combine(m_SrvrData, "users.txt"), "guest@mail.example GUEST_PASSWORD\nann@mail.example s3cret\n");
 
         m_Service = Programs.Start("PelbeVik.exe", "", m_Home);
+        // Up before the client's watchdog starts its copy: two copies starting at once both end.
+        Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(m_Values).Contains("HasWiFi"), 30000));
         StartClient();
     }
 
@@ -329,8 +336,7 @@ public class EngineTests : IDisposable
             WaitFor("ClientRegRes True");
             Send("exit");
             Assert.True(m_Client.WaitForExit(20000));
-            string values = Path.Combine(m_Home, ".mono/registry/CurrentUser/software/pelbevik/values.xml");
-            Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(values).Contains(update), 30000));
+            Assert.True(SpinWait.SpinUntil(() => File.ReadAllText(m_Values).Contains(update), 30000));
             StartClient();
             Assert.Equal("VersionUpdate " + update, WaitFor("VersionUpdate"));
             Assert.Equal("new version", File.ReadAllText(update));

@@ -1,8 +1,8 @@
 /* win.dll: TelteRex's own native helper. Notifications: the shell's bubbles about a lost or failed
    connection, a failed automatic connect and ActiveSync. Their soft keys send WM_COMMAND to the
    GUI's notification window (SetNotifHandler): 1001 switches to automatic mode, 1002 turns Wi-Fi
-   off, IDOK only closes the bubble. SetNotifSilent(1) shows them without a sound. SetPowerNotify asks the OS for its power notifications and
-   sends that window 1003 when the device wakes. */
+   off, IDOK only closes the bubble. SetNotifSilent(1) shows them without a sound. SetPowerNotify
+   asks the OS for its power notifications and sends that window 1003 when the device wakes. */
 #include <pthread.h>
 #include <stdint.h>
 #include <stdio.h>
