@@ -72,9 +72,8 @@ public class DorneTroTests : IDisposable
         DorneTroForm form = new DorneTroForm();
         form.Show();
         Pump(() => form.CacheListView.Items.Count == 2);
-        // The service logs the form's window, then gives the form its own (a message more).
-        Pump(() => form.ListBoxSrvLog.Items.Count > 0 && form.ListBoxSrvLog.Items[0].ToString().EndsWith(" up"));
-        Pump(() => false, 25);
+        // The form has the service's window (the service's answer to the form's broadcast).
+        Pump(() => Programs.ServiceKnown());
         Assert.Equal("Cafe 00-11-22-33-44-01", form.CacheListView.Items[0].Text + " " + form.CacheListView.Items[0].SubItems[2].Text);
         Assert.Equal("HomeNet 00-11-22-33-44-02", form.CacheListView.Items[1].Text + " " + form.CacheListView.Items[1].SubItems[2].Text);
 
@@ -119,13 +118,13 @@ public class DorneTroTests : IDisposable
     /// <summary>
     /// Pumps this thread's messages (the form's and its service listener's) until _Done holds.
     /// </summary>
-    static void Pump(Func<bool> _Done, int _Rounds = 500)
+    static void Pump(Func<bool> _Done)
     {
-        for (int i = 0; i < _Rounds && !_Done(); i++)
+        for (int i = 0; i < 500 && !_Done(); i++)
         {
             Application.DoEvents();
             Thread.Sleep(20);
         }
-        Assert.True(_Rounds < 500 || _Done());
+        Assert.True(_Done());
     }
 }

@@ -155,18 +155,7 @@ public class GuiTests : IDisposable
     {
         m_Form = new TelteRexSmrtPhnFrm();
         m_Form.Show();
-        Until(() => Logic.APListView.Items.Count > 0 && ServiceKnown());
-    }
-
-    /// <summary>
-    /// The window has the service's handle (its answer to the window's broadcast): a window of
-    /// another process on this test's device.
-    /// </summary>
-    private static bool ServiceKnown()
-    {
-        IntPtr hwnd = (IntPtr)typeof(ServiceNotifier).GetField("m_ServiceHWND", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        string window = Path.Combine(Handheld.DeviceState.Folder, "windows", hwnd.ToString());
-        return File.Exists(window) && File.ReadAllText(window).Trim() != Process.GetCurrentProcess().Id.ToString();
+        Until(() => Logic.APListView.Items.Count > 0 && Programs.ServiceKnown());
     }
 
     /// <summary>

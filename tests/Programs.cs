@@ -55,6 +55,17 @@ static class Programs
             "HANDHELD_DIR", _Dir, "http_proxy", "http://127.0.0.1:1");
     }
 
+    /// <summary>
+    /// This process's client has the service's handle (its answer to the client's broadcast): a
+    /// window of another process on this process's device.
+    /// </summary>
+    public static bool ServiceKnown()
+    {
+        IntPtr hwnd = (IntPtr)typeof(BelraBex.ServiceNotifier).GetField("m_ServiceHWND", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
+        string window = Path.Combine(Handheld.DeviceState.Folder, "windows", hwnd.ToString());
+        return File.Exists(window) && File.ReadAllText(window).Trim() != Process.GetCurrentProcess().Id.ToString();
+    }
+
     public static int FreePort()
     {
         TcpListener l = new TcpListener(IPAddress.Loopback, 0);
