@@ -54,7 +54,10 @@ namespace FenneTia
                 case EClientMessages.TELTEREX_CLIENT_UP_MSG:
                     AddClient(m.WParam);
                     PostMessage(m.WParam, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_HWND_MSG, Hwnd, 0);
-                    // A client that comes up after the server session began is given its news.
+                    // A client that comes up while the service runs reads the lists as they are now
+                    // (it may have read them before they were given), and is given the server
+                    // session's news.
+                    PostMessage(m.WParam, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_SCAN_UPDATED_MSG, Hwnd, 0);
                     foreach (KeyValuePair<ServiceListner.EServiceMessages, long> news in Engine.ClientNotifier.News)
                     {
                         PostMessage(m.WParam, (uint)news.Key, Hwnd, news.Value);
