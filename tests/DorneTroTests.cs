@@ -120,11 +120,12 @@ public class DorneTroTests : IDisposable
     /// </summary>
     static void Pump(Func<bool> _Done)
     {
-        for (int i = 0; i < 500 && !_Done(); i++)
+        bool done = false;
+        for (int i = 0; i < 500 && !(done = _Done()); i++)
         {
             Application.DoEvents();
             Thread.Sleep(20);
         }
-        Assert.True(_Done());
+        Assert.True(done);
     }
 }

@@ -261,11 +261,13 @@ public class GuiTests : IDisposable
     /// </summary>
     private static void Until(Func<bool> _Cond)
     {
-        for (int i = 0; i < 1500 && !_Cond(); i++)
+        // The last reading decides: the service's files may read empty while it writes them.
+        bool held = false;
+        for (int i = 0; i < 1500 && !(held = _Cond()); i++)
         {
             Application.DoEvents();
             Thread.Sleep(20);
         }
-        Assert.True(_Cond(), null == Logic ? "no window" : string.Format("window: '{0}', '{1}', {2}", Logic.StatusLabelText, Logic.TotalAPsText.Text, Rows()));
+        Assert.True(held, null == Logic ? "no window" : string.Format("window: '{0}', '{1}', {2}", Logic.StatusLabelText, Logic.TotalAPsText.Text, Rows()));
     }
 }

@@ -334,9 +334,11 @@ namespace Comm
         {
             bool res = false;
             FileStream fs = null;
+            string path = Globals.TelteRexDataPath(_FileName);
             try
             {
-                fs = File.Open(Globals.TelteRexDataPath(_FileName), FileMode.Create, FileAccess.Write, FileShare.Read);
+                // Written aside and put in place whole: a client never reads the list cut short.
+                fs = File.Open(path + ".new", FileMode.Create, FileAccess.Write, FileShare.Read);
                 BinaryWriter bw = new BinaryWriter(fs);
                 bw.Write((Int32)_List.Count);
                 foreach (APInfo ap in _List)
@@ -344,6 +346,16 @@ namespace Comm
                     ap.Save(bw, _WithoutSecretData);
                 }
                 bw.Flush();
+                fs.Close();
+                fs = null;
+                if (File.Exists(path))
+                {
+                    File.Replace(path + ".new", path, null);
+                }
+                else
+                {
+                    File.Move(path + ".new", path);
+                }
                 res = true;
             }
             catch (Exception e)
