@@ -115,6 +115,8 @@ namespace FenneTia
                 {
                     built.AppendFormat("{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|{8};", ap.MacAddrStr, ap.Name, ap.Seen,
                         ap.StrengthType, ap.Locked, ap.HasPassword, ap.Verified, ap.IsCP, ap.IsCached);
+                    // A list not given again is the one given last, names and all.
+                    m_GivenNames[ap.MacAddrStr] = ap.Name;
                     if (ap.CanBeAccessed)
                     {
                         conList.Add(ap);
@@ -149,10 +151,6 @@ namespace FenneTia
                     return;
                 }
                 m_LastBuilt = built.ToString();
-                foreach (APInfo ap in m_APList)
-                {
-                    m_GivenNames[ap.MacAddrStr] = ap.Name;
-                }
                 APInfo.SaveList(Consts.Comon.ConListName, conList);
                 APInfo.SaveList(Consts.Comon.LockedListName, lockedList);
                 SaveCache();

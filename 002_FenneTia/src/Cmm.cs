@@ -166,15 +166,20 @@ namespace FenneTia
             m_NoSpotNotified = false;
         }
 
-        /// <summary>
-        /// AutuMode is the mode; ManualMode is set while a connection is held outside auto mode: with
-        /// neither, a client shows the device as disconnected.
-        /// </summary>
         private void SetMode(bool _Auto)
         {
             m_AutoMode = _Auto;
             Engine.SetReg(Consts.Reg.AutuMode, _Auto ? 1 : 0);
-            Engine.SetReg(Consts.Reg.ManualMode, (!_Auto && m_ConnectedSSID.Length > 0) ? 1 : 0);
+            SetManualMode();
+        }
+
+        /// <summary>
+        /// AutuMode is the mode; ManualMode is set while a connection is held outside auto mode: with
+        /// neither, a client shows the device as disconnected.
+        /// </summary>
+        private void SetManualMode()
+        {
+            Engine.SetReg(Consts.Reg.ManualMode, (!m_AutoMode && m_ConnectedSSID.Length > 0) ? 1 : 0);
         }
 
         /// <summary>
@@ -253,7 +258,7 @@ namespace FenneTia
             m_ConnectedSSID = _SSID;
             m_NoSpotNotified = false;
             Engine.SetReg(Consts.Reg.ConSSID, _SSID);
-            Engine.SetReg(Consts.Reg.ManualMode, m_AutoMode ? 0 : 1);
+            SetManualMode();
             Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_WIFI_CONNECT_MSG);
             Engine.ServerMan.SetActiveMode(EActiveMode.REGULAR, "Cmm");
         }
@@ -265,7 +270,7 @@ namespace FenneTia
                 Log.EngineLog("Disconnected from {0}", m_ConnectedSSID);
                 m_ConnectedSSID = String.Empty;
                 Engine.SetReg(Consts.Reg.ConSSID, String.Empty);
-                Engine.SetReg(Consts.Reg.ManualMode, 0);
+                SetManualMode();
                 Engine.Notify(ServiceListner.EServiceMessages.TELTEREX_SERVICE_WIFI_DISCONNECT_MSG);
                 Engine.ServerMan.SetActiveMode(EActiveMode.NON_ACTIVE, "Cmm");
             }
