@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using Comm;
 using Xunit;
 
@@ -63,5 +64,41 @@ public class CommTests
         {
             ZeroConfig.UnknownPasswordsDetected -= handler;
         }
+    }
+
+    class APCreator : Util.IObjCreator
+    {
+        public Util.BaseObj CreateNew()
+        {
+            return new APInfo();
+        }
+    }
+
+    [Fact]
+    public void TheSpotListIsReadOnlyWhileNoThreadChangesIt()
+    {
+        Util.SmartList list = new Util.SmartList(4, new APCreator());
+        APInfo home = WiFiImpl.Scan()[0];
+        ((APInfo)list.GetNew()).Update(home);
+        object found = null, foundBySsid = null, copy = null;
+        List<Thread> readers = new List<Thread>();
+        // A thread changing the list holds it, as GetNew, Remove and RemoveInvalid do.
+        lock (list)
+        {
+            foreach (ThreadStart read in new ThreadStart[] {
+                delegate { found = list.Find(new byte[] { 0, 0x11, 0x22, 0x33, 0x44, 0x55 }); },
+                delegate { foundBySsid = list.FindBySsid("Home"); },
+                delegate { copy = list.Clone(); } })
+            {
+                Thread reader = new Thread(read);
+                reader.Start();
+                readers.Add(reader);
+                Assert.False(reader.Join(300), "a reader waits until the list is no longer changed");
+            }
+        }
+        readers.ForEach(delegate(Thread _Reader) { _Reader.Join(); });
+        Assert.Same(list[0], found);
+        Assert.Same(list[0], foundBySsid);
+        Assert.Single((System.Collections.ArrayList)copy);
     }
 }

@@ -209,6 +209,8 @@ public class EngineTests : IDisposable
         Send("connect 00-11-22-33-44-01 secret123");
         WaitFor("ManualConnectDone");
         Assert.Equal("HomeNet\tsecret123\nOldOpen\t\n", Preferred());
+        // The key the client handed over is not left in the registry.
+        Assert.DoesNotContain("secret123", File.ReadAllText(m_Values));
         // Again to the spot now verified: the client, which marked its row, gets the list again.
         int from = Send("connect 00-11-22-33-44-01");
         WaitFor("ManualConnectDone", from);
@@ -304,6 +306,7 @@ public class EngineTests : IDisposable
         StartServer("");
         Send("login ann@mail.example s3cret");
         WaitFor("LoginRes STATUS_OK");
+        Assert.DoesNotContain("s3cret", File.ReadAllText(m_Values));
         Send("login ann@mail.example guess");
         WaitFor("LoginRes STATUS_FAIL");
         string records = File.ReadAllText(Path.Combine(m_SrvrData, "server.log"));

@@ -312,7 +312,7 @@ namespace FenneTia
         private void ManualConnect()
         {
             string mac = Engine.GetRegStr(Consts.Reg.MacAddrToCon);
-            string pswd = Engine.GetRegStr(Consts.Reg.PasswordToCon);
+            string pswd = Engine.TakeRegStr(Consts.Reg.PasswordToCon);
             APInfo ap = null;
             try
             {
@@ -394,7 +394,7 @@ namespace FenneTia
         private void ServerLogin()
         {
             string name = Engine.GetRegStr(Consts.Reg.UserNameToCon);
-            string pswd = Engine.GetRegStr(Consts.Reg.UserPasswordToCon);
+            string pswd = Engine.TakeRegStr(Consts.Reg.UserPasswordToCon);
             if (name.Length == 0)
             {
                 name = BaseParams.InitCfg.GuestUserName;

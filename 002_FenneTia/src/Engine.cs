@@ -253,6 +253,31 @@ namespace FenneTia
             }
         }
 
+        /// <summary>
+        /// Reads a key or a password that a client wrote for one command, and removes it: no
+        /// other process finds it in the registry afterwards.
+        /// </summary>
+        internal static string TakeRegStr(string _Name)
+        {
+            lock (m_RegValues)
+            {
+                string val = GetRegStr(_Name);
+                try
+                {
+                    using (RegistryKey key = OpenServiceKey())
+                    {
+                        key.DeleteValue(_Name, false);
+                        key.Flush();
+                    }
+                }
+                catch (Exception e)
+                {
+                    Log.EngineLog(true, "!*Can't remove {0}: {1}", _Name, e.Message);
+                }
+                return val;
+            }
+        }
+
         internal static int GetRegInt(string _Name, int _Def)
         {
             lock (m_RegValues)

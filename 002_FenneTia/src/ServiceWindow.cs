@@ -21,14 +21,14 @@ namespace FenneTia
 
         #region Member functions
         [DllImport("coredll.dll")]
-        private extern static int PostMessage(IntPtr HWND, uint Msg, IntPtr wParam, long lParam);
+        private extern static int PostMessage(IntPtr HWND, uint Msg, IntPtr wParam, IntPtr lParam);
 
         /// <summary>
         /// Tells every client that the service is up; each answers with its own window.
         /// </summary>
         public void BroadcastServiceUp()
         {
-            PostMessage(ServiceNotifier.HWND_BROADCAST, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_UP_MSG, Hwnd, 0);
+            PostMessage(ServiceNotifier.HWND_BROADCAST, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_UP_MSG, Hwnd, IntPtr.Zero);
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace FenneTia
             {
                 foreach (IntPtr client in m_Clients)
                 {
-                    PostMessage(client, (uint)_Msg, Hwnd, _LParam);
+                    PostMessage(client, (uint)_Msg, Hwnd, (IntPtr)_LParam);
                 }
                 return m_Clients.Count > 0;
             }
@@ -53,14 +53,14 @@ namespace FenneTia
             {
                 case EClientMessages.TELTEREX_CLIENT_UP_MSG:
                     AddClient(m.WParam);
-                    PostMessage(m.WParam, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_HWND_MSG, Hwnd, 0);
+                    PostMessage(m.WParam, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_HWND_MSG, Hwnd, IntPtr.Zero);
                     // A client that comes up while the service runs reads the lists as they are now
                     // (it may have read them before they were given), and is given the server
                     // session's news.
-                    PostMessage(m.WParam, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_SCAN_UPDATED_MSG, Hwnd, 0);
+                    PostMessage(m.WParam, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_SCAN_UPDATED_MSG, Hwnd, IntPtr.Zero);
                     foreach (KeyValuePair<ServiceListner.EServiceMessages, long> news in Engine.ClientNotifier.News)
                     {
-                        PostMessage(m.WParam, (uint)news.Key, Hwnd, news.Value);
+                        PostMessage(m.WParam, (uint)news.Key, Hwnd, (IntPtr)news.Value);
                     }
                     break;
 

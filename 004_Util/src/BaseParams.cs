@@ -88,10 +88,12 @@ namespace Util
                     // this command may fail if system is busy. do it only once if you succeed
                     try
                     {
-                        m_SWVersion = new Version(0, 0, 0, 1);
                         m_SWVersion = m_SWVersion = Assembly.Load(m_MainAssemblyName).GetName().Version;//"TelteRex.exe" assembly name does not work!
                     }
-                    catch { }
+                    catch
+                    {
+                        return new Version(0, 0, 0, 1);
+                    }
                 }
                 return m_SWVersion;
             }
@@ -106,10 +108,12 @@ namespace Util
                     // this command may fail if system is busy. do it only once if you succeed
                     try
                     {
-                        m_GUIVersion = new Version(0, 0, 0, 1);
                         m_GUIVersion = Assembly.Load(m_GUIAssemblyName).GetName().Version;
                     }
-                    catch { }
+                    catch
+                    {
+                        return new Version(0, 0, 0, 1);
+                    }
                 }
                 return m_GUIVersion;
             }

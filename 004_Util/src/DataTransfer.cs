@@ -75,7 +75,7 @@ namespace Util
                 {
                     // Opened with the default sharing, so this fails if another stream still has
                     // the file open for writing.
-                    FS = new FileStream(Filename1, FileMode.Open);
+                    FS = new FileStream(Filename1, FileMode.Open, FileAccess.Read);
                     binReader = new BinaryReader(FS);
 
                     byte[] DecBuffer = Crypto.Decrypt(EncryptionKey, binReader.ReadBytes((int)FS.Length));

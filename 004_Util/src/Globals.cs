@@ -142,8 +142,7 @@ namespace Util
                     string renFile = _FileName + "REN";
                     if (DeleteFile(renFile))
                     {
-                        // Only the file name goes to MoveFile as the destination, with no folder.
-                        retVal = NativeMethods.MoveFile(_FileName, Path.GetFileName(renFile));
+                        retVal = NativeMethods.MoveFile(_FileName, renFile);
                     }
 
                     // retVal stays true when the leftover "REN" file could not be cleared and no
@@ -310,9 +309,8 @@ namespace Util
 
             try
             {
-                // "hh" is a 12-hour clock with no AM/PM marker, so 1 PM and 1 AM both print as
-                // "01".
-                strDateInfoStr = dtTime.ToString("hh:mm:ss");
+                // A 24-hour clock: 1 PM prints as "13".
+                strDateInfoStr = dtTime.ToString("HH:mm:ss");
             }
             catch
             {
@@ -472,14 +470,12 @@ namespace Util
         /// <returns></returns>
         public static Thread StartThread(ThreadStart trdStrt, string trdName)
         {
-            // The counter is not protected by a lock, so calls from several threads at once may
-            // produce duplicate names.
-            m_TrdCount++;
+            int trdCount = Interlocked.Increment(ref m_TrdCount);
 
             Thread retTrd = new Thread(trdStrt);
             // The counter is appended to the name, so StartThread(x, "Scan") gives "Scan1", then
             // "Scan2".
-            retTrd.Name = trdName + m_TrdCount.ToString();
+            retTrd.Name = trdName + trdCount.ToString();
             retTrd.Start();
             return retTrd;
         }

@@ -62,13 +62,13 @@ namespace Util
         /// </summary>
         public static LogData Open(bool _WriteToLog, ILogEvents _LogEvents, LogType logT)
         {
-            // A second Open for the same type returns the existing log and ignores the new mode
-            // and handler.
+            // A second Open for the same type, while that log is open, returns the existing log and
+            // ignores the new mode and handler.
             if (m_logs == null)
             {
                 m_logs = new LogData[(int)LogType.MAX_VAL_NOT_TO_BE_USED];
             }
-            if (m_logs[(int)logT] != null)
+            if (m_logs[(int)logT] != null && m_logs[(int)logT].FS != null)
             {
                 return m_logs[(int)logT];
             }
@@ -157,9 +157,10 @@ namespace Util
         private static void StartReadLogSession(LogData logDt)
         {
             string LogFullFileName = Globals.TelteRexDataPath(logDt.LogName);
-            // ReadWrite sharing lets the writer in another process keep the file open; the seek to
-            // the end means only lines written after this point are read.
-            logDt.FS = new FileStream(LogFullFileName, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite);
+            // ReadWrite sharing lets the writer in another process keep the file open, and Delete
+            // lets it move a too big log aside; the seek to the end means only lines written after
+            // this point are read.
+            logDt.FS = new FileStream(LogFullFileName, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete);
             logDt.FS.Seek(new FileInfo(LogFullFileName).Length, SeekOrigin.Begin);
             logDt.ReadLog = new StreamReader(logDt.FS);
         }

@@ -80,6 +80,7 @@ namespace Util
                     // A missing key or value throws NullReferenceException here. The empty catch
                     // swallows it and the result stays UNKNOWN.
                     string platform = (string)key.GetValue("Platform");
+                    key.Close();
 
                     // Empty entries are kept, so "A; B" splits into "A", "", "B". The indexes
                     // below count those empty entries.
@@ -109,6 +110,7 @@ namespace Util
                 {
                     RegistryKey key = Registry.LocalMachine.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Internet Settings\\5.0\\User Agent\\Templates\\Same as Pocket PC");
                     string platform = (string)key.GetValue("Platform");
+                    key.Close();
 
                     string[] platformSplit = platform.Split(new char[] { ' ', ';' });
                     // Token 3 is taken as the manufacturer. Shorter strings keep UNKNOWN.

@@ -130,13 +130,13 @@ namespace Util
             string _Ret = _DefVal;
             if (Verify())
             {
-                // Makes up to three attempts. The first read that does not throw is returned as it
-                // is. _DefVal is returned only after three failures.
+                // Makes up to three attempts. The first read that does not throw is returned, _DefVal
+                // for a missing value; _DefVal is also returned after three failures.
                 for (int i = 0; i < 3 && _Ret == _DefVal; i++)
                 {
                     try
                     {
-                        return (string)m_Regkey.GetValue(_ValueStr);
+                        return (string)m_Regkey.GetValue(_ValueStr, _DefVal);
                     }
                     catch
                     {

@@ -23,7 +23,6 @@ namespace Util
         /// throws InvalidOperationException.
         /// </summary>
         private System.Collections.ArrayList m_InvalidList = null;
-        private object m_lockObj = new object();
 
        
         public SmartList(int _Capacity, IObjCreator _IObjCreator):base(_Capacity)
@@ -34,7 +33,7 @@ namespace Util
 
         public override object Clone()
         {
-            lock (m_lockObj)
+            lock (this)
             {
                 return base.Clone();
             }
@@ -75,7 +74,7 @@ namespace Util
         public BaseObj Find(byte[] _CompArr)
         {
             BaseObj _RetObj = null;
-            lock (base.SyncRoot)
+            lock (this)
             {
                 // Returns the first match, or null when nothing matches.
                 foreach (BaseObj _tCurrEntry in this)
@@ -93,7 +92,7 @@ namespace Util
         public BaseObj FindBySsid(string ssid)
         {
             BaseObj _RetObj = null;
-            lock (base.SyncRoot)
+            lock (this)
             {
                 foreach (BaseObj _tCurrEntry in this)
                 {

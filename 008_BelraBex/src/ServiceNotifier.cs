@@ -21,10 +21,10 @@ namespace BelraBex
 
         #region Member functions
         [DllImport("coredll.dll")]
-        internal extern static int SendMessage(IntPtr HWND, uint Msg, IntPtr wParam, long lParam);
+        internal extern static int SendMessage(IntPtr HWND, uint Msg, IntPtr wParam, IntPtr lParam);
 
         [DllImport("coredll.dll")]
-        internal extern static int PostMessage(IntPtr HWND, uint Msg, IntPtr wParam, long lParam);
+        internal extern static int PostMessage(IntPtr HWND, uint Msg, IntPtr wParam, IntPtr lParam);
         
         /// <summary>
         /// Ask the service who it is
@@ -32,7 +32,7 @@ namespace BelraBex
         internal void NotifyServiceOfClient()
         {
             PostMessage((IntPtr)HWND_BROADCAST, (uint)EClientMessages.TELTEREX_CLIENT_UP_MSG,
-                (IntPtr)(BelraBexMan.ServiceListner.Hwnd), (long)0);
+                (IntPtr)(BelraBexMan.ServiceListner.Hwnd), IntPtr.Zero);
         }
 
         public void SetServiceHWND(IntPtr _ServiceHWND, bool _SendMyHwnd)
@@ -41,7 +41,7 @@ namespace BelraBex
             if(_SendMyHwnd)
             {
                 PostMessage(m_ServiceHWND, (uint)EClientMessages.TELTEREX_CLIENT_HWND_MSG,
-                    (IntPtr)(BelraBexMan.ServiceListner.Hwnd), (long)0);
+                    (IntPtr)(BelraBexMan.ServiceListner.Hwnd), IntPtr.Zero);
             }
         }
 
@@ -103,7 +103,7 @@ namespace BelraBex
         public static void ClientHasQuit()
         {
             PostMessage(m_ServiceHWND, (uint)EClientMessages.TELTEREX_CLIENT_QUIT_CLIENT_MSG,
-                (IntPtr)(BelraBexMan.ServiceListner.Hwnd), 0);
+                (IntPtr)(BelraBexMan.ServiceListner.Hwnd), IntPtr.Zero);
         }
 
         public static void ManualConnect(string _MacAddrStr, string _Password)
@@ -133,7 +133,7 @@ namespace BelraBex
 
         public static void NotifyService(EClientMessages _ClientMessage)
         {
-            PostMessage(m_ServiceHWND, (uint)_ClientMessage, IntPtr.Zero, 0);
+            PostMessage(m_ServiceHWND, (uint)_ClientMessage, IntPtr.Zero, IntPtr.Zero);
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace BelraBex
         /// </summary>
         public void DebugLogAdded(Util.LogType _LogType)
         {
-            PostMessage(HWND_BROADCAST, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_DEBUG_LOG_MSG, IntPtr.Zero, (byte)_LogType);
+            PostMessage(HWND_BROADCAST, (uint)ServiceListner.EServiceMessages.TELTEREX_SERVICE_DEBUG_LOG_MSG, IntPtr.Zero, (IntPtr)(byte)_LogType);
         }
         #endregion
     }

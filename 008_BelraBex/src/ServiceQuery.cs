@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 
 namespace BelraBex
 {
@@ -172,13 +173,17 @@ namespace BelraBex
                         FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 
                     Br = new BinaryReader(fs);
+                    Msg = "";
                     if (null != Br)
                     {
                         int NrPacks = Br.ReadInt32();
-                        Comm.APInfo Pack = new Comm.APInfo();
+                        // Given to the updater once the whole file is read: a read that fails
+                        // midway and is made again gives no entry twice.
+                        List<Comm.APInfo> Packs = new List<Comm.APInfo>();
 
                         for (int i = 0; i < NrPacks; i++)
                         {
+                            Comm.APInfo Pack = new Comm.APInfo();
                             Pack.Load(Br);
                             Msg = String.Format("{0}<{1},A:{2},L:{3},W:{4},C:{5},H:{6},HP:{7},A:{8},B:{9},S:{10}>", Msg, 
                                 Pack.Name, Pack.Age, 
@@ -187,8 +192,9 @@ namespace BelraBex
                                 Pack.HasPassword, Pack.AuthenticateMode,
                                 Pack.CanBeAccessed, Pack.Seen);
 
-                            _ListUpdater.UpdateList(Pack);
+                            Packs.Add(Pack);
                         }
+                        Packs.ForEach(_ListUpdater.UpdateList);
                     }
                     if (String.Empty != Msg)
                     {
