@@ -103,6 +103,12 @@ public class OneTouchTests : IDisposable
         Assert.Equal("Notes.lnk", btn.LinkName);
         Assert.Equal("\"" + exe + "\"", btn.LinkData);
         Assert.Equal("Notes^0^2.prm", btn.PrmFileName);
+        // An application whose name has no extension.
+        File.WriteAllText(Path.Combine(Path.GetDirectoryName(exe), "Tool"), "#!/bin/sh");
+        apps = Find<ListView>(Open(5), "m_AppsList");
+        apps.Items.Cast<ListViewItem>().Single(i => i.Text == "Tool").Selected = true;
+        typeof(ListView).GetMethod("OnItemActivate", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(apps, new object[] { EventArgs.Empty });
+        Assert.Equal(new[] { "Tool.lnk", "Tool^0^2.prm" }, Names(Path.Combine(Links, "5")));
 
         AddUrl(3, "Title", "example");
         Assert.Equal("http://www.example.com", Globals.ReadUrlFromFile(new FileInfo(Path.Combine(Links, "3", "example.url"))));
@@ -110,7 +116,7 @@ public class OneTouchTests : IDisposable
         Assert.Equal(new[] { "My_Site_1.url", "My_Site_1^0^2.prm" }, Names(Path.Combine(Links, "4")));
 
         Open(-1).Close();
-        Assert.Equal(new[] { "2", "3", "4" }, Names(Links));
+        Assert.Equal(new[] { "2", "3", "4", "5" }, Names(Links));
     }
 
     static void AddUrl(int slot, string name, string address)

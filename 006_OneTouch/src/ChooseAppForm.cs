@@ -139,10 +139,7 @@ namespace OneTouch
                             string targetPath = selectedFilePath;
                             
                             selectedFilePath = Path.Combine(currLinkInfo.FullName, selectedInfo.Name);
-                            // Replace removes every occurrence of the extension text, not just the
-                            // ending, so a name like "a.exe.exe" loses both.
-                            selectedFilePath = selectedFilePath.Replace(selectedInfo.Extension, "");
-                            selectedFilePath += ".lnk";
+                            selectedFilePath = Path.ChangeExtension(selectedFilePath, ".lnk");
                             targetPath = AddCommas(targetPath);
 
                             Win32.SHCreateShortcut(selectedFilePath, targetPath);
