@@ -52,14 +52,14 @@ namespace OneTouch
                 streamDestination.Close();
 
             }
-            catch (Exception) { }
+            finally
+            {
+                if (streamSource != null)
+                    streamSource.Close();
 
-            if (streamSource != null)
-                streamSource.Close();
-
-            if (streamDestination != null)
-                streamDestination.Close();
-
+                if (streamDestination != null)
+                    streamDestination.Close();
+            }
         }
 
         /// <summary>
@@ -160,6 +160,7 @@ namespace OneTouch
             }
             catch (Exception)
             {
+                Util.MsgBox.Show("Could not save the button");
             }
         }
 
