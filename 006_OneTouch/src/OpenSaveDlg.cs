@@ -162,8 +162,8 @@ namespace OneTouch
             ListViewItem li = new ListViewItem(
                 fInf.Name.Replace(".lnk", string.Empty).Replace(".htm", string.Empty).Replace(".exe", string.Empty));
             li.Tag = fInf.FullName;
-            li.ImageIndex = GetImageIndex(fInf.FullName);
-            // Runs on the worker thread. The item is passed to the UI thread, which owns the list.
+            // Runs on the worker thread. The item is passed to the UI thread, which owns the list
+            // and the icons.
             this.Invoke(m_AddObjectToListFunc, new object[] { m_AppsList, li });
         }
         private void FillList(DirectoryInfo dirInf)
@@ -202,12 +202,14 @@ namespace OneTouch
         }
 
         /// <summary>
-        /// A non-null item is added to the list. Null is the end marker that resumes layout.
+        /// A non-null item is added to the list with its icon. Null is the end marker that resumes
+        /// layout.
         /// </summary>
         private void AddObjectToListFunc(ListView lst, ListViewItem newItm)
         {
             if (newItm != null)
             {
+                newItm.ImageIndex = GetImageIndex((string)newItm.Tag);
                 lst.Items.Add(newItm);
             }
             else
