@@ -40,9 +40,9 @@ namespace OneTouch
 				(uint)Win32.SHGFI_ICON |
 				(uint)Win32.SHGFI_SMALLICON);
 			
-			// Icon.FromHandle is built from the shell handle, which is then destroyed right away;
-			// the same steps are used in GetLargeIcon.
-			System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(shinfo.hIcon);
+			// Icon.FromHandle does not own the shell handle, so a copy is kept and the handle is
+			// destroyed; the same steps are used in GetLargeIcon.
+			System.Drawing.Icon icon = (System.Drawing.Icon)System.Drawing.Icon.FromHandle(shinfo.hIcon).Clone();
 
 			Win32.DestroyIcon(shinfo.hIcon);
 
@@ -57,7 +57,7 @@ namespace OneTouch
 				(uint)Win32.SHGFI_ICON |
 				(uint)Win32.SHGFI_LARGEICON);
 			
-			System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(shinfo.hIcon);
+			System.Drawing.Icon icon = (System.Drawing.Icon)System.Drawing.Icon.FromHandle(shinfo.hIcon).Clone();
 			
 			Win32.DestroyIcon(shinfo.hIcon);
 
