@@ -169,12 +169,13 @@ namespace OneTouch
 
         /// <summary>
         /// Renumbering runs through a clone directory: everything is moved out, each app is given
-        /// its position as NewIndex, then moved back under that index.
+        /// its position as NewIndex, then moved back under that index. When the move out fails,
+        /// the slots stay as they were.
         /// </summary>
         private void SaveChanges()
 		{
 			OTApp.DeleteCloneDir();
-			OTApp.MoveAllToCloneDir();
+			bool movedOut = OTApp.MoveAllToCloneDir();
 
 			for (int i = 0; i < m_OneTouchApps.Count; i++)
 			{
@@ -189,7 +190,8 @@ namespace OneTouch
 
 			foreach (OTApp app in m_OneTouchApps)
 			{
-				app.MoveToNewIndexFromCloneDir();
+				if (movedOut)
+					app.MoveToNewIndexFromCloneDir();
 			}
 			OTApp.DeleteCloneDir();
 			{

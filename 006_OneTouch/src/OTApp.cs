@@ -175,18 +175,19 @@ namespace OneTouch
         }
         
         /// <summary>
-        /// Param files are removed before the move because they are regenerated for each new index.
+        /// Param files are removed after the move because they are regenerated for each new index.
+        /// Returns false, with the slots left as they were, when the move fails.
         /// </summary>
-        public static void MoveAllToCloneDir()
+        public static bool MoveAllToCloneDir()
         {
             try
             {
-                DirectoryInfo currDir = new DirectoryInfo(Util.BaseParams.InitCfg.OneTouchLinksFolder);
-                DeleteAllFilesWithExtension(currDir, PrmsExtension);
                 Directory.Move(Util.BaseParams.InitCfg.OneTouchLinksFolder, OTAppCloneFolder);
+                DirectoryInfo currDir = new DirectoryInfo(OTAppCloneFolder);
+                DeleteAllFilesWithExtension(currDir, PrmsExtension);
             }
-            catch { }
-            
+            catch { return false; }
+            return true;
         }
 
         public static void DeleteCloneDir()
@@ -199,7 +200,8 @@ namespace OneTouch
         }
 
         /// <summary>
-        /// Only non-empty slots are moved back; the move target is the folder for NewIndex.
+        /// Only non-empty slots are moved back; the move target is the folder for NewIndex. A slot
+        /// that could not be moved gets no params file.
         /// </summary>
         public void MoveToNewIndexFromCloneDir()
         {
@@ -211,7 +213,7 @@ namespace OneTouch
                     string clonedLinkFullPath = Path.Combine(OTAppCloneFolder, this.OldIndex.ToString());
                     Directory.Move(clonedLinkFullPath, this.NewDir);
                 }
-                catch { }
+                catch { return; }
 
                 this.GeneratePrmsFile();
             }
