@@ -198,6 +198,7 @@ namespace OneTouch
 			if(AppsListView.Items[_ItemIdx].Selected == false)
 			{
 				AppsListView.Items[_ItemIdx].Selected = true;
+				AppsListView.Refresh();
 				Thread.Sleep(500);
 			}
 
