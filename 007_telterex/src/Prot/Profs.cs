@@ -129,9 +129,9 @@ namespace Prot
 					int minor = Environment.OSVersion.Version.Minor;
 					int build = Environment.OSVersion.Version.Build;
 					int revision = Environment.OSVersion.Version.Revision;
-					// One byte per part; 5.2.1235.0 gives 0x0502D300, since build 1235 (0x4D3)
-					// overflows its byte and its upper bits add into the minor byte.
-					return (uint)((major << 24) + (minor << 16) + (build << 8) + revision);
+					// One byte per part; the build and the revision keep their low bytes, so 5.2.1235.0
+					// (build 0x4D3) gives 0x0502D300.
+					return (uint)((major << 24) + (minor << 16) + ((build & 0xFF) << 8) + (revision & 0xFF));
 				}
 			}
 		}
