@@ -93,9 +93,12 @@ namespace SolveTo
 			}
 			else
 			{
-				// This is the array's reference hash, not its content hash, so equal addresses in
-				// separate arrays can hash differently.
-				return this.value.GetHashCode();
+				// Hashes the bytes, as Equals compares them, so equal addresses in separate arrays
+				// hash alike.
+				int hash = 0;
+				foreach (byte b in this.value)
+					hash = hash * 31 + b;
+				return hash;
 			}
 		}
 
