@@ -63,7 +63,7 @@ namespace SolveTo
 			get
 			{
 				// Reads back only the high byte; with 0x0305 the id is 3 and the low 5 is dropped.
-				return (EApAccessibilityIds)(this.value >> 8);
+				return (EApAccessibilityIds)((UInt16)this.value >> 8);
 			}
 		}
 		// end properties

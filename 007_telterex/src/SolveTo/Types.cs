@@ -19,7 +19,7 @@ namespace SolveTo
 
         public CT_Uint16() { }
 
-        public Prot.Enums.EApAccessibilityIds AccessibilityIds { get { return (Prot.Enums.EApAccessibilityIds)(value >> 8); } }
+        public Prot.Enums.EApAccessibilityIds AccessibilityIds { get { return (Prot.Enums.EApAccessibilityIds)((UInt16)value >> 8); } }
     }//class
 
     public class CT_Cipher
