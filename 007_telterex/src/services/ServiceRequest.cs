@@ -75,12 +75,14 @@ namespace services
                     RegistryKey todayKey = Registry.LocalMachine.OpenSubKey(@"Software\Microsoft\Today\Items\TelteRex");
                     if ((Int32)todayKey.GetValue("Enabled", 0) == 1)
                         clientFlags |= EClientFlags.UseTodayOrHomePlugIn;
+                    todayKey.Close();
                 }
                 else
                 {
                     RegistryKey homeKey = Registry.CurrentUser.OpenSubKey(@"ControlPanel\\Home");
                     // The default 0 becomes "0", so a missing Scheme value never matches.
                     string scheme = homeKey.GetValue("Scheme", 0).ToString().ToLower();
+                    homeKey.Close();
                     if (scheme.StartsWith("telterex"))
                         clientFlags |= EClientFlags.UseTodayOrHomePlugIn;
                 }

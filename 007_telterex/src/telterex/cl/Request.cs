@@ -85,6 +85,7 @@ namespace telterex.cl
                     // collection through the catch.
                     if ((Int32)keyPock.GetValue("Enabled", 0) == 1)
                         flags |= EClientFlags.UseTodayOrHomePlugIn;
+                    keyPock.Close();
                 }
                 else
                 {
@@ -93,6 +94,7 @@ namespace telterex.cl
                     // the plug-in being in use.
                     if (((String)keyWm.GetValue("Scheme", 0).ToString().ToLower()).StartsWith("telterex"))
                         flags |= EClientFlags.UseTodayOrHomePlugIn;
+                    keyWm.Close();
                 }
             }
             catch
