@@ -136,6 +136,14 @@ public class GuiTests : IDisposable
     [Fact]
     public void OptionsAreReadBackAfterCloseWhichLeavesTheServiceRunning()
     {
+        // The Settings tab's button tapped twice within its flash gets its frame colour back.
+        CalnoLia.SPControls.SPBtn settings = (CalnoLia.SPControls.SPBtn)m_Form.Controls.Find("TabBtn2", true)[0];
+        System.Drawing.Color frame = settings.PanelsColor;
+        MethodInfo tap = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
+        tap.Invoke(settings.PicBxIcon, new object[] { EventArgs.Empty });
+        tap.Invoke(settings.PicBxIcon, new object[] { EventArgs.Empty });
+        Until(() => settings.PanelsSize == 2);
+        Assert.Equal(frame, settings.PanelsColor);
         OptionsTab options = Find<OptionsTab>(m_Form);
         options.CheckBoxSounds.CheckState = CheckState.Checked;
         options.RdBtnAskConfirm.Checked = true;

@@ -291,12 +291,14 @@ namespace CalnoLia.SPControls
         }
 
         /// <summary>
-        /// The current frame colour is saved before it turns black, so the tick can restore it. The
-        /// timer starts only after the Clicked handlers return.
+        /// The current frame colour is saved before it turns black, so the tick can restore it; a
+        /// press while the timer runs keeps the colour saved before it. The timer starts only after
+        /// the Clicked handlers return.
         /// </summary>
         private void OnClicked(object sender, EventArgs e)
         {
-            m_originalColor = this.PanelsColor;
+            if (!m_clickTimer.Enabled)
+                m_originalColor = this.PanelsColor;
             Selected = true;
             this.PanelsSize = CLICK_THICK;
             this.PanelsColor = Color.Black;
