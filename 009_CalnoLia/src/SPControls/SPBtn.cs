@@ -41,6 +41,7 @@ namespace CalnoLia.SPControls
         private Panel m_PnlRight;
         private Panel m_PnlLeft;
         private bool m_ListenToFocusEvents = true;
+        private bool m_Selected;
 
         event EventHandler m_Clicked;
         public event EventHandler Clicked
@@ -222,20 +223,21 @@ namespace CalnoLia.SPControls
         }
 
         /// <summary>
-        /// Reads the bottom panel's visibility, and all four panels are kept in step. Deselecting
-        /// an unselected button returns early, so BackColor is left alone. Selecting always reruns,
-        /// which also takes focus.
+        /// Kept in a field, since a panel's Visible reads false while the form or page is hidden;
+        /// all four panels are kept in step. Deselecting an unselected button returns early, so
+        /// BackColor is left alone. Selecting always reruns, which also takes focus.
         /// </summary>
         public bool Selected
         {
             get
             {
-                return m_PnlBtm.Visible;
+                return m_Selected;
             }
             set
             {
-                if (!value && !m_PnlBtm.Visible)
+                if (!value && !m_Selected)
                     return;
+                m_Selected = value;
                 m_PnlBtm.Visible = value;
                 m_PnlTop.Visible = value;
                 m_PnlLeft.Visible = value;
@@ -386,6 +388,7 @@ namespace CalnoLia.SPControls
         {
             Graphics g = this.CreateGraphics();
             SizeF sz = g.MeasureString(this.Text, this.m_LnkdLbl.Font);
+            g.Dispose();
             this.Width = (int)(sz.Width * 1.1 + m_PicBxIcon.Width) + HEIGHT;
         }
 
@@ -395,6 +398,8 @@ namespace CalnoLia.SPControls
             {
                 components.Dispose();
             }
+            if (disposing)
+                m_clickTimer.Dispose();
             base.Dispose(disposing);
         }
 
