@@ -96,8 +96,9 @@ namespace CalnoLia.SPControls
 
         /// <summary>
         /// index must be between 0 and TabsCount, or List.Insert throws
-        /// ArgumentOutOfRangeException. A null tabPage throws on the first line. The selection is
-        /// not changed here, and the index passed in is returned as is.
+        /// ArgumentOutOfRangeException. A null tabPage throws on the first line. The selected tab
+        /// stays selected (its index moves up when the new tab goes at or before it), and the index
+        /// passed in is returned as is.
         /// </summary>
         public int AddTab(int index, string name, Bitmap image, Control tabPage)
         {
@@ -126,6 +127,8 @@ namespace CalnoLia.SPControls
             // set button text lable.
             ctrlBtnPair.Btn.Text = name;
             m_tabPages.Insert(index, ctrlBtnPair);
+            if (index <= m_SelectedIndex)
+                m_SelectedIndex++;
 
             // Buttons are re-added last to first so that, docked Left, tab 0 sits at the left
             // edge.
@@ -209,10 +212,10 @@ namespace CalnoLia.SPControls
 
             set
             {
-                // Values at or above TabsCount, and the current index, are ignored.
+                // Values below 0 or at or above TabsCount, and the current index, are ignored.
                 // SelectedIndexChanged below still fires for them, and also after a cancelled
                 // change.
-                if (value < m_tabPages.Count && value != m_SelectedIndex)
+                if (value >= 0 && value < m_tabPages.Count && value != m_SelectedIndex)
                 {
                     //throw changing event first
                     CancelEventArgs e = new CancelEventArgs(false);
