@@ -14,13 +14,13 @@ namespace CalnoLia.Notification
         // typedef struct 
         // { 
         //    NMHDR hdr; // hwndFrom is hwnd, code is SHNN_* 
-        //    WPARAM wParam; 
         //    LPARAM lParam; 
         //    DWORD dwReturn; 
         //    union 
         //    { 
-        //       NMSHN_RESULT result; 
-        //       DWORD dwBitmask; 
+        //       LPCTSTR pszLink; 
+        //       BOOL fTimeout; 
+        //       POINT pt; 
         //    }; 
         // } NMSHN;
 
