@@ -52,14 +52,14 @@ namespace OneTouch
                 streamDestination.Close();
 
             }
-            catch (Exception) { }
+            finally
+            {
+                if (streamSource != null)
+                    streamSource.Close();
 
-            if (streamSource != null)
-                streamSource.Close();
-
-            if (streamDestination != null)
-                streamDestination.Close();
-
+                if (streamDestination != null)
+                    streamDestination.Close();
+            }
         }
 
         /// <summary>
@@ -139,10 +139,7 @@ namespace OneTouch
                             string targetPath = selectedFilePath;
                             
                             selectedFilePath = Path.Combine(currLinkInfo.FullName, selectedInfo.Name);
-                            // Replace removes every occurrence of the extension text, not just the
-                            // ending, so a name like "a.exe.exe" loses both.
-                            selectedFilePath = selectedFilePath.Replace(selectedInfo.Extension, "");
-                            selectedFilePath += ".lnk";
+                            selectedFilePath = Path.ChangeExtension(selectedFilePath, ".lnk");
                             targetPath = AddCommas(targetPath);
 
                             Win32.SHCreateShortcut(selectedFilePath, targetPath);
@@ -163,6 +160,7 @@ namespace OneTouch
             }
             catch (Exception)
             {
+                Util.MsgBox.Show("Could not save the button");
             }
         }
 

@@ -41,6 +41,7 @@ namespace CalnoLia.SPControls
         private Panel m_PnlRight;
         private Panel m_PnlLeft;
         private bool m_ListenToFocusEvents = true;
+        private bool m_Selected;
 
         event EventHandler m_Clicked;
         public event EventHandler Clicked
@@ -222,20 +223,21 @@ namespace CalnoLia.SPControls
         }
 
         /// <summary>
-        /// Reads the bottom panel's visibility, and all four panels are kept in step. Deselecting
-        /// an unselected button returns early, so BackColor is left alone. Selecting always reruns,
-        /// which also takes focus.
+        /// Kept in a field, since a panel's Visible reads false while the form or page is hidden;
+        /// all four panels are kept in step. Deselecting an unselected button returns early, so
+        /// BackColor is left alone. Selecting always reruns, which also takes focus.
         /// </summary>
         public bool Selected
         {
             get
             {
-                return m_PnlBtm.Visible;
+                return m_Selected;
             }
             set
             {
-                if (!value && !m_PnlBtm.Visible)
+                if (!value && !m_Selected)
                     return;
+                m_Selected = value;
                 m_PnlBtm.Visible = value;
                 m_PnlTop.Visible = value;
                 m_PnlLeft.Visible = value;
@@ -291,12 +293,14 @@ namespace CalnoLia.SPControls
         }
 
         /// <summary>
-        /// The current frame colour is saved before it turns black, so the tick can restore it. The
-        /// timer starts only after the Clicked handlers return.
+        /// The current frame colour is saved before it turns black, so the tick can restore it; a
+        /// press while the timer runs keeps the colour saved before it. The timer starts only after
+        /// the Clicked handlers return.
         /// </summary>
         private void OnClicked(object sender, EventArgs e)
         {
-            m_originalColor = this.PanelsColor;
+            if (!m_clickTimer.Enabled)
+                m_originalColor = this.PanelsColor;
             Selected = true;
             this.PanelsSize = CLICK_THICK;
             this.PanelsColor = Color.Black;
@@ -384,6 +388,7 @@ namespace CalnoLia.SPControls
         {
             Graphics g = this.CreateGraphics();
             SizeF sz = g.MeasureString(this.Text, this.m_LnkdLbl.Font);
+            g.Dispose();
             this.Width = (int)(sz.Width * 1.1 + m_PicBxIcon.Width) + HEIGHT;
         }
 
@@ -393,6 +398,8 @@ namespace CalnoLia.SPControls
             {
                 components.Dispose();
             }
+            if (disposing)
+                m_clickTimer.Dispose();
             base.Dispose(disposing);
         }
 
