@@ -57,7 +57,7 @@ public class IpcTests
     [Fact]
     public void ClientAndServiceWindowsExchangeMessages()
     {
-        string windows = Path.Combine(Handheld.DeviceState.Folder, "windows");
+        string windows = Path.Combine(Handheld.DeviceState.Folder, "hwnd");
         Process peer = Programs.Start("IpcPeer.exe", "", Environment.GetEnvironmentVariable("HOME"), "HANDHELD_DIR", Handheld.DeviceState.Folder);
         try
         {

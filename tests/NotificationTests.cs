@@ -103,7 +103,7 @@ public class NotificationTests
             TelteRexFormLogic logic = TelteRexFormLogic.UnqInst;
             // The window knows the service's window (the service answered its broadcast).
             System.Reflection.FieldInfo service = typeof(ServiceNotifier).GetField("m_ServiceHWND", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
-            Pump(() => logic.APListView.Items.Count == 2 && File.Exists(Path.Combine(dir, "windows", service.GetValue(null).ToString())));
+            Pump(() => logic.APListView.Items.Count == 2 && File.Exists(Path.Combine(dir, "hwnd", service.GetValue(null).ToString())));
             foreach (ListViewItem row in logic.APListView.Items)
             {
                 row.Selected = row.SubItems[1].Text == "Harbour";

@@ -62,7 +62,7 @@ static class Programs
     public static bool ServiceKnown()
     {
         IntPtr hwnd = (IntPtr)typeof(BelraBex.ServiceNotifier).GetField("m_ServiceHWND", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null);
-        string window = Path.Combine(Handheld.DeviceState.Folder, "windows", hwnd.ToString());
+        string window = Path.Combine(Handheld.DeviceState.Folder, "hwnd", hwnd.ToString());
         return File.Exists(window) && File.ReadAllText(window).Trim() != Process.GetCurrentProcess().Id.ToString();
     }
 

@@ -1,7 +1,7 @@
 /* Stand-in for coredll.dll's window messages (not the product's code): PostMessage and SendMessage
    to a MessageWindow of any process on this machine (stubs/Handheld .../MessageWindow.cs). A
    window's handle is the port of its UDP socket on 127.0.0.1, registered as the file
-   ~/.handheld/windows/<handle> holding its process id; HWND_BROADCAST (0xFFFF) reaches every
+   ~/.handheld/hwnd/<handle> holding its process id; HWND_BROADCAST (0xFFFF) reaches every
    registered window. A datagram is Msg, WParam, LParam as little-endian 64-bit numbers. A handle
    with no window (or 0) is dropped quietly, and entries of processes that ended are removed. */
 #include "coredll.h"
@@ -22,7 +22,7 @@ static int window_alive(long handle)
 {
     char sub[64], path[1100];
     int pid = 0;
-    snprintf(sub, sizeof sub, "windows/%ld", handle);
+    snprintf(sub, sizeof sub, "hwnd/%ld", handle);
     handheld_path(path, sizeof path, sub);
     FILE *f = fopen(path, "r");
     if (!f) return 0;
@@ -63,7 +63,7 @@ static int deliver(intptr_t hwnd, unsigned msg, intptr_t wparam, int64_t lparam)
         sent = window_alive(hwnd) && send_to(sock, hwnd, packet);
     } else {
         char dir[1100];
-        handheld_path(dir, sizeof dir, "windows");
+        handheld_path(dir, sizeof dir, "hwnd");
         DIR *d = opendir(dir);
         struct dirent *e;
         while (d && (e = readdir(d))) {

@@ -1,7 +1,7 @@
 // Stand-in for Microsoft.WindowsCE.Forms.MessageWindow (not the product's code): a window that
 // other processes of this machine reach with coredll's PostMessage/SendMessage (stubs/coredll/messages.c).
 // Its handle is the port of a UDP socket bound on 127.0.0.1 (unique on the machine, nonzero, never
-// 0xFFFF = HWND_BROADCAST), registered as the file <handheld folder>/windows/<handle> holding the
+// 0xFFFF = HWND_BROADCAST), registered as the file <handheld folder>/hwnd/<handle> holding the
 // process id, so a broadcast finds every window. A datagram is three little-endian 64-bit numbers:
 // Msg, WParam, LParam. A background thread receives them and hands each to the thread that made
 // the window, where WndProc runs when that thread pumps (Application.Run or Application.DoEvents).
@@ -61,7 +61,7 @@ namespace Microsoft.WindowsCE.Forms
             }
             m_Hwnd = (IntPtr)port;
 
-            string folder = Path.Combine(Handheld.DeviceState.Folder, "windows");
+            string folder = Path.Combine(Handheld.DeviceState.Folder, "hwnd");
             Directory.CreateDirectory(folder);
             m_File = Path.Combine(folder, port.ToString());
             // Written aside and renamed, so a reader never sees a half-written entry.
