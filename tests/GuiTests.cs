@@ -88,6 +88,12 @@ public class GuiTests : IDisposable
         Logic.SliderPowerValueChanged(2);
         Assert.Equal(2, new Util.RegKey().GetInt("PowerMode", 1));
         Until(() => Handheld.Radio.WiFiRadio.PowerMode == 2);
+
+        Logic.TabCtl.SelectedIndex = 0;
+        // When the tab itself gets the focus, a tap on another tab still reaches that tab.
+        Raise(Find<HomeTab>(m_Form), "OnGotFocus", EventArgs.Empty);
+        ClickTab("Spots");
+        Until(() => Logic.TabCtl.SelectedIndex == 1);
     }
 
     [Fact]
@@ -120,6 +126,10 @@ public class GuiTests : IDisposable
         // The spot is lost.
         File.WriteAllText(Path.Combine(Handheld.DeviceState.Folder, "spots.txt"), "Harbour, 02-47-55-49-00-01, -45, open, , 0\n");
         Until(() => Logic.StatusLabelText == "Disconnected" && Logic.SignalText.Text == "");
+        // When the tab itself gets the focus, a tap on another tab still reaches that tab.
+        Raise(Find<PelnoDor.SpotsTab>(m_Form), "OnGotFocus", EventArgs.Empty);
+        ClickTab("Home");
+        Until(() => Logic.TabCtl.SelectedIndex == 0);
     }
 
     [Fact]
@@ -233,6 +243,32 @@ public class GuiTests : IDisposable
             rows += (rows.Length > 0 ? "|" : "") + row.SubItems[1].Text + " " + row.SubItems[2].Text + " " + row.SubItems[3].Text;
         }
         return rows;
+    }
+
+    /// <summary>A tap of the X server's pointer on _Control, _X and _Y from its top left.</summary>
+    private static void Click(Control _Control, int _X, int _Y)
+    {
+        // The window's last changes reach the X server first.
+        Application.DoEvents();
+        System.Drawing.Point p = _Control.PointToScreen(new System.Drawing.Point(_X, _Y));
+        Process.Start("xdotool", string.Format("mousemove {0} {1} click 1", p.X, p.Y)).WaitForExit();
+    }
+
+    private static void ClickTab(string _Name)
+    {
+        foreach (Control tab in ((Control)Logic.TabCtl).Controls)
+        {
+            if (tab.Text == _Name)
+            {
+                Click(tab, tab.Width / 2, tab.Height / 2);
+            }
+        }
+    }
+
+    /// <summary>Raises _Control's event as its input would (OnKeyDown, OnGotFocus).</summary>
+    private static void Raise(Control _Control, string _On, EventArgs _E)
+    {
+        typeof(Control).GetMethod(_On, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { _E.GetType() }, null).Invoke(_Control, new object[] { _E });
     }
 
     private static T Find<T>(Control _Parent) where T : Control

@@ -329,18 +329,16 @@ namespace PelnoDor
 		{
 			InitializeComponent();
 
-			// capture the slider button whenever this tab gets the focus
+			// hand the focus to the slider button whenever this tab gets the focus
 			this.GotFocus += new EventHandler(HomeTab_GotFocus);
 		}
 
 		/// <summary>
-		/// Captures the slider button whenever this tab gets the focus.
+		/// Hands the focus to the slider button whenever this tab gets the focus.
 		/// </summary>
 		private void HomeTab_GotFocus( object sender, EventArgs e )
 		{
-			// While captured, mouse input goes to the slider button even when the pointer is
-			// outside it.
-			m_SliderBtn.Capture = true;
+			m_SliderBtn.Focus();
 		}
 		#endregion // Public
 

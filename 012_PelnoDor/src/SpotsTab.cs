@@ -39,8 +39,8 @@ namespace PelnoDor
 
 		private void SpotsTab_GotFocus(object sender, EventArgs e)
 		{
-			// Routes mouse input to the list whenever this control gains focus.
-			m_APListView.Capture = true;
+			// Hands the focus to the list whenever this control gains focus.
+			m_APListView.Focus();
 		}
 
 		private void OnSort(object sender, ColumnClickEventArgs e)
