@@ -90,6 +90,12 @@ public class GuiTests : IDisposable
         Until(() => Handheld.Radio.WiFiRadio.PowerMode == 2);
 
         Logic.TabCtl.SelectedIndex = 0;
+        // A tap on the slider's left band (its foot shows in a window of any height), then Right:
+        // one step on from the tapped level.
+        Click(Logic.SliderBtn, Logic.SliderBtn.Width / 6, Logic.SliderBtn.Height - 5);
+        Until(() => new Util.RegKey().GetInt("PowerMode", 1) == 0);
+        Raise(Logic.SliderBtn, "OnKeyDown", new KeyEventArgs(Keys.Right));
+        Assert.Equal(1, new Util.RegKey().GetInt("PowerMode", 1));
         // When the tab itself gets the focus, a tap on another tab still reaches that tab.
         Raise(Find<HomeTab>(m_Form), "OnGotFocus", EventArgs.Empty);
         ClickTab("Spots");

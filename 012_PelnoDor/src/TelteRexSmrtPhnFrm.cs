@@ -25,7 +25,7 @@ namespace PelnoDor
         private MenuItem m_CntxtMenuItmEnterKey;
 
         /// <summary>
-        /// Power level in the range 0..2, changed by the slider keys.
+        /// Power level in the range 0..2, changed by the slider keys and taps.
         /// </summary>
         int m_PwrMode = 1;
 
@@ -101,6 +101,8 @@ namespace PelnoDor
             // Tab icons are read from TelteRexFormLogic.UnqInst below, so this must run before the
             // tabs are added.
             m_FormLogic.InitializeForm();
+            // The slider keys step on from the level the options were loaded with.
+            m_PwrMode = (int)m_FormLogic.m_WiFiTab.PowerOperMode;
 
             //  Initialize the tabs.
             m_TabCtlMain.AddTab(0, Strings.Home, TelteRexFormLogic.UnqInst.HomeTabIcon, m_HomeTb);
@@ -454,9 +456,11 @@ namespace PelnoDor
         private void SliderBtn_MouseDown(object sender, MouseEventArgs e)
         {
             // The slider is split into three equal bands and the tapped band is the power level;
-            // with a width of 150, barWidth is 50 and a tap at X = 120 gives level 2.
+            // with a width of 150, barWidth is 50 and a tap at X = 120 gives level 2. The few
+            // pixels a width not divisible by three leaves at the right edge count as level 2.
             int barWidth = TelteRexFormLogic.UnqInst.SliderBtn.Bounds.Width / 3;
-            m_FormLogic.SliderPowerValueChanged(e.X / barWidth);
+            m_PwrMode = Math.Min(e.X / barWidth, 2);
+            m_FormLogic.SliderPowerValueChanged(m_PwrMode);
         }
 
         #endregion
