@@ -40,6 +40,7 @@ namespace CreateFavicon
                         {
                             // write favicon to png file
                             ConvertIconToPng(ico, Path.Combine(subFolder.FullName,"favicon.png"));
+                            ico.Dispose();
                             refreshOTApps = true;
                         }
                         else if (found)
@@ -116,8 +117,10 @@ namespace CreateFavicon
                 return;
             }
 
-            Bitmap bm1 = GetBitmap(iconToConvert);
-            bm1.Save(fullPathToSavePng, ImageFormat.Png);
+            using (Bitmap bm1 = GetBitmap(iconToConvert))
+            {
+                bm1.Save(fullPathToSavePng, ImageFormat.Png);
+            }
         }
         
         /// <summary>
@@ -162,11 +165,9 @@ namespace CreateFavicon
             try
             {
                 HttpWebRequest req = WebRequest.Create(uri) as HttpWebRequest;
-                // Redirects are not followed, so a site that answers favicon.ico with a redirect
-                // yields a saved redirect body rather than the icon, and reading it as an icon
-                // then throws.
+                // Redirects are followed, so a site whose favicon.ico moved still gives its icon.
                 req.ProtocolVersion = HttpVersion.Version10;
-                req.AllowAutoRedirect = false;
+                req.AllowAutoRedirect = true;
                 req.Timeout = 15 * 1000;
                 req.UserAgent = "TelteRex Favicon getter";
                 WebResponse resp = req.GetResponse();
