@@ -120,15 +120,15 @@ public class GuiTests : IDisposable
     {
         Until(() => Logic.APListView.Items.Count == 3);
         Sort("Name");
-        Assert.Equal("Quay Poor Open|Mill Good Locked|Harbour Strong Open", Rows());
+        Assert.Equal("Quay Poor Open|Mill Very good Locked|Harbour Strong Open", Rows());
         Sort("Name");
-        Assert.Equal("Harbour Strong Open|Mill Good Locked|Quay Poor Open", Rows());
+        Assert.Equal("Harbour Strong Open|Mill Very good Locked|Quay Poor Open", Rows());
         Logic.OnAPListFilter(Logic.ShowStrongAP, EventArgs.Empty);
-        Assert.Equal("Harbour Strong Open|Mill Good Locked", Rows());
+        Assert.Equal("Harbour Strong Open|Mill Very good Locked", Rows());
 
         Select("Mill");
         Answer(() => Logic.OnConnect(), "millkey1");
-        Until(() => ServiceQuery.ConnectedSSID == "Mill" && Rows().StartsWith("Mill Good Key entered|"));
+        Until(() => ServiceQuery.ConnectedSSID == "Mill" && Rows().StartsWith("Mill Very good Key entered|"));
         // The spot is lost.
         File.WriteAllText(Path.Combine(Handheld.DeviceState.Folder, "spots.txt"), "Harbour, 02-47-55-49-00-01, -45, open, , 0\n");
         Until(() => Logic.StatusLabelText == "Disconnected" && Logic.SignalText.Text == "");

@@ -48,7 +48,7 @@ namespace SolleRio
                      strength = Strings.Good;
                    break;
                 case (Comm.StrengthType.VeryGood):
-                    strength = Strings.Good;
+                    strength = Strings.VeryGood;
                     break;
                 case (Comm.StrengthType.Strong):
                     strength = Strings.Strong;

@@ -97,7 +97,10 @@ namespace SolleRio
                     m_ListView[AP].SubItems[3].Text = _StateStr;
                     m_LastModDescPos = AP;
                     if (moveToTop)
+                    {
                         MoveToTop(AP);
+                        m_LastModDescPos = DefConAPPos;
+                    }
                 }
                 else
                 {

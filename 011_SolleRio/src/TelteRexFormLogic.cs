@@ -97,7 +97,7 @@ namespace SolleRio
         #endregion
         #region Initialization
         [DllImport("coredll.dll")]
-        internal extern static int PostMessage(IntPtr HWND, uint Msg, IntPtr wParam, long lParam);
+        internal extern static int PostMessage(IntPtr HWND, uint Msg, IntPtr wParam, IntPtr lParam);
 
         /// <summary>
         /// Order matters here. The EULA is shown first, then the tabs and notification window are
@@ -174,7 +174,7 @@ namespace SolleRio
                 const int WM_SETTINGCHANGE = 0x001A;
                 const int SPI_SETPLATFORMTYPE = 242;
                 // Send a "platform changed" message to get Today to update itself.
-                PostMessage((System.IntPtr)0xFFFF, WM_SETTINGCHANGE, (System.IntPtr)SPI_SETPLATFORMTYPE, 0);
+                PostMessage((System.IntPtr)0xFFFF, WM_SETTINGCHANGE, (System.IntPtr)SPI_SETPLATFORMTYPE, IntPtr.Zero);
             }
             catch (Exception e1)
             {
@@ -587,6 +587,8 @@ namespace SolleRio
                     tmpText = origText + "...";
                     siz = gr.MeasureString(tmpText, m_StatusLabel.Font);
                 }
+                gr.Dispose();
+                tmpBmp.Dispose();
                 m_StatusLabel.Text = tmpText;            
             }
         }

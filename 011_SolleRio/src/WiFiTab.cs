@@ -159,9 +159,9 @@ namespace SolleRio
             {
                 TimeSpan span = DateTime.Now.Subtract(m_LastScanTime);
 
-                // Hours are folded into minutes. Example: 1 h 5 min 30 s is shown as "65 mins 30
-                // secs ago".
-                string minAgo = Strings.LastWakeUpAgo + (span.Hours * 60 + span.Minutes).ToString() + " mins " + span.Seconds.ToString() + " secs ago";
+                // Days and hours are folded into minutes. Example: 1 h 5 min 30 s is shown as "65
+                // mins 30 secs ago".
+                string minAgo = Strings.LastWakeUpAgo + ((int)span.TotalMinutes).ToString() + " mins " + span.Seconds.ToString() + " secs ago";
 
                 TelteRexFormLogic.UnqInst.SignalText.Text = minAgo;
             }
@@ -758,10 +758,12 @@ namespace SolleRio
             try
             {
                 System.Diagnostics.ProcessStartInfo ProcStartInfo = new System.Diagnostics.ProcessStartInfo(m_verUpdateFullFilePath, "");
-                System.Diagnostics.Process proc = new System.Diagnostics.Process();
-                proc.StartInfo = ProcStartInfo;
-                // The file is started with no arguments. A failure to start is only logged.
-                proc.Start();
+                using (System.Diagnostics.Process proc = new System.Diagnostics.Process())
+                {
+                    proc.StartInfo = ProcStartInfo;
+                    // The file is started with no arguments. A failure to start is only logged.
+                    proc.Start();
+                }
             }
             catch (Exception exc)
             {
@@ -831,9 +833,9 @@ namespace SolleRio
             //dismiss - double seconds
             if (m_SecBetweenCPNotif < MAX_SEC_BTWN_NOTIF)
             {
-                // Doubling stops once the interval reaches the maximum. From 300 the steps run
-                // 600, 1200, 2400, 4800, 9600, 19200, 38400.
-                m_SecBetweenCPNotif = m_SecBetweenCPNotif * 2;
+                // Doubling stops at the maximum. From 300 the steps run 600, 1200, 2400, 4800,
+                // 9600, 19200, 21600.
+                m_SecBetweenCPNotif = Math.Min(m_SecBetweenCPNotif * 2, MAX_SEC_BTWN_NOTIF);
             }
             
         }

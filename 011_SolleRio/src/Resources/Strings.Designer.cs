@@ -238,6 +238,11 @@ namespace SolleRio.Resources
             get { return ResourceManager.GetString("Verifying", m_ResourceCulture); }
         }
 
+        public static string VeryGood
+        {
+            get { return ResourceManager.GetString("VeryGood", m_ResourceCulture); }
+        }
+
         public static string WiFiIsOff
         {
             get { return ResourceManager.GetString("WiFiIsOff", m_ResourceCulture); }
