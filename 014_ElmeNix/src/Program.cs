@@ -61,10 +61,11 @@ namespace ElmeNix
 						break;
 					
 					process.WaitForExit();			
+					process.Dispose();
 					
 	            	end= DateTime.Now;              
 				}
-				while( end.Subtract(start).Minutes != 0 || end.Subtract(start).Hours != 0 );
+				while( end.Subtract(start).TotalMinutes >= 1 );
 			}
 			catch (Exception ex)
 			{
