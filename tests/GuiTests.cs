@@ -88,6 +88,18 @@ public class GuiTests : IDisposable
         Logic.SliderPowerValueChanged(2);
         Assert.Equal(2, new Util.RegKey().GetInt("PowerMode", 1));
         Until(() => Handheld.Radio.WiFiRadio.PowerMode == 2);
+
+        Logic.TabCtl.SelectedIndex = 0;
+        // A tap on the slider's left band (its foot shows in a window of any height), then Right:
+        // one step on from the tapped level.
+        Click(Logic.SliderBtn, Logic.SliderBtn.Width / 6, Logic.SliderBtn.Height - 5);
+        Until(() => new Util.RegKey().GetInt("PowerMode", 1) == 0);
+        Raise(Logic.SliderBtn, "OnKeyDown", new KeyEventArgs(Keys.Right));
+        Assert.Equal(1, new Util.RegKey().GetInt("PowerMode", 1));
+        // When the tab itself gets the focus, a tap on another tab still reaches that tab.
+        Raise(Find<HomeTab>(m_Form), "OnGotFocus", EventArgs.Empty);
+        ClickTab("Spots");
+        Until(() => Logic.TabCtl.SelectedIndex == 1);
     }
 
     [Fact]
@@ -108,18 +120,22 @@ public class GuiTests : IDisposable
     {
         Until(() => Logic.APListView.Items.Count == 3);
         Sort("Name");
-        Assert.Equal("Quay Poor Open|Mill Good Locked|Harbour Strong Open", Rows());
+        Assert.Equal("Quay Poor Open|Mill Very good Locked|Harbour Strong Open", Rows());
         Sort("Name");
-        Assert.Equal("Harbour Strong Open|Mill Good Locked|Quay Poor Open", Rows());
+        Assert.Equal("Harbour Strong Open|Mill Very good Locked|Quay Poor Open", Rows());
         Logic.OnAPListFilter(Logic.ShowStrongAP, EventArgs.Empty);
-        Assert.Equal("Harbour Strong Open|Mill Good Locked", Rows());
+        Assert.Equal("Harbour Strong Open|Mill Very good Locked", Rows());
 
         Select("Mill");
         Answer(() => Logic.OnConnect(), "millkey1");
-        Until(() => ServiceQuery.ConnectedSSID == "Mill" && Rows().StartsWith("Mill Good Key entered|"));
+        Until(() => ServiceQuery.ConnectedSSID == "Mill" && Rows().StartsWith("Mill Very good Key entered|"));
         // The spot is lost.
         File.WriteAllText(Path.Combine(Handheld.DeviceState.Folder, "spots.txt"), "Harbour, 02-47-55-49-00-01, -45, open, , 0\n");
         Until(() => Logic.StatusLabelText == "Disconnected" && Logic.SignalText.Text == "");
+        // When the tab itself gets the focus, a tap on another tab still reaches that tab.
+        Raise(Find<PelnoDor.SpotsTab>(m_Form), "OnGotFocus", EventArgs.Empty);
+        ClickTab("Home");
+        Until(() => Logic.TabCtl.SelectedIndex == 0);
     }
 
     [Fact]
@@ -241,6 +257,32 @@ public class GuiTests : IDisposable
             rows += (rows.Length > 0 ? "|" : "") + row.SubItems[1].Text + " " + row.SubItems[2].Text + " " + row.SubItems[3].Text;
         }
         return rows;
+    }
+
+    /// <summary>A tap of the X server's pointer on _Control, _X and _Y from its top left.</summary>
+    private static void Click(Control _Control, int _X, int _Y)
+    {
+        // The window's last changes reach the X server first.
+        Application.DoEvents();
+        System.Drawing.Point p = _Control.PointToScreen(new System.Drawing.Point(_X, _Y));
+        Process.Start("xdotool", string.Format("mousemove {0} {1} click 1", p.X, p.Y)).WaitForExit();
+    }
+
+    private static void ClickTab(string _Name)
+    {
+        foreach (Control tab in ((Control)Logic.TabCtl).Controls)
+        {
+            if (tab.Text == _Name)
+            {
+                Click(tab, tab.Width / 2, tab.Height / 2);
+            }
+        }
+    }
+
+    /// <summary>Raises _Control's event as its input would (OnKeyDown, OnGotFocus).</summary>
+    private static void Raise(Control _Control, string _On, EventArgs _E)
+    {
+        typeof(Control).GetMethod(_On, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { _E.GetType() }, null).Invoke(_Control, new object[] { _E });
     }
 
     private static T Find<T>(Control _Parent) where T : Control
