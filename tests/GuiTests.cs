@@ -155,9 +155,8 @@ public class GuiTests : IDisposable
         // The Settings tab's button tapped twice within its flash gets its frame colour back.
         CalnoLia.SPControls.SPBtn settings = (CalnoLia.SPControls.SPBtn)m_Form.Controls.Find("TabBtn2", true)[0];
         System.Drawing.Color frame = settings.PanelsColor;
-        MethodInfo tap = typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance);
-        tap.Invoke(settings.PicBxIcon, new object[] { EventArgs.Empty });
-        tap.Invoke(settings.PicBxIcon, new object[] { EventArgs.Empty });
+        Raise(settings.PicBxIcon, "OnClick", EventArgs.Empty);
+        Raise(settings.PicBxIcon, "OnClick", EventArgs.Empty);
         Until(() => settings.PanelsSize == 2);
         Assert.Equal(frame, settings.PanelsColor);
         OptionsTab options = Find<OptionsTab>(m_Form);
@@ -279,7 +278,7 @@ public class GuiTests : IDisposable
         }
     }
 
-    /// <summary>Raises _Control's event as its input would (OnKeyDown, OnGotFocus).</summary>
+    /// <summary>Raises _Control's event as its input would (OnKeyDown, OnGotFocus, OnClick).</summary>
     private static void Raise(Control _Control, string _On, EventArgs _E)
     {
         typeof(Control).GetMethod(_On, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { _E.GetType() }, null).Invoke(_Control, new object[] { _E });
