@@ -38,7 +38,16 @@ namespace PelnoDor
 
 		protected void OnFormClosing( object sender, System.ComponentModel.CancelEventArgs e )
 		{
-			m_BlackPen.Dispose();
+			// The border's pen stays until Dispose: a paint may still come while the dialog closes.
+		}
+
+		protected override void Dispose( bool disposing )
+		{
+			if ( disposing && m_BlackPen != null )
+			{
+				m_BlackPen.Dispose();
+			}
+			base.Dispose( disposing );
 		}
 
 		protected void OnPaint( object sender, PaintEventArgs e )
