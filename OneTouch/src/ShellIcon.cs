@@ -37,8 +37,8 @@ namespace OneTouch
 			SHFILEINFO shinfo = new SHFILEINFO();
 			Win32.SHGetFileInfo(fileName, 0, ref shinfo,
 				(uint)Marshal.SizeOf(shinfo),
-				(uint)Win32.SHGFI_ICON |
-				(uint)Win32.SHGFI_SMALLICON);
+				Win32.SHGFI_ICON |
+				Win32.SHGFI_SMALLICON);
 			
 			// Icon.FromHandle does not own the shell handle, so a copy is kept and the handle is
 			// destroyed; the same steps are used in GetLargeIcon.
@@ -54,8 +54,8 @@ namespace OneTouch
 			SHFILEINFO shinfo = new SHFILEINFO();
 			Win32.SHGetFileInfo(fileName, 0, ref shinfo,
 				(uint)Marshal.SizeOf(shinfo),
-				(uint)Win32.SHGFI_ICON |
-				(uint)Win32.SHGFI_LARGEICON);
+				Win32.SHGFI_ICON |
+				Win32.SHGFI_LARGEICON);
 			
 			System.Drawing.Icon icon = (System.Drawing.Icon)System.Drawing.Icon.FromHandle(shinfo.hIcon).Clone();
 			
