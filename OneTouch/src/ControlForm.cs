@@ -111,8 +111,7 @@ namespace OneTouch
 		{
 			for(int i = 0; i < MaXOTApps; i++)
 			{
-				OTApp tempApp = new OTApp(i);
-				m_OneTouchApps.Add(tempApp);
+				m_OneTouchApps.Add(new OTApp(i));
 			}
 		}
 		/// <summary>
