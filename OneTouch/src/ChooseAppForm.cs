@@ -66,7 +66,7 @@ namespace OneTouch
         /// Wraps a path in double quotes unless it already starts with one, so paths with spaces
         /// stay one shortcut target.
         /// </summary>
-        private string AddCommas(string toAdd)
+        private string AddQuotes(string toAdd)
         {
             if (!toAdd.StartsWith("\""))
                 toAdd = '"' + toAdd + '"';
@@ -75,9 +75,9 @@ namespace OneTouch
         }
 
         /// <summary>
-        /// Strips leading and trailing quotes and spaces, undoing AddCommas.
+        /// Strips leading and trailing quotes and spaces, undoing AddQuotes.
         /// </summary>
-        private string RemoveCommas(string toRemove)
+        private string RemoveQuotes(string toRemove)
         {
             toRemove = toRemove.TrimStart('"', ' ');
             toRemove = toRemove.TrimEnd('"', ' ');
@@ -140,11 +140,11 @@ namespace OneTouch
                             
                             selectedFilePath = Path.Combine(currLinkInfo.FullName, selectedInfo.Name);
                             selectedFilePath = Path.ChangeExtension(selectedFilePath, ".lnk");
-                            targetPath = AddCommas(targetPath);
+                            targetPath = AddQuotes(targetPath);
 
                             Win32.SHCreateShortcut(selectedFilePath, targetPath);
                         }
-                        selectedFilePath = RemoveCommas(selectedFilePath);
+                        selectedFilePath = RemoveQuotes(selectedFilePath);
                     }
 
                     // The params file is named from what Load finds in the folder, so it must be
