@@ -35,13 +35,13 @@ namespace PelnoDor
 		/// </summary>
 		private void OnFormLoad(object sender, EventArgs e)
 		{
-			((IEnabledAble)TelteRexFormLogic.InputPnl).Enabled = true; 
+			TelteRexFormLogic.InputPnl.Enabled = true; 
 			base.OnFormLoad (sender, e);
 		}
 
 		private void OnFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			((IEnabledAble)TelteRexFormLogic.InputPnl).Enabled = false; 
+			TelteRexFormLogic.InputPnl.Enabled = false; 
 			base.OnFormClosing (sender, e);
 		}
 		public string EditText
