@@ -105,15 +105,15 @@ namespace PelnoDor
             m_PwrMode = (int)m_FormLogic.m_WiFiTab.PowerOperMode;
 
             //  Initialize the tabs.
-            m_TabCtlMain.AddTab(0, Strings.Home, TelteRexFormLogic.UnqInst.HomeTabIcon, m_HomeTb);
-            m_TabCtlMain.AddTab(1, Strings.Spots, TelteRexFormLogic.UnqInst.SpotsTabIcon, m_SpotsTb);
-            m_TabCtlMain.AddTab(2, Strings.Settings, TelteRexFormLogic.UnqInst.OptionsTabIcon, m_OptionsTb);
+            m_TabCtlMain.AddTab((int)TelteRexFormLogic.TelteRexTabs.WiFiTab, Strings.Home, TelteRexFormLogic.UnqInst.HomeTabIcon, m_HomeTb);
+            m_TabCtlMain.AddTab((int)TelteRexFormLogic.TelteRexTabs.SpotsTab, Strings.Spots, TelteRexFormLogic.UnqInst.SpotsTabIcon, m_SpotsTb);
+            m_TabCtlMain.AddTab((int)TelteRexFormLogic.TelteRexTabs.OptionsTab, Strings.Settings, TelteRexFormLogic.UnqInst.OptionsTabIcon, m_OptionsTb);
 
             // Start on the Spots tab, matching m_MenuItmSpotsTab being checked in the designer.
             m_HomeTb.Visible = false;
             m_OptionsTb.Visible = false;
             m_SpotsTb.Visible = true;
-            m_TabCtlMain.SelectedIndex = 1;
+            m_TabCtlMain.SelectedIndex = (int)TelteRexFormLogic.TelteRexTabs.SpotsTab;
 
             // Handlers are attached only after SelectedIndex is set to 1, so that assignment does
             // not run m_TabCtlMain_SelectedIndexChanged; the action menu is therefore built
@@ -182,9 +182,9 @@ namespace PelnoDor
         /// </summary>
         private void MenuItmTab_Click(object sender, EventArgs e)
         {
-            if (sender == m_MenuItmHomeTab) m_TabCtlMain.SelectedIndex = 0;
-            else if (sender == m_MenuItmSpotsTab) m_TabCtlMain.SelectedIndex = 1;
-            else if (sender == m_MenuItmOptionsTab) m_TabCtlMain.SelectedIndex = 2;
+            if (sender == m_MenuItmHomeTab) m_TabCtlMain.SelectedIndex = (int)TelteRexFormLogic.TelteRexTabs.WiFiTab;
+            else if (sender == m_MenuItmSpotsTab) m_TabCtlMain.SelectedIndex = (int)TelteRexFormLogic.TelteRexTabs.SpotsTab;
+            else if (sender == m_MenuItmOptionsTab) m_TabCtlMain.SelectedIndex = (int)TelteRexFormLogic.TelteRexTabs.OptionsTab;
         }
 
         /// <summary>
@@ -286,7 +286,7 @@ namespace PelnoDor
             m_RightSoftKey.MenuItems.Add(m_MenuItmHomeTab);
             m_RightSoftKey.MenuItems.Add(m_MenuItmSpotsTab);
             m_RightSoftKey.MenuItems.Add(m_MenuItmOptionsTab);
-            if (selectedIdx == 1)
+            if (selectedIdx == (int)TelteRexFormLogic.TelteRexTabs.SpotsTab)
             {
                 m_RightSoftKey.MenuItems.Add(m_MenuItmSprtrLowMdl);
                 m_RightSoftKey.MenuItems.Add(m_MenuItemSortName);
@@ -316,7 +316,7 @@ namespace PelnoDor
             m_MenuItemActions.MenuItems.Clear();
             m_MenuItemActions.Text = Strings.Actions;
 
-            if (selectedIdx == 1)
+            if (selectedIdx == (int)TelteRexFormLogic.TelteRexTabs.SpotsTab)
             {
                 m_MenuItemActions.Text = Strings.Connectivity;
                 // Connect is left out while its text equals the Turn Off Wi-Fi string, leaving
@@ -330,7 +330,7 @@ namespace PelnoDor
             }
 
             m_MenuItemActions.MenuItems.Add(m_MenuItmWiFiOnOff);
-            if (selectedIdx == 0)
+            if (selectedIdx == (int)TelteRexFormLogic.TelteRexTabs.WiFiTab)
             {
                 
                 m_MenuItemActions.MenuItems.Add(m_MenuItmAutoManual);
