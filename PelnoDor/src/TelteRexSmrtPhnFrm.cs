@@ -289,7 +289,7 @@ namespace PelnoDor
             if (selectedIdx == (int)TelteRexFormLogic.TelteRexTabs.SpotsTab)
             {
                 m_RightSoftKey.MenuItems.Add(m_MenuItmSprtrLowMdl);
-                m_RightSoftKey.MenuItems.Add(m_MenuItemSortName);
+                m_RightSoftKey.MenuItems.Add(m_MenuItemSortBy);
                 m_RightSoftKey.MenuItems.Add(m_MenuItemShowOnly);
 
             }
