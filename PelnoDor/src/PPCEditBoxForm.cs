@@ -68,7 +68,7 @@ namespace PelnoDor
 
 		}
 		#region Logic
-		private void OnCancel(object sender, EventArgs e)
+		private void OnOKButtonClick(object sender, EventArgs e)
 		{
 		}
 		#endregion
@@ -126,7 +126,7 @@ namespace PelnoDor
 			this.OKButton.Size = new System.Drawing.Size(72, 20);
 			this.OKButton.TabIndex = 3;
 			this.OKButton.Text = "Connect";
-			this.OKButton.Click += new System.EventHandler(this.OnCancel);
+			this.OKButton.Click += new System.EventHandler(this.OnOKButtonClick);
 			// 
 			// ButtonCancel
 			// 
