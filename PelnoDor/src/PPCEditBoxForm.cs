@@ -35,13 +35,13 @@ namespace PelnoDor
 		/// </summary>
 		private void OnFormLoad(object sender, EventArgs e)
 		{
-			((IEnabledAble)TelteRexFormLogic.InputPnl).Enabled = true; 
+			TelteRexFormLogic.InputPnl.Enabled = true; 
 			base.OnFormLoad (sender, e);
 		}
 
 		private void OnFormClosing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			((IEnabledAble)TelteRexFormLogic.InputPnl).Enabled = false; 
+			TelteRexFormLogic.InputPnl.Enabled = false; 
 			base.OnFormClosing (sender, e);
 		}
 		public string EditText
@@ -68,7 +68,7 @@ namespace PelnoDor
 
 		}
 		#region Logic
-		private void OnCancel(object sender, EventArgs e)
+		private void OnOKButtonClick(object sender, EventArgs e)
 		{
 		}
 		#endregion
@@ -126,7 +126,7 @@ namespace PelnoDor
 			this.OKButton.Size = new System.Drawing.Size(72, 20);
 			this.OKButton.TabIndex = 3;
 			this.OKButton.Text = "Connect";
-			this.OKButton.Click += new System.EventHandler(this.OnCancel);
+			this.OKButton.Click += new System.EventHandler(this.OnOKButtonClick);
 			// 
 			// ButtonCancel
 			// 
