@@ -521,7 +521,7 @@ namespace SolleRio
 
         public void TxtBxGotFocus()
         {
-            ((CalnoLia.Interfaces.IEnabledAble)TelteRexFormLogic.InputPnl).Enabled = true;
+            TelteRexFormLogic.InputPnl.Enabled = true;
             SetUsrPswdButtons();
         }
 
@@ -547,7 +547,7 @@ namespace SolleRio
 
         public void TxtBxLostFocus()
         {
-            ((CalnoLia.Interfaces.IEnabledAble)TelteRexFormLogic.InputPnl).Enabled = false;
+            TelteRexFormLogic.InputPnl.Enabled = false;
             SetUsrPswdButtons();
         }
 
