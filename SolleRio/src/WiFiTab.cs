@@ -313,9 +313,9 @@ namespace SolleRio
 	
         private void UpdateConnectedState(APList _SpotsList)
         {
-            // -1 means no connected spot is in the list, so the status fields are cleared.
+            // InvalidPos means no connected spot is in the list, so the status fields are cleared.
             int idx = _SpotsList.GetConAPPos();
-            if (idx != -1)
+            if (idx != APList.InvalidPos)
             {
                 GUIAPInfo spot = _SpotsList[idx];
 
