@@ -441,9 +441,7 @@ namespace SolleRio
 			{
 				imageType = WiFiImages.OpenImage;
 			}
-			int imgPos = (int)imageType;
-
-			return imgPos;
+			return (int)imageType;
 		}
 
 		public void Sort(APList.SortType _SortType)
