@@ -219,8 +219,7 @@ namespace SolleRio
 
 			// A notice appears only for a disconnect not started here, outside auto mode, with a
 			// row to name, and only while Wi-Fi is on.
-			bool IsAP = !m_IgnoreDisconnect && !ServiceQuery.IsAutoMode && TmpMsg != string.Empty;
-			if (IsAP)
+			if (!m_IgnoreDisconnect && !ServiceQuery.IsAutoMode && TmpMsg != string.Empty)
 			{
 				if (ServiceQuery.WiFiIsOn)
 				{
