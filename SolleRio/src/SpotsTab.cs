@@ -201,14 +201,14 @@ namespace SolleRio
         /// </summary>
         public void APDisconnected()
 		{
-			string TmpMsg = string.Empty;
+			string APName = string.Empty;
             if (m_ListView.Count > 0)
             {
                 m_ConAPPos = InvalidPos;
                 ListViewItem CP = m_ListView[0];
                 int nAPIndex = (int)m_ListView[0].Tag;
                 Comm.APInfo AP = m_APList[nAPIndex];
-                TmpMsg = AP.Name;
+                APName = AP.Name;
                 CP.SubItems[3].Text = GetAPDesc(AP);
                 AP = null;
                 CP.BackColor = TelteRexFormLogic.UnqInst.APListView.BackColor;
@@ -219,11 +219,11 @@ namespace SolleRio
 
 			// A notice appears only for a disconnect not started here, outside auto mode, with a
 			// row to name, and only while Wi-Fi is on.
-			if (!m_IgnoreDisconnect && !ServiceQuery.IsAutoMode && TmpMsg != string.Empty)
+			if (!m_IgnoreDisconnect && !ServiceQuery.IsAutoMode && APName != string.Empty)
 			{
 				if (ServiceQuery.WiFiIsOn)
 				{
-					GUINative.ShowDisconnectNotif(TmpMsg);
+					GUINative.ShowDisconnectNotif(APName);
 				}
 				m_IgnoreDisconnect = false;
 			}
