@@ -73,9 +73,9 @@ namespace SolleRio
 		{
             // Only one row shows a status text at a time. The row changed last gets its
             // description back before the new row is changed.
-            int AP = FindAPPosInGUIList(_SSID);
+            int APPos = FindAPPosInGUIList(_SSID);
 
-            if (InvalidPos != AP && AP < m_ListView.Count)
+            if (InvalidPos != APPos && APPos < m_ListView.Count)
             {
                 if (m_LastModDescPos != InvalidPos && m_LastModDescPos < m_ListView.Count)
                 {
@@ -92,13 +92,13 @@ namespace SolleRio
                     }
                 }
 
-                if (InvalidPos != AP && AP < m_ListView.Count)
+                if (InvalidPos != APPos && APPos < m_ListView.Count)
                 {
-                    m_ListView[AP].SubItems[3].Text = _StateStr;
-                    m_LastModDescPos = AP;
+                    m_ListView[APPos].SubItems[3].Text = _StateStr;
+                    m_LastModDescPos = APPos;
                     if (moveToTop)
                     {
-                        MoveToTop(AP);
+                        MoveToTop(APPos);
                         m_LastModDescPos = DefConAPPos;
                     }
                 }
@@ -116,14 +116,14 @@ namespace SolleRio
 		int FindAPPosInGUIList(string _SSID)
 		{
 			// get pos. in public sorted AP list
-			int AP = m_APList.GetAPPos(_SSID);
-			if (InvalidPos != AP)
+			int APPos = m_APList.GetAPPos(_SSID);
+			if (InvalidPos != APPos)
 			{
 				// Converts the APList index into the row whose Tag equals it. Rows differ from
 				// APList order once the connected AP is moved to the top.
-				AP = m_ListView.FindPosByTag(AP);
+				APPos = m_ListView.FindPosByTag(APPos);
 			}
-			return AP;
+			return APPos;
 		}
 
 		public void APListSelChanged()
