@@ -315,7 +315,7 @@ namespace SolleRio
 		private ListViewItem CreateAPListItem(GUIAPInfo _APInfo, int _PosInList)
 		{
 			ListViewItem ListViewRow = m_ListView.GetNew();
-			string data = "";
+			string nameStr = "";
 			string qltyStr = "";
 			string descrStr = "";
 			try
@@ -325,9 +325,9 @@ namespace SolleRio
 
 				if (!string.IsNullOrEmpty(_APInfo.Name))
 				{
-					data = _APInfo.Name;
+					nameStr = _APInfo.Name;
 				}
-				ListViewRow.SubItems.Add(data);
+				ListViewRow.SubItems.Add(nameStr);
 
 				if (!string.IsNullOrEmpty(_APInfo.m_Quality))
 				{
@@ -346,7 +346,7 @@ namespace SolleRio
 			catch (Exception exc)
 			{
 				Log.GUILog(true, String.Format("name:{0}, qlty:{1}, desc:{2}, err:{3}",
-				  data, qltyStr, descrStr, exc.Message));
+				  nameStr, qltyStr, descrStr, exc.Message));
 			}
 			return ListViewRow;
 		}
