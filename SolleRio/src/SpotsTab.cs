@@ -388,24 +388,24 @@ namespace SolleRio
 				return Strings.VerifiedAP;
 			}
 
-			string tmp = Strings.HotSpotAP;
+			string descr = Strings.HotSpotAP;
 			if (_APInfo.Locked)
 			{
 				// Password is only in case we manually provided it
 				if (_APInfo.HasPassword)
 				{
-					tmp = Strings.UnlockedAP;
+					descr = Strings.UnlockedAP;
 				}
 				else
 				{
-					tmp = Strings.LockedAP;
+					descr = Strings.LockedAP;
 				}
 			}
 			else if (!_APInfo.IsCP)
 			{
-				tmp = Strings.OpenAP;
+				descr = Strings.OpenAP;
 			}
-			return tmp;
+			return descr;
 		}
 
 		public static int GetImageIndex(APInfo _APInfo)
