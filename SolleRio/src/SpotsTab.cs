@@ -205,8 +205,8 @@ namespace SolleRio
             if (m_ListView.Count > 0)
             {
                 m_ConAPPos = InvalidPos;
-                ListViewItem CP = m_ListView[0];
-                int nAPIndex = (int)m_ListView[0].Tag;
+                ListViewItem CP = m_ListView[DefConAPPos];
+                int nAPIndex = (int)m_ListView[DefConAPPos].Tag;
                 Comm.APInfo AP = m_APList[nAPIndex];
                 APName = AP.Name;
                 CP.SubItems[3].Text = GetAPDesc(AP);
@@ -284,8 +284,8 @@ namespace SolleRio
 			{
 				GUIAPInfo item = m_APList[nConAPPos];
 				ListViewItem tmpItem = CreateAPListItem(item, nConAPPos);
-				m_ListView.Insert(0, tmpItem);
-				m_ConAPPos = 0;		// CP always is 1'st item
+				m_ListView.Insert(DefConAPPos, tmpItem);
+				m_ConAPPos = DefConAPPos;		// CP always is 1'st item
 				m_ListView[m_ConAPPos].BackColor = Color.Orchid;
 				if (null != m_currAPInf && item.Name == m_currAPInf.Name)
 				{
