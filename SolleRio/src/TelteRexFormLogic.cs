@@ -494,7 +494,7 @@ namespace SolleRio
             m_UnqInst = this;
 
             // The form opens on index 1, the spots tab.
-            m_TabCtl.SelectedIndex = 1;
+            m_TabCtl.SelectedIndex = (int)TelteRexTabs.SpotsTab;
             m_BtnLogin.Text = "Cancel";
             m_BtnAccept.Text = "Login";
             m_RightSoftKey.Text = Resources.Strings.Options;
@@ -1331,26 +1331,26 @@ namespace SolleRio
         {
             // The tabs wrap around: from index 2 this goes to 0. This assumes exactly the three
             // tabs in TelteRexTabs.
-            if (m_TabCtl.SelectedIndex < 2)
+            if (m_TabCtl.SelectedIndex < (int)TelteRexTabs.OptionsTab)
             {
                 ++m_TabCtl.SelectedIndex;
             }
             else
             {
-                m_TabCtl.SelectedIndex = 0;
+                m_TabCtl.SelectedIndex = (int)TelteRexTabs.WiFiTab;
             }
         }
 
         public void GoTabLeft()
         {
             // From index 0 this wraps to 2, the last of the three tabs.
-            if (m_TabCtl.SelectedIndex > 0)
+            if (m_TabCtl.SelectedIndex > (int)TelteRexTabs.WiFiTab)
             {
                 --m_TabCtl.SelectedIndex;
             }
             else
             {
-                m_TabCtl.SelectedIndex = 2;
+                m_TabCtl.SelectedIndex = (int)TelteRexTabs.OptionsTab;
             }
         }
 
