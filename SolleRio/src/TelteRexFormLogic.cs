@@ -174,7 +174,7 @@ namespace SolleRio
                 const int WM_SETTINGCHANGE = 0x001A;
                 const int SPI_SETPLATFORMTYPE = 242;
                 // Send a "platform changed" message to get Today to update itself.
-                PostMessage((System.IntPtr)0xFFFF, WM_SETTINGCHANGE, (System.IntPtr)SPI_SETPLATFORMTYPE, IntPtr.Zero);
+                PostMessage(ServiceNotifier.HWND_BROADCAST, WM_SETTINGCHANGE, (System.IntPtr)SPI_SETPLATFORMTYPE, IntPtr.Zero);
             }
             catch (Exception e1)
             {
