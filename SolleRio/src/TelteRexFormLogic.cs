@@ -1384,22 +1384,22 @@ namespace SolleRio
         /// </summary>
         public static void LoadImage(ref Bitmap _Bitmap, string _ImageName)
         {
-            Assembly _ScanDoneAssem;
+            Assembly _ImgAssem;
             Stream _ImgStream = null;
             try
             {
-                _ScanDoneAssem = Assembly.GetExecutingAssembly();
-                _ImgStream = _ScanDoneAssem.GetManifestResourceStream(_ImageName);
+                _ImgAssem = Assembly.GetExecutingAssembly();
+                _ImgStream = _ImgAssem.GetManifestResourceStream(_ImageName);
                 if (_ImgStream != null)
                 {
                     _Bitmap = new Bitmap(_ImgStream);
                 }
                 else
                 {
-                    _ScanDoneAssem = Assembly.Load("SolleRio");
-                    if (_ScanDoneAssem != null)
+                    _ImgAssem = Assembly.Load("SolleRio");
+                    if (_ImgAssem != null)
                     {
-                        _ImgStream = _ScanDoneAssem.GetManifestResourceStream(_ImageName);
+                        _ImgStream = _ImgAssem.GetManifestResourceStream(_ImageName);
                         if (_ImgStream != null)
                         {
                             _Bitmap = new Bitmap(_ImgStream);
