@@ -211,7 +211,7 @@ namespace SolleRio
 		/// </summary>
 		private void Update(APInfo _AP)
 		{
-			GUIAPInfo objAPInfo = (GUIAPInfo)Find(_AP.Name);
+			GUIAPInfo objAPInfo = Find(_AP.Name);
 			if (objAPInfo != null)
 			{
 				objAPInfo.Update(_AP);
