@@ -73,9 +73,9 @@ namespace SolleRio
 		{
             // Only one row shows a status text at a time. The row changed last gets its
             // description back before the new row is changed.
-            int AP = FindAPPosInGUIList(_SSID);
+            int APPos = FindAPPosInGUIList(_SSID);
 
-            if (InvalidPos != AP && AP < m_ListView.Count)
+            if (InvalidPos != APPos && APPos < m_ListView.Count)
             {
                 if (m_LastModDescPos != InvalidPos && m_LastModDescPos < m_ListView.Count)
                 {
@@ -92,13 +92,13 @@ namespace SolleRio
                     }
                 }
 
-                if (InvalidPos != AP && AP < m_ListView.Count)
+                if (InvalidPos != APPos && APPos < m_ListView.Count)
                 {
-                    m_ListView[AP].SubItems[3].Text = _StateStr;
-                    m_LastModDescPos = AP;
+                    m_ListView[APPos].SubItems[3].Text = _StateStr;
+                    m_LastModDescPos = APPos;
                     if (moveToTop)
                     {
-                        MoveToTop(AP);
+                        MoveToTop(APPos);
                         m_LastModDescPos = DefConAPPos;
                     }
                 }
@@ -116,14 +116,14 @@ namespace SolleRio
 		int FindAPPosInGUIList(string _SSID)
 		{
 			// get pos. in public sorted AP list
-			int AP = m_APList.GetAPPos(_SSID);
-			if (InvalidPos != AP)
+			int APPos = m_APList.GetAPPos(_SSID);
+			if (InvalidPos != APPos)
 			{
 				// Converts the APList index into the row whose Tag equals it. Rows differ from
 				// APList order once the connected AP is moved to the top.
-				AP = m_ListView.FindPosByTag(AP);
+				APPos = m_ListView.FindPosByTag(APPos);
 			}
-			return AP;
+			return APPos;
 		}
 
 		public void APListSelChanged()
@@ -201,14 +201,14 @@ namespace SolleRio
         /// </summary>
         public void APDisconnected()
 		{
-			string TmpMsg = string.Empty;
+			string APName = string.Empty;
             if (m_ListView.Count > 0)
             {
                 m_ConAPPos = InvalidPos;
-                ListViewItem CP = m_ListView[0];
-                int nAPIndex = (int)m_ListView[0].Tag;
+                ListViewItem CP = m_ListView[DefConAPPos];
+                int nAPIndex = (int)m_ListView[DefConAPPos].Tag;
                 Comm.APInfo AP = m_APList[nAPIndex];
-                TmpMsg = AP.Name;
+                APName = AP.Name;
                 CP.SubItems[3].Text = GetAPDesc(AP);
                 AP = null;
                 CP.BackColor = TelteRexFormLogic.UnqInst.APListView.BackColor;
@@ -219,12 +219,11 @@ namespace SolleRio
 
 			// A notice appears only for a disconnect not started here, outside auto mode, with a
 			// row to name, and only while Wi-Fi is on.
-			bool IsAP = !m_IgnoreDisconnect && !ServiceQuery.IsAutoMode && TmpMsg != string.Empty;
-			if (IsAP)
+			if (!m_IgnoreDisconnect && !ServiceQuery.IsAutoMode && APName != string.Empty)
 			{
 				if (ServiceQuery.WiFiIsOn)
 				{
-					GUINative.ShowDisconnectNotif(TmpMsg);
+					GUINative.ShowDisconnectNotif(APName);
 				}
 				m_IgnoreDisconnect = false;
 			}
@@ -285,8 +284,8 @@ namespace SolleRio
 			{
 				GUIAPInfo item = m_APList[nConAPPos];
 				ListViewItem tmpItem = CreateAPListItem(item, nConAPPos);
-				m_ListView.Insert(0, tmpItem);
-				m_ConAPPos = 0;		// CP always is 1'st item
+				m_ListView.Insert(DefConAPPos, tmpItem);
+				m_ConAPPos = DefConAPPos;		// CP always is 1'st item
 				m_ListView[m_ConAPPos].BackColor = Color.Orchid;
 				if (null != m_currAPInf && item.Name == m_currAPInf.Name)
 				{
@@ -316,7 +315,7 @@ namespace SolleRio
 		private ListViewItem CreateAPListItem(GUIAPInfo _APInfo, int _PosInList)
 		{
 			ListViewItem ListViewRow = m_ListView.GetNew();
-			string data = "";
+			string nameStr = "";
 			string qltyStr = "";
 			string descrStr = "";
 			try
@@ -326,9 +325,9 @@ namespace SolleRio
 
 				if (!string.IsNullOrEmpty(_APInfo.Name))
 				{
-					data = _APInfo.Name;
+					nameStr = _APInfo.Name;
 				}
-				ListViewRow.SubItems.Add(data);
+				ListViewRow.SubItems.Add(nameStr);
 
 				if (!string.IsNullOrEmpty(_APInfo.m_Quality))
 				{
@@ -347,7 +346,7 @@ namespace SolleRio
 			catch (Exception exc)
 			{
 				Log.GUILog(true, String.Format("name:{0}, qlty:{1}, desc:{2}, err:{3}",
-				  data, qltyStr, descrStr, exc.Message));
+				  nameStr, qltyStr, descrStr, exc.Message));
 			}
 			return ListViewRow;
 		}
@@ -389,24 +388,24 @@ namespace SolleRio
 				return Strings.VerifiedAP;
 			}
 
-			string tmp = Strings.HotSpotAP;
+			string descr = Strings.HotSpotAP;
 			if (_APInfo.Locked)
 			{
 				// Password is only in case we manually provided it
 				if (_APInfo.HasPassword)
 				{
-					tmp = Strings.UnlockedAP;
+					descr = Strings.UnlockedAP;
 				}
 				else
 				{
-					tmp = Strings.LockedAP;
+					descr = Strings.LockedAP;
 				}
 			}
 			else if (!_APInfo.IsCP)
 			{
-				tmp = Strings.OpenAP;
+				descr = Strings.OpenAP;
 			}
-			return tmp;
+			return descr;
 		}
 
 		public static int GetImageIndex(APInfo _APInfo)
@@ -441,9 +440,7 @@ namespace SolleRio
 			{
 				imageType = WiFiImages.OpenImage;
 			}
-			int imgPos = (int)imageType;
-
-			return imgPos;
+			return (int)imageType;
 		}
 
 		public void Sort(APList.SortType _SortType)

@@ -174,7 +174,7 @@ namespace SolleRio
                 const int WM_SETTINGCHANGE = 0x001A;
                 const int SPI_SETPLATFORMTYPE = 242;
                 // Send a "platform changed" message to get Today to update itself.
-                PostMessage((System.IntPtr)0xFFFF, WM_SETTINGCHANGE, (System.IntPtr)SPI_SETPLATFORMTYPE, IntPtr.Zero);
+                PostMessage(ServiceNotifier.HWND_BROADCAST, WM_SETTINGCHANGE, (System.IntPtr)SPI_SETPLATFORMTYPE, IntPtr.Zero);
             }
             catch (Exception e1)
             {
@@ -494,7 +494,7 @@ namespace SolleRio
             m_UnqInst = this;
 
             // The form opens on index 1, the spots tab.
-            m_TabCtl.SelectedIndex = 1;
+            m_TabCtl.SelectedIndex = (int)TelteRexTabs.SpotsTab;
             m_BtnLogin.Text = "Cancel";
             m_BtnAccept.Text = "Login";
             m_RightSoftKey.Text = Resources.Strings.Options;
@@ -1331,26 +1331,26 @@ namespace SolleRio
         {
             // The tabs wrap around: from index 2 this goes to 0. This assumes exactly the three
             // tabs in TelteRexTabs.
-            if (m_TabCtl.SelectedIndex < 2)
+            if (m_TabCtl.SelectedIndex < (int)TelteRexTabs.OptionsTab)
             {
                 ++m_TabCtl.SelectedIndex;
             }
             else
             {
-                m_TabCtl.SelectedIndex = 0;
+                m_TabCtl.SelectedIndex = (int)TelteRexTabs.WiFiTab;
             }
         }
 
         public void GoTabLeft()
         {
             // From index 0 this wraps to 2, the last of the three tabs.
-            if (m_TabCtl.SelectedIndex > 0)
+            if (m_TabCtl.SelectedIndex > (int)TelteRexTabs.WiFiTab)
             {
                 --m_TabCtl.SelectedIndex;
             }
             else
             {
-                m_TabCtl.SelectedIndex = 2;
+                m_TabCtl.SelectedIndex = (int)TelteRexTabs.OptionsTab;
             }
         }
 
@@ -1384,22 +1384,22 @@ namespace SolleRio
         /// </summary>
         public static void LoadImage(ref Bitmap _Bitmap, string _ImageName)
         {
-            Assembly _ScanDoneAssem;
+            Assembly _ImgAssem;
             Stream _ImgStream = null;
             try
             {
-                _ScanDoneAssem = Assembly.GetExecutingAssembly();
-                _ImgStream = _ScanDoneAssem.GetManifestResourceStream(_ImageName);
+                _ImgAssem = Assembly.GetExecutingAssembly();
+                _ImgStream = _ImgAssem.GetManifestResourceStream(_ImageName);
                 if (_ImgStream != null)
                 {
                     _Bitmap = new Bitmap(_ImgStream);
                 }
                 else
                 {
-                    _ScanDoneAssem = Assembly.Load("SolleRio");
-                    if (_ScanDoneAssem != null)
+                    _ImgAssem = Assembly.Load("SolleRio");
+                    if (_ImgAssem != null)
                     {
-                        _ImgStream = _ScanDoneAssem.GetManifestResourceStream(_ImageName);
+                        _ImgStream = _ImgAssem.GetManifestResourceStream(_ImageName);
                         if (_ImgStream != null)
                         {
                             _Bitmap = new Bitmap(_ImgStream);

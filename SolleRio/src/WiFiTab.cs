@@ -313,9 +313,9 @@ namespace SolleRio
 	
         private void UpdateConnectedState(APList _SpotsList)
         {
-            // -1 means no connected spot is in the list, so the status fields are cleared.
+            // InvalidPos means no connected spot is in the list, so the status fields are cleared.
             int idx = _SpotsList.GetConAPPos();
-            if (idx != -1)
+            if (idx != APList.InvalidPos)
             {
                 GUIAPInfo spot = _SpotsList[idx];
 
@@ -521,7 +521,7 @@ namespace SolleRio
 
         public void TxtBxGotFocus()
         {
-            ((CalnoLia.Interfaces.IEnabledAble)TelteRexFormLogic.InputPnl).Enabled = true;
+            TelteRexFormLogic.InputPnl.Enabled = true;
             SetUsrPswdButtons();
         }
 
@@ -547,7 +547,7 @@ namespace SolleRio
 
         public void TxtBxLostFocus()
         {
-            ((CalnoLia.Interfaces.IEnabledAble)TelteRexFormLogic.InputPnl).Enabled = false;
+            TelteRexFormLogic.InputPnl.Enabled = false;
             SetUsrPswdButtons();
         }
 
