@@ -14,7 +14,6 @@ namespace CreateFavicon
         
         static void Main(string[] args)
         {
-            FileStream fs = null;
             bool refreshOTApps = false;
 
             try
@@ -53,11 +52,6 @@ namespace CreateFavicon
             catch (Exception ex)
             {
                 string f = ex.Message;
-            }
-            
-            if (fs != null)
-            {
-                fs.Close();
             }
 
             if (refreshOTApps)
