@@ -49,9 +49,8 @@ namespace CreateFavicon
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string f = ex.Message;
             }
 
             if (refreshOTApps)
@@ -97,9 +96,8 @@ namespace CreateFavicon
                     exists = true;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string d = ex.Message;
             }
             return exists;
         }
@@ -139,9 +137,8 @@ namespace CreateFavicon
                     ret = GetUrlFavicon(f,ref result);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                    string d = ex.Message;
             }
             return ret;
         }
@@ -182,9 +179,8 @@ namespace CreateFavicon
                 }
                 ret = true;
             }
-            catch (Exception ex1)
+            catch (Exception)
             {
-                string g = ex1.Message;
             }
             
             if (fs != null)
@@ -269,9 +265,8 @@ namespace CreateFavicon
                     ret = true;
                 }
             }
-            catch(Exception ex)
+            catch(Exception)
             {
-                string g = ex.Message;
             }
 
             if (fileStreamIcon != null)
