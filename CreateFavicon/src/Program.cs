@@ -109,9 +109,9 @@ namespace CreateFavicon
                 return;
             }
 
-            using (Bitmap bm1 = GetBitmap(iconToConvert))
+            using (Bitmap bmp = GetBitmap(iconToConvert))
             {
-                bm1.Save(fullPathToSavePng, ImageFormat.Png);
+                bmp.Save(fullPathToSavePng, ImageFormat.Png);
             }
         }
         
