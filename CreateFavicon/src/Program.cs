@@ -63,7 +63,7 @@ namespace CreateFavicon
 
         public static Bitmap GetBitmap(Icon icon)
         {
-            // Every pixel is cleared to transparent before drawing, as the existing note says, so
+            // Every pixel is cleared to transparent before drawing, so
             // areas the icon leaves unpainted stay transparent in the PNG.
             Bitmap bmp = new Bitmap(icon.Width, icon.Height);
 
