@@ -247,8 +247,7 @@ namespace CreateFavicon
                 {
                     faviconUrl = String.Format(@"{0}/favicon.ico", url);
                     fullPathToSave = CombineWithinFolder(urlFile.DirectoryName, baseUrl + ".ico");
-                    bool responseSuccess2 = SaveHttpResponseToFile(faviconUrl,fullPathToSave);
-                    if (responseSuccess2) 
+                    if (SaveHttpResponseToFile(faviconUrl,fullPathToSave)) 
                         {
                             // The stream stays open while the icon is built and is closed only
                             // after the catch, so it is released on both success and failure.
