@@ -132,7 +132,7 @@ namespace BelraBex
                     case EServiceMessages.TELTEREX_SERVICE_DEBUG_LOG_MSG:
                         if (m_ClientInDebugMode)
                         {
-                            ReadLog((Util.LogType)(byte)(IntPtr)(m.LParam));
+                            ReadLog((Util.LogType)(byte)m.LParam);
                         }
                         break;
 
@@ -145,21 +145,21 @@ namespace BelraBex
                     case EServiceMessages.TELTEREX_SERVICE_CLIENT_REG_RES_MSG:
                         if (null != m_ServerEventsHandler)
                         {
-                            m_ServerEventsHandler.ClientRegRes(((IntPtr)m.LParam).ToInt32()==1);
+                            m_ServerEventsHandler.ClientRegRes(m.LParam.ToInt32()==1);
                         }
                         break;
 
                     case EServiceMessages.TELTEREX_SERVICE_LOGIN_RES_MSG:
                         if (null != m_ServerEventsHandler)
                         {
-                            m_ServerEventsHandler.LoginRes((Prot.Enums.ECStatus)(byte)((IntPtr)m.LParam).ToInt32());
+                            m_ServerEventsHandler.LoginRes((Prot.Enums.ECStatus)(byte)m.LParam.ToInt32());
                         }
                         break;
 
                     case EServiceMessages.TELTEREX_SERVICE_TOPLOGY_RES_MSG:
                         if (null != m_ServerEventsHandler)
                         {
-                            m_ServerEventsHandler.TopologyRes((Int16)((IntPtr)m.LParam).ToInt32());
+                            m_ServerEventsHandler.TopologyRes((Int16)m.LParam.ToInt32());
                         }
                         break;
                 }

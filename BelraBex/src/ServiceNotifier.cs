@@ -31,8 +31,8 @@ namespace BelraBex
         /// </summary>
         internal void NotifyServiceOfClient()
         {
-            PostMessage((IntPtr)HWND_BROADCAST, (uint)EClientMessages.TELTEREX_CLIENT_UP_MSG,
-                (IntPtr)(BelraBexMan.ServiceListner.Hwnd), IntPtr.Zero);
+            PostMessage(HWND_BROADCAST, (uint)EClientMessages.TELTEREX_CLIENT_UP_MSG,
+                BelraBexMan.ServiceListner.Hwnd, IntPtr.Zero);
         }
 
         public void SetServiceHWND(IntPtr _ServiceHWND, bool _SendMyHwnd)
@@ -41,7 +41,7 @@ namespace BelraBex
             if(_SendMyHwnd)
             {
                 PostMessage(m_ServiceHWND, (uint)EClientMessages.TELTEREX_CLIENT_HWND_MSG,
-                    (IntPtr)(BelraBexMan.ServiceListner.Hwnd), IntPtr.Zero);
+                    BelraBexMan.ServiceListner.Hwnd, IntPtr.Zero);
             }
         }
 
@@ -103,7 +103,7 @@ namespace BelraBex
         public static void ClientHasQuit()
         {
             PostMessage(m_ServiceHWND, (uint)EClientMessages.TELTEREX_CLIENT_QUIT_CLIENT_MSG,
-                (IntPtr)(BelraBexMan.ServiceListner.Hwnd), IntPtr.Zero);
+                BelraBexMan.ServiceListner.Hwnd, IntPtr.Zero);
         }
 
         public static void ManualConnect(string _MacAddrStr, string _Password)
