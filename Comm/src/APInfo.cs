@@ -340,7 +340,7 @@ namespace Comm
                 // Written aside and put in place whole: a client never reads the list cut short.
                 fs = File.Open(path + ".new", FileMode.Create, FileAccess.Write, FileShare.Read);
                 BinaryWriter bw = new BinaryWriter(fs);
-                bw.Write((Int32)_List.Count);
+                bw.Write(_List.Count);
                 foreach (APInfo ap in _List)
                 {
                     ap.Save(bw, _WithoutSecretData);
