@@ -14,7 +14,6 @@ namespace CreateFavicon
         
         static void Main(string[] args)
         {
-            FileStream fs = null;
             bool refreshOTApps = false;
 
             try
@@ -50,14 +49,8 @@ namespace CreateFavicon
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string f = ex.Message;
-            }
-            
-            if (fs != null)
-            {
-                fs.Close();
             }
 
             if (refreshOTApps)
@@ -70,7 +63,7 @@ namespace CreateFavicon
 
         public static Bitmap GetBitmap(Icon icon)
         {
-            // Every pixel is cleared to transparent before drawing, as the existing note says, so
+            // Every pixel is cleared to transparent before drawing, so
             // areas the icon leaves unpainted stay transparent in the PNG.
             Bitmap bmp = new Bitmap(icon.Width, icon.Height);
 
@@ -103,9 +96,8 @@ namespace CreateFavicon
                     exists = true;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string d = ex.Message;
             }
             return exists;
         }
@@ -117,9 +109,9 @@ namespace CreateFavicon
                 return;
             }
 
-            using (Bitmap bm1 = GetBitmap(iconToConvert))
+            using (Bitmap bmp = GetBitmap(iconToConvert))
             {
-                bm1.Save(fullPathToSavePng, ImageFormat.Png);
+                bmp.Save(fullPathToSavePng, ImageFormat.Png);
             }
         }
         
@@ -145,9 +137,8 @@ namespace CreateFavicon
                     ret = GetUrlFavicon(f,ref result);
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                    string d = ex.Message;
             }
             return ret;
         }
@@ -188,9 +179,8 @@ namespace CreateFavicon
                 }
                 ret = true;
             }
-            catch (Exception ex1)
+            catch (Exception)
             {
-                string g = ex1.Message;
             }
             
             if (fs != null)
@@ -257,8 +247,7 @@ namespace CreateFavicon
                 {
                     faviconUrl = String.Format(@"{0}/favicon.ico", url);
                     fullPathToSave = CombineWithinFolder(urlFile.DirectoryName, baseUrl + ".ico");
-                    bool responseSuccess2 = SaveHttpResponseToFile(faviconUrl,fullPathToSave);
-                    if (responseSuccess2) 
+                    if (SaveHttpResponseToFile(faviconUrl,fullPathToSave)) 
                         {
                             // The stream stays open while the icon is built and is closed only
                             // after the catch, so it is released on both success and failure.
@@ -275,9 +264,8 @@ namespace CreateFavicon
                     ret = true;
                 }
             }
-            catch(Exception ex)
+            catch(Exception)
             {
-                string g = ex.Message;
             }
 
             if (fileStreamIcon != null)
