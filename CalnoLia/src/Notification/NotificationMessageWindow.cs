@@ -32,25 +32,25 @@ namespace CalnoLia.Notification
                 case WM_NOTIFY:
                     NMSHN notify = (NMSHN)Marshal.PtrToStructure(m.LParam, typeof(NMSHN));
                     // An id not in the dictionary throws KeyNotFoundException.
-                    TelterexNotification wef = (TelterexNotification)m_notifications[notify.IdFrom];
+                    TelterexNotification notification = m_notifications[notify.IdFrom];
                     switch (notify.Code)
                     {
                         case SHNN.DISMISS:
-                            wef.OnBalloonChanged(new BalloonChangedEventArgs(false));
+                            notification.OnBalloonChanged(new BalloonChangedEventArgs(false));
                             break;
                         case SHNN.SHOW:
-                            wef.OnBalloonChanged(new BalloonChangedEventArgs(true));
+                            notification.OnBalloonChanged(new BalloonChangedEventArgs(true));
                             break;
                         case SHNN.LINKSEL:
                             // For a link selection, Union1 points to the link's Unicode string.
                             String userData = Marshal.PtrToStringUni((IntPtr)notify.Union1);
-                            wef.OnResponseSubmitted(new ResponseSubmittedEventArgs(userData));
+                            notification.OnResponseSubmitted(new ResponseSubmittedEventArgs(userData));
                             break;
                         case SHNN.NAVNEXT:
-                            wef.OnSpinnerClick(new SpinnerClickEventArgs(true));
+                            notification.OnSpinnerClick(new SpinnerClickEventArgs(true));
                             break;
                         case SHNN.NAVPREV:
-                            wef.OnSpinnerClick(new SpinnerClickEventArgs(false));
+                            notification.OnSpinnerClick(new SpinnerClickEventArgs(false));
                             break;
                     }
                     break;
