@@ -57,9 +57,9 @@ namespace CalnoLia.Notification
                 case WM_COMMAND:
                     // Only the low 16 bits count: high byte is the notification id, low byte the
                     // key. Example: 0x0501 gives id 5, key 1, the right soft key.
-                    uint lParam = (uint)(int)(IntPtr)m.WParam & 0xFFFF;
-                    int notificationId = (int)lParam >> 8;
-                    byte keyCode = (byte)(lParam & 0xFF);
+                    uint command = (uint)(int)m.WParam & 0xFFFF;
+                    int notificationId = (int)command >> 8;
+                    byte keyCode = (byte)(command & 0xFF);
                     TelterexNotification wn = m_notifications[notificationId];
                     // Key 0 is the left soft key. Any other value is treated as the right.
                     if (keyCode == 0)
