@@ -191,8 +191,8 @@ namespace CalnoLia.SPControls
                 // have a Parent.
                 if (SelectedIndex >= 0)
                 {
-                    Control olf = m_tabPages[SelectedIndex].Ctrl;
-                    olf.Parent.SelectNextControl(olf, true, true, true, true);
+                    Control page = m_tabPages[SelectedIndex].Ctrl;
+                    page.Parent.SelectNextControl(page, true, true, true, true);
                 }
             }
             else if (e.KeyCode == Keys.Up)
