@@ -120,7 +120,7 @@ namespace CalnoLia.SPControls
             // now pass any valid icon to the new scroll button.
             if (image != null)
             {
-                ctrlBtnPair.Btn.PicBxIcon.Image = (Image)image;
+                ctrlBtnPair.Btn.PicBxIcon.Image = image;
                 ctrlBtnPair.Btn.PicBxIcon.Visible = true;
             }
 
