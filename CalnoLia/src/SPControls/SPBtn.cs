@@ -24,7 +24,7 @@ namespace CalnoLia.SPControls
         /// <summary>
         /// Extra pixels added by MatchWidthToText on top of the text and icon width.
         /// </summary>
-        private const int HEIGHT = 9;
+        private const int EXTRA_WIDTH = 9;
 
         private ClickableImage m_PicBxBkGrnd;
         private LinkLabel m_LnkdLbl;
@@ -389,7 +389,7 @@ namespace CalnoLia.SPControls
             Graphics g = this.CreateGraphics();
             SizeF sz = g.MeasureString(this.Text, this.m_LnkdLbl.Font);
             g.Dispose();
-            this.Width = (int)(sz.Width * 1.1 + m_PicBxIcon.Width) + HEIGHT;
+            this.Width = (int)(sz.Width * 1.1 + m_PicBxIcon.Width) + EXTRA_WIDTH;
         }
 
         protected override void Dispose(bool disposing)
