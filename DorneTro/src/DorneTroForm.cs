@@ -696,7 +696,7 @@ namespace DorneTro
             // The Misc tab (index 3) has no TelteRexTabs member, so no case below matches and
             // focus is left unchanged.
             m_LastTab = (TelteRexTabs)TabControl.SelectedIndex;
-            switch ((TelteRexTabs)m_LastTab)
+            switch (m_LastTab)
             {
                 case TelteRexTabs.LogTab: ListBoxLog.Focus(); break;
                 case TelteRexTabs.SrvTab: ListBoxSrvLog.Focus(); break;
