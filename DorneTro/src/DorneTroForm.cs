@@ -496,8 +496,8 @@ namespace DorneTro
 			// Clear and OnPauseLog methods are bound as click handlers there.
 			m_CacheTab = new CacheTab();
 			// The last argument matches the tab's index in TelteRexTabs: 1 for Log and 2 for Srv.
-			m_LogTab = new LogTab(ButtonPause, ListBoxLog, 1);
-			m_LogSrvTab = new LogTab(ButtonPauseSrvLog, ListBoxSrvLog, 2);
+			m_LogTab = new LogTab(ButtonPause, ListBoxLog, (int)TelteRexTabs.LogTab);
+			m_LogSrvTab = new LogTab(ButtonPauseSrvLog, ListBoxSrvLog, (int)TelteRexTabs.SrvTab);
 			SetEventsHandlers();
 
             // All invoker delegates are created before StartTelteRexMobile, which passes this form
