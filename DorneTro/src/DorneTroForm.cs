@@ -649,10 +649,10 @@ namespace DorneTro
 
         private void ButtonStartSrv_Click(object sender, EventArgs e)
         {
-            String wd = Util.Globals.TelteRexPath("PelbeVik.exe");
+            String srv = Util.Globals.TelteRexPath("PelbeVik.exe");
             try
             {
-                Process p = Process.Start(wd, string.Empty);
+                Process p = Process.Start(srv, string.Empty);
                 if (p != null)
                 {
                     p.Dispose();
