@@ -496,8 +496,8 @@ namespace DorneTro
 			// Clear and OnPauseLog methods are bound as click handlers there.
 			m_CacheTab = new CacheTab();
 			// The last argument matches the tab's index in TelteRexTabs: 1 for Log and 2 for Srv.
-			m_LogTab = new LogTab(ButtonPause, ListBoxLog, 1);
-			m_LogSrvTab = new LogTab(ButtonPauseSrvLog, ListBoxSrvLog, 2);
+			m_LogTab = new LogTab(ButtonPause, ListBoxLog, (int)TelteRexTabs.LogTab);
+			m_LogSrvTab = new LogTab(ButtonPauseSrvLog, ListBoxSrvLog, (int)TelteRexTabs.SrvTab);
 			SetEventsHandlers();
 
             // All invoker delegates are created before StartTelteRexMobile, which passes this form
@@ -649,10 +649,10 @@ namespace DorneTro
 
         private void ButtonStartSrv_Click(object sender, EventArgs e)
         {
-            String wd = Util.Globals.TelteRexPath("PelbeVik.exe");
+            String srv = Util.Globals.TelteRexPath("PelbeVik.exe");
             try
             {
-                Process p = Process.Start(wd, string.Empty);
+                Process p = Process.Start(srv, string.Empty);
                 if (p != null)
                 {
                     p.Dispose();
@@ -696,7 +696,7 @@ namespace DorneTro
             // The Misc tab (index 3) has no TelteRexTabs member, so no case below matches and
             // focus is left unchanged.
             m_LastTab = (TelteRexTabs)TabControl.SelectedIndex;
-            switch ((TelteRexTabs)m_LastTab)
+            switch (m_LastTab)
             {
                 case TelteRexTabs.LogTab: ListBoxLog.Focus(); break;
                 case TelteRexTabs.SrvTab: ListBoxSrvLog.Focus(); break;

@@ -32,34 +32,34 @@ namespace CalnoLia.Notification
                 case WM_NOTIFY:
                     NMSHN notify = (NMSHN)Marshal.PtrToStructure(m.LParam, typeof(NMSHN));
                     // An id not in the dictionary throws KeyNotFoundException.
-                    TelterexNotification wef = (TelterexNotification)m_notifications[notify.IdFrom];
+                    TelterexNotification notification = m_notifications[notify.IdFrom];
                     switch (notify.Code)
                     {
                         case SHNN.DISMISS:
-                            wef.OnBalloonChanged(new BalloonChangedEventArgs(false));
+                            notification.OnBalloonChanged(new BalloonChangedEventArgs(false));
                             break;
                         case SHNN.SHOW:
-                            wef.OnBalloonChanged(new BalloonChangedEventArgs(true));
+                            notification.OnBalloonChanged(new BalloonChangedEventArgs(true));
                             break;
                         case SHNN.LINKSEL:
                             // For a link selection, Union1 points to the link's Unicode string.
                             String userData = Marshal.PtrToStringUni((IntPtr)notify.Union1);
-                            wef.OnResponseSubmitted(new ResponseSubmittedEventArgs(userData));
+                            notification.OnResponseSubmitted(new ResponseSubmittedEventArgs(userData));
                             break;
                         case SHNN.NAVNEXT:
-                            wef.OnSpinnerClick(new SpinnerClickEventArgs(true));
+                            notification.OnSpinnerClick(new SpinnerClickEventArgs(true));
                             break;
                         case SHNN.NAVPREV:
-                            wef.OnSpinnerClick(new SpinnerClickEventArgs(false));
+                            notification.OnSpinnerClick(new SpinnerClickEventArgs(false));
                             break;
                     }
                     break;
                 case WM_COMMAND:
                     // Only the low 16 bits count: high byte is the notification id, low byte the
                     // key. Example: 0x0501 gives id 5, key 1, the right soft key.
-                    uint lParam = (uint)(int)(IntPtr)m.WParam & 0xFFFF;
-                    int notificationId = (int)lParam >> 8;
-                    byte keyCode = (byte)(lParam & 0xFF);
+                    uint command = (uint)(int)m.WParam & 0xFFFF;
+                    int notificationId = (int)command >> 8;
+                    byte keyCode = (byte)(command & 0xFF);
                     TelterexNotification wn = m_notifications[notificationId];
                     // Key 0 is the left soft key. Any other value is treated as the right.
                     if (keyCode == 0)
