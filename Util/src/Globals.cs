@@ -17,7 +17,6 @@ namespace Util
         {
             m_TrdCount = 0;
             m_ZCLockObject = new object();
-            string strAppDataFldr = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             TelteRexDataFolder = BaseParams.InitCfg.TelteRexDataFolderFullPath;
 
             TelterexPrefSpotsFolder = Path.Combine(TelteRexDataFolder, "PrefSpots");
