@@ -81,11 +81,10 @@ namespace Util
             for (int i = 0; i < macAddrLngth; i++)
             {
                 byte firstHalfOfByte, secondHalfOfByte;
-                char temp = macAddrStr[i * 2];
                 // Each hex digit is parsed on its own; the high nibble is multiplied by 16 and
                 // added to the low one, so "A3" gives 10*16 + 3 = 163. An odd-length string drops
                 // its last digit, and any non-hex character throws FormatException.
-                firstHalfOfByte = (byte)(byte.Parse(temp.ToString(), NumberStyles.HexNumber) * 16);
+                firstHalfOfByte = (byte)(byte.Parse(macAddrStr[i * 2].ToString(), NumberStyles.HexNumber) * 16);
                 secondHalfOfByte = byte.Parse(macAddrStr[(i * 2) + 1].ToString(), NumberStyles.HexNumber);
                 macAddr[i] = (byte)(firstHalfOfByte + secondHalfOfByte);
             }
