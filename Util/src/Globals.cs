@@ -184,19 +184,19 @@ namespace Util
         public static bool CrashReport(Exception e, string _CrashRes)
         {
             // appends the new line in the file instead of overridin the old file.
-            string f = TelteRexDataPath(_CrashRes + " Crash.txt");
+            string crashFilePath = TelteRexDataPath(_CrashRes + " Crash.txt");
             FileStream crashFile = null;
 
             try
             {
-                FileInfo fileInfo = new FileInfo(f);
+                FileInfo fileInfo = new FileInfo(crashFilePath);
                 // Once a crash file reaches the log size limit, it is deleted so the append below
                 // starts a fresh file.
                 if (fileInfo.Exists && fileInfo.Length >= BaseParams.MaxLogFileLength)
                 {
-                    DeleteFile(f);
+                    DeleteFile(crashFilePath);
                 }
-                crashFile = File.Open(f, FileMode.Append, FileAccess.Write);
+                crashFile = File.Open(crashFilePath, FileMode.Append, FileAccess.Write);
 
                 UTF8Encoding strEncode = new UTF8Encoding(true);
                 byte[] buff = strEncode.GetBytes(string.Format("===Ver: {0}===", BaseParams.SWVersion));
