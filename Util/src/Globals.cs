@@ -387,8 +387,7 @@ namespace Util
             {
                 key = Registry.LocalMachine.OpenSubKey(@"Comm\" + adapterName);
                 wireless = (int)key.GetValue("Wireless", 0);
-                object dpn = key.GetValue("DisplayName", "");
-                displayName = dpn.ToString();
+                displayName = key.GetValue("DisplayName", "").ToString();
 
                 //making sure this guy have a Parms key, for the adapter name, else this is not a real wifi card
                 RegistryKey sckKey = key.OpenSubKey("Parms", false);
