@@ -390,16 +390,16 @@ namespace Util
                 displayName = key.GetValue("DisplayName", "").ToString();
 
                 //making sure this guy have a Parms key, for the adapter name, else this is not a real wifi card
-                RegistryKey sckKey = key.OpenSubKey("Parms", false);
+                RegistryKey parmsKey = key.OpenSubKey("Parms", false);
                 // Without a Parms subkey the display name is cleared, so only the Wireless value
                 // can mark the adapter as Wi-Fi.
-                if (sckKey == null)
+                if (parmsKey == null)
                 {
                     displayName = "";
                 }
                 else
                 {
-                    sckKey.Close();
+                    parmsKey.Close();
                 }
                 key.Close();
             }
