@@ -88,7 +88,7 @@ namespace Util
                     // this command may fail if system is busy. do it only once if you succeed
                     try
                     {
-                        m_SWVersion = m_SWVersion = Assembly.Load(m_MainAssemblyName).GetName().Version;//"TelteRex.exe" assembly name does not work!
+                        m_SWVersion = Assembly.Load(m_MainAssemblyName).GetName().Version;//"TelteRex.exe" assembly name does not work!
                     }
                     catch
                     {
