@@ -220,7 +220,7 @@ namespace Util
         {
             for (int i = 0; i < (int)LogType.MAX_VAL_NOT_TO_BE_USED; i++)
             {
-                Close((LogType)(byte)i);
+                Close((LogType)i);
             }            
         }
 
