@@ -205,7 +205,7 @@ namespace Util
             // File layout: the version string, an Int32 count, then each record's own Save data in
             // list order.
             writer.Write(CURR_VER_STR);
-            writer.Write((System.Int32)Count);
+            writer.Write(Count);
             foreach (BaseObj _CurrObj in this)
             {
                 _CurrObj.Save(writer, withoutSecretData);
