@@ -55,7 +55,7 @@ namespace Util
             {
                 // Failure is reported in the returned text rather than thrown. Callers compare the
                 // result against UNKNOWN.
-                sb.Insert(0, "Unknown");
+                sb.Insert(0, UNKNOWN);
             }
             return sb.ToString();
         }
