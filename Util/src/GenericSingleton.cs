@@ -46,7 +46,6 @@ namespace Util
 
         protected static FileStream BeginLoad(string _FileFullPath)
         {
-            FileStream _FileStrm = null;
             if ( !File.Exists(_FileFullPath) )
             {
                 Log.SrvrLog(true, "File: {0} does not exists, can't load file.", _FileFullPath);
@@ -54,8 +53,7 @@ namespace Util
                 // created instance in place.
                 return null;
             }
-            _FileStrm = new FileStream(_FileFullPath, FileMode.Open, FileAccess.Read);
-            return _FileStrm;
+            return new FileStream(_FileFullPath, FileMode.Open, FileAccess.Read);
         }
 
         protected static void SequentialLoad(FileStream fStrm)
