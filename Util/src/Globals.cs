@@ -17,7 +17,6 @@ namespace Util
         {
             m_TrdCount = 0;
             m_ZCLockObject = new object();
-            string strAppDataFldr = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             TelteRexDataFolder = BaseParams.InitCfg.TelteRexDataFolderFullPath;
 
             TelterexPrefSpotsFolder = Path.Combine(TelteRexDataFolder, "PrefSpots");
@@ -82,11 +81,10 @@ namespace Util
             for (int i = 0; i < macAddrLngth; i++)
             {
                 byte firstHalfOfByte, secondHalfOfByte;
-                char temp = macAddrStr[i * 2];
                 // Each hex digit is parsed on its own; the high nibble is multiplied by 16 and
                 // added to the low one, so "A3" gives 10*16 + 3 = 163. An odd-length string drops
                 // its last digit, and any non-hex character throws FormatException.
-                firstHalfOfByte = (byte)(byte.Parse(temp.ToString(), NumberStyles.HexNumber) * 16);
+                firstHalfOfByte = (byte)(byte.Parse(macAddrStr[i * 2].ToString(), NumberStyles.HexNumber) * 16);
                 secondHalfOfByte = byte.Parse(macAddrStr[(i * 2) + 1].ToString(), NumberStyles.HexNumber);
                 macAddr[i] = (byte)(firstHalfOfByte + secondHalfOfByte);
             }
@@ -186,19 +184,19 @@ namespace Util
         public static bool CrashReport(Exception e, string _CrashRes)
         {
             // appends the new line in the file instead of overridin the old file.
-            string f = TelteRexDataPath(_CrashRes + " Crash.txt");
+            string crashFilePath = TelteRexDataPath(_CrashRes + " Crash.txt");
             FileStream crashFile = null;
 
             try
             {
-                FileInfo fileInfo = new FileInfo(f);
+                FileInfo fileInfo = new FileInfo(crashFilePath);
                 // Once a crash file reaches the log size limit, it is deleted so the append below
                 // starts a fresh file.
                 if (fileInfo.Exists && fileInfo.Length >= BaseParams.MaxLogFileLength)
                 {
-                    DeleteFile(f);
+                    DeleteFile(crashFilePath);
                 }
-                crashFile = File.Open(f, FileMode.Append, FileAccess.Write);
+                crashFile = File.Open(crashFilePath, FileMode.Append, FileAccess.Write);
 
                 UTF8Encoding strEncode = new UTF8Encoding(true);
                 byte[] buff = strEncode.GetBytes(string.Format("===Ver: {0}===", BaseParams.SWVersion));
@@ -389,20 +387,19 @@ namespace Util
             {
                 key = Registry.LocalMachine.OpenSubKey(@"Comm\" + adapterName);
                 wireless = (int)key.GetValue("Wireless", 0);
-                object dpn = key.GetValue("DisplayName", "");
-                displayName = dpn.ToString();
+                displayName = key.GetValue("DisplayName", "").ToString();
 
                 //making sure this guy have a Parms key, for the adapter name, else this is not a real wifi card
-                RegistryKey sckKey = key.OpenSubKey("Parms", false);
+                RegistryKey parmsKey = key.OpenSubKey("Parms", false);
                 // Without a Parms subkey the display name is cleared, so only the Wireless value
                 // can mark the adapter as Wi-Fi.
-                if (sckKey == null)
+                if (parmsKey == null)
                 {
                     displayName = "";
                 }
                 else
                 {
-                    sckKey.Close();
+                    parmsKey.Close();
                 }
                 key.Close();
             }
