@@ -356,7 +356,7 @@ namespace FenneTia
 		{
 
 			bool LostSession = false;
-			if ((((TimeSpan)(DateTime.Now - Profs.Server.LastSuccessfulMsgToSrvr)) >=
+			if (((DateTime.Now - Profs.Server.LastSuccessfulMsgToSrvr) >=
 				Util.BaseParams.SrvrMan.KeepAliveMaxTime) && m_SrvrStatus > ESrvrStatus.CLIENT_REG)
 			{
 				m_SrvrStatus = ESrvrStatus.CLIENT_REG;
@@ -488,7 +488,7 @@ namespace FenneTia
 			ResConnect rc = sRes as ResConnect;
 			if (rc != null)
 			{
-				if (((Response)rc).Status == Enums.ECStatus.STATUS_OK)
+				if (rc.Status == Enums.ECStatus.STATUS_OK)
 				{
 					m_SrvrStatus = ESrvrStatus.CONNECTED;
 					if (m_ConReq.OneTouch != null)
@@ -583,7 +583,7 @@ namespace FenneTia
 					if (null != updatedApInfo)
 					{
 						updatedApInfo.CnrID = topoItem.CnrId.Value;
-						Log.SrvrLog("#{0} cnr:{1} Mac:{2} CP:{3} ST:{4}", ((AccessPoint)updatedApInfo).Name, updatedApInfo.CnrID,
+						Log.SrvrLog("#{0} cnr:{1} Mac:{2} CP:{3} ST:{4}", updatedApInfo.Name, updatedApInfo.CnrID,
 							topoItem.MacAddr, updatedApInfo.IsCP, topoItem.ApServiceType.ServiceType);
 						switch (topoItem.ApServiceType.ServiceType)
 						{
