@@ -136,19 +136,17 @@ namespace FenneTia
 						continue;
 					}
 
-					object msgToSend = msg as object;
-
-					if (msgToSend != null)
+					if (msg != null)
 					{
 						string currState = m_SrvrStatus.ToString();
 
-						bool HandlingSucceeded = HandleReqToSrvr(msgToSend);
+						bool HandlingSucceeded = HandleReqToSrvr(msg);
 
 						if (HandlingSucceeded)
-							Log.SrvrLog("SUCCESS {0} QMsg: {1}", currState, msgToSend.GetType().Name);
+							Log.SrvrLog("SUCCESS {0} QMsg: {1}", currState, msg.GetType().Name);
 						else
 						{
-							Log.SrvrLog("ERR {0} QMsg: {1}", currState, msgToSend.GetType().Name);
+							Log.SrvrLog("ERR {0} QMsg: {1}", currState, msg.GetType().Name);
 							HandleFailedReqSent();
 							break; // done trying for this life
 						}
@@ -252,7 +250,6 @@ namespace FenneTia
 
 					MethodInfo sendRequestMethod = typeof(ClientRequestHandler).GetMethod(methodOnSrvr);
 
-					Header header = new Header();
 					object response = caller.DoHessianMethodCall(sendRequestMethod, new object[] { reqMsg });
 
 					if (response != null)
