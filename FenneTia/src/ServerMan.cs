@@ -449,7 +449,7 @@ namespace FenneTia
 			ResRegister rr = (sRes as ResRegister);
 			if (rr != null)//ResRegister ID: 2
 			{
-				if (rr.Status == 0 && rr.Header != null)//success
+				if (rr.Status == Enums.ECStatus.STATUS_OK && rr.Header != null)//success
 				{
 					Profs.Client.CurrClientID = rr.Header.Cnc;
 					Profs.Client.Save();
