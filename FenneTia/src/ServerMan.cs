@@ -136,19 +136,17 @@ namespace FenneTia
 						continue;
 					}
 
-					object msgToSend = msg as object;
-
-					if (msgToSend != null)
+					if (msg != null)
 					{
 						string currState = m_SrvrStatus.ToString();
 
-						bool HandlingSucceeded = HandleReqToSrvr(msgToSend);
+						bool HandlingSucceeded = HandleReqToSrvr(msg);
 
 						if (HandlingSucceeded)
-							Log.SrvrLog("SUCCESS {0} QMsg: {1}", currState, msgToSend.GetType().Name);
+							Log.SrvrLog("SUCCESS {0} QMsg: {1}", currState, msg.GetType().Name);
 						else
 						{
-							Log.SrvrLog("ERR {0} QMsg: {1}", currState, msgToSend.GetType().Name);
+							Log.SrvrLog("ERR {0} QMsg: {1}", currState, msg.GetType().Name);
 							HandleFailedReqSent();
 							break; // done trying for this life
 						}
@@ -252,7 +250,6 @@ namespace FenneTia
 
 					MethodInfo sendRequestMethod = typeof(ClientRequestHandler).GetMethod(methodOnSrvr);
 
-					Header header = new Header();
 					object response = caller.DoHessianMethodCall(sendRequestMethod, new object[] { reqMsg });
 
 					if (response != null)
@@ -356,7 +353,7 @@ namespace FenneTia
 		{
 
 			bool LostSession = false;
-			if ((((TimeSpan)(DateTime.Now - Profs.Server.LastSuccessfulMsgToSrvr)) >=
+			if (((DateTime.Now - Profs.Server.LastSuccessfulMsgToSrvr) >=
 				Util.BaseParams.SrvrMan.KeepAliveMaxTime) && m_SrvrStatus > ESrvrStatus.CLIENT_REG)
 			{
 				m_SrvrStatus = ESrvrStatus.CLIENT_REG;
@@ -452,7 +449,7 @@ namespace FenneTia
 			ResRegister rr = (sRes as ResRegister);
 			if (rr != null)//ResRegister ID: 2
 			{
-				if (rr.Status == 0 && rr.Header != null)//success
+				if (rr.Status == Enums.ECStatus.STATUS_OK && rr.Header != null)//success
 				{
 					Profs.Client.CurrClientID = rr.Header.Cnc;
 					Profs.Client.Save();
@@ -488,7 +485,7 @@ namespace FenneTia
 			ResConnect rc = sRes as ResConnect;
 			if (rc != null)
 			{
-				if (((Response)rc).Status == Enums.ECStatus.STATUS_OK)
+				if (rc.Status == Enums.ECStatus.STATUS_OK)
 				{
 					m_SrvrStatus = ESrvrStatus.CONNECTED;
 					if (m_ConReq.OneTouch != null)
@@ -583,7 +580,7 @@ namespace FenneTia
 					if (null != updatedApInfo)
 					{
 						updatedApInfo.CnrID = topoItem.CnrId.Value;
-						Log.SrvrLog("#{0} cnr:{1} Mac:{2} CP:{3} ST:{4}", ((AccessPoint)updatedApInfo).Name, updatedApInfo.CnrID,
+						Log.SrvrLog("#{0} cnr:{1} Mac:{2} CP:{3} ST:{4}", updatedApInfo.Name, updatedApInfo.CnrID,
 							topoItem.MacAddr, updatedApInfo.IsCP, topoItem.ApServiceType.ServiceType);
 						switch (topoItem.ApServiceType.ServiceType)
 						{
