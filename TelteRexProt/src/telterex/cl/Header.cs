@@ -28,14 +28,14 @@ namespace telterex.cl
             cnu = Prot.Profs.User.CurrUserID;  
             cnr = Prot.Profs.Client.CurrAccessPointID;
             session =Prot.Profs.Client.CurrSessionID;
-            // Platform code sent to the server: 1000 for Pocket PC, otherwise 2000.
+            // Platform code sent to the server.
             if (PlatformDetector.IsPocketPC())
             {
-                os = 1000;
+                os = (int)EPlatform.WM_PPC;
             }
             else
             {
-                os = 2000;
+                os = (int)EPlatform.WM_SmartPhone;
             }
         }
 
