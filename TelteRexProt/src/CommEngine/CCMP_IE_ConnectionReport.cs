@@ -35,7 +35,7 @@ namespace CommEngine
 
         public override void PrepareIE()
 		{
-			m_ieId = 30;
+			m_ieId = (int)CCMPIEIDS.CCMP_IE_ID_CONNECT_REPORT;
 			m_macAddr = new CT_MacAddr(WiFiImpl.GetAssociatedMacAddrOldFrmt());
 
 			byte connQ = 0;

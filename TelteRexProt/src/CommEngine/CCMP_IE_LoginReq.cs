@@ -25,8 +25,7 @@ namespace CommEngine
         /// </summary>
         public override void PrepareIE()
         {
-            // 20 is the information element id this class sends for login.
-            m_ieId = 20;
+            m_ieId = (int)Prot.Enums.CCMPIEIDS.CCMP_IE_ID_LOGIN_REQ;
             m_cncId = new CT_CncId(Client.CurrClientID);
             m_cnuId = new CT_CnuId(User.CurrUserID);
             m_macAddr = new CT_MacAddr(Comm.WiFiImpl.GetAssociatedMacAddrOldFrmt());
