@@ -63,7 +63,7 @@ namespace CommEngine
 			if (apToSend != null)
 			{
 				// Scales the strength level by two; level 3 gives quality 6.
-				connQ = (byte)((byte)((AccessPoint)apToSend).StrengthType * 2);
+				connQ = (byte)((byte)apToSend.StrengthType * 2);
 				this.m_connQ = new CT_ConntectionQuality(connQ);
 				// Side effect: updates the global current access point id that the Header and
 				// later reports use.

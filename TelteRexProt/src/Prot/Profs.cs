@@ -115,9 +115,9 @@ namespace Prot
 				get
 				{
                     return BaseParams.SWVersion.Major * 1000000000000L +
-                        (long)(BaseParams.SWVersion.Minor * 100000000L) +
-                        (long)(BaseParams.SWVersion.Build * 10000L) +
-                        (long)(BaseParams.SWVersion.Revision);
+                        BaseParams.SWVersion.Minor * 100000000L +
+                        BaseParams.SWVersion.Build * 10000L +
+                        BaseParams.SWVersion.Revision;
 				}
 			}
 

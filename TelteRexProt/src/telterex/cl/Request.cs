@@ -92,7 +92,7 @@ namespace telterex.cl
                     RegistryKey keyWm = Registry.CurrentUser.OpenSubKey(@"ControlPanel\\Home");
                     // Home screen schemes whose names begin with "telterex" in any case count as
                     // the plug-in being in use.
-                    if (((String)keyWm.GetValue("Scheme", 0).ToString().ToLower()).StartsWith("telterex"))
+                    if (keyWm.GetValue("Scheme", 0).ToString().ToLower().StartsWith("telterex"))
                         flags |= EClientFlags.UseTodayOrHomePlugIn;
                     keyWm.Close();
                 }
