@@ -104,9 +104,8 @@ namespace SolveTo
 
 		public override string ToString()
 		{			
-			string str = string.Format("{0}.{1}.{2}.{3}",this.value[0],
+			return string.Format("{0}.{1}.{2}.{3}",this.value[0],
 				this.value[1], this.value[2], this.value[3]);
-			return str;
 		}
 		// end public methods
 	}

@@ -65,8 +65,7 @@ namespace telterex.cl
                 string url = string.Format("http://{0}:{1}/{2}", BaseParams.Update.Host, BaseParams.Update.Port.ToString(),
                     BaseParams.Update.Path);
                 string filePath = Globals.TelteRexPath(System.IO.Path.GetFileName(BaseParams.Update.Path));
-                bool bSuccess = Globals.SaveHttpResponseToFile(url, filePath, Prot.Profs.UserAgentString);
-                BaseParams.Update.UpdateComplete = bSuccess;
+                BaseParams.Update.UpdateComplete = Globals.SaveHttpResponseToFile(url, filePath, Prot.Profs.UserAgentString);
                 BaseParams.Update.Save();
             }
             catch (Exception ex)
