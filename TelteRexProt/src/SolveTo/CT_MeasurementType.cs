@@ -27,21 +27,21 @@ namespace SolveTo
 
 		public void AddMsrType(Prot.Enums.EMsrType msrType)
 		{
-			BitArray andBitArray, newBitArray;
+			BitArray msrBitArray, oldBitArray;
 
 			// One int gives a 32-bit BitArray, so the result is 4 bytes.
 			int[] values = new int[1] { (int)msrType };
-			andBitArray = new BitArray(values);
+			msrBitArray = new BitArray(values);
 			if (this.value != null)
 			{
-				newBitArray = new BitArray(value);
+				oldBitArray = new BitArray(value);
 				// Merges the new flag with the existing ones by OR; adding a flag twice changes
 				// nothing.
-				andBitArray = newBitArray.Or(andBitArray);
+				msrBitArray = oldBitArray.Or(msrBitArray);
 			}
 
-			this.value = new byte[andBitArray.Length / 8];
-			andBitArray.CopyTo(this.value, 0);
+			this.value = new byte[msrBitArray.Length / 8];
+			msrBitArray.CopyTo(this.value, 0);
 
 		}
 		public CT_MeasurementType(byte[] val)
