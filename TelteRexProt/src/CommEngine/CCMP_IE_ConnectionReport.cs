@@ -35,7 +35,7 @@ namespace CommEngine
 
         public override void PrepareIE()
 		{
-			m_ieId = 30;
+			m_ieId = (int)CCMPIEIDS.CCMP_IE_ID_CONNECT_REPORT;
 			m_macAddr = new CT_MacAddr(WiFiImpl.GetAssociatedMacAddrOldFrmt());
 
 			byte connQ = 0;
@@ -63,7 +63,7 @@ namespace CommEngine
 			if (apToSend != null)
 			{
 				// Scales the strength level by two; level 3 gives quality 6.
-				connQ = (byte)((byte)((AccessPoint)apToSend).StrengthType * 2);
+				connQ = (byte)((byte)apToSend.StrengthType * 2);
 				this.m_connQ = new CT_ConntectionQuality(connQ);
 				// Side effect: updates the global current access point id that the Header and
 				// later reports use.
