@@ -48,13 +48,13 @@ namespace OneTouch
         }
         public void Save()
         {
-            string strVal = Globals.RemoveInvalidFileChars(TextBoxName.Text);
+            string name = Globals.RemoveInvalidFileChars(TextBoxName.Text);
 
             // A name that is empty after invalid file characters are removed is ignored, so the
             // old name stays.
-            if (strVal != string.Empty)
+            if (name != string.Empty)
             {
-                m_CurrOTApp.AppName = strVal;
+                m_CurrOTApp.AppName = name;
             }
             m_CurrOTApp.WaitForInternet = (EOTNetParams)ComboBoxNetwork.SelectedIndex;
             m_CurrOTApp.DisconnectWiFiOption = (EDisconnectParams)ComboBoxClose.SelectedIndex;
