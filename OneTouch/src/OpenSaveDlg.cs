@@ -585,10 +585,10 @@ namespace OneTouch
                 {
                     // The name keeps the text with its invalid file characters replaced, and an
                     // unusable name falls back to "Link".
-                    string strVal = Globals.RemoveInvalidFileChars(TextBoxUrlName.Text);
-                    if (strVal != string.Empty)
+                    string name = Globals.RemoveInvalidFileChars(TextBoxUrlName.Text);
+                    if (name != string.Empty)
                     {
-                        m_UrlName = strVal;
+                        m_UrlName = name;
                     }
                     else
                     {
