@@ -255,11 +255,11 @@ namespace Util
                 IPAddress ip = UnresolvedIP;
                 // Throws when the name cannot be resolved; the UnresolvedIP fallback only covers
                 // an entry that comes back null or without an address list.
-                IPHostEntry myEnum = Dns.GetHostEntry(GenericSingleton<SrvrMan>.UniqueInstance.m_FixedGatewayIP);
-                if (myEnum != null && myEnum.AddressList != null)
+                IPHostEntry hostEntry = Dns.GetHostEntry(GenericSingleton<SrvrMan>.UniqueInstance.m_FixedGatewayIP);
+                if (hostEntry != null && hostEntry.AddressList != null)
                 {
                     // Takes the first address only; an empty AddressList would throw here.
-                    ip = myEnum.AddressList[0];
+                    ip = hostEntry.AddressList[0];
                 }
                 Log.SrvrLog("Found IP: {0}", ip.ToString());
                 return ip;
