@@ -427,16 +427,16 @@ namespace Util
         {
             string theUrl = null;
             FileStream urlStream = null;
-            StreamReader locLoadsr;
+            StreamReader urlReader;
             int startOfUrl;
             try
             {
                 urlStream = new FileStream(urlFile.FullName, FileMode.Open, FileAccess.Read);
-                locLoadsr = new StreamReader(urlStream);
+                urlReader = new StreamReader(urlStream);
                 // The first line is skipped; the URL is read from the second line, as in a
                 // shortcut file whose second line is "URL=...".
-                locLoadsr.ReadLine();
-                theUrl = locLoadsr.ReadLine();
+                urlReader.ReadLine();
+                theUrl = urlReader.ReadLine();
             }
             catch (Exception e)
             {
