@@ -67,8 +67,7 @@ namespace BelraBex
         {
             get
             {
-                int WiFiState = m_Regkey.GetInt("WiFiState", 0);
-                return 1==WiFiState;
+                return 1==m_Regkey.GetInt("WiFiState", 0);
             }
         }
 
@@ -76,8 +75,7 @@ namespace BelraBex
         {
             get
             {
-                int iAutoMode = m_Regkey.GetInt("AutuMode", 0);
-                return (1==iAutoMode);
+                return (1==m_Regkey.GetInt("AutuMode", 0));
             }
         }
 
@@ -85,8 +83,7 @@ namespace BelraBex
         {
             get
             {
-                int iManualMode = m_Regkey.GetInt("ManualMode", 0);
-                return (1==iManualMode);
+                return (1==m_Regkey.GetInt("ManualMode", 0));
             }
         }
 
@@ -94,8 +91,7 @@ namespace BelraBex
         {
             get
             {
-                int HasWiFiCard = m_Regkey.GetInt("HasWiFi", 0);
-                return (1==HasWiFiCard);
+                return (1==m_Regkey.GetInt("HasWiFi", 0));
             }
         }
 
@@ -103,8 +99,7 @@ namespace BelraBex
         {
             get
             {
-                int iIsWiFiEnaledInActivSync = m_Regkey.GetInt("ActivSyncMode", 0);
-                return (1==iIsWiFiEnaledInActivSync);
+                return (1==m_Regkey.GetInt("ActivSyncMode", 0));
             }
         }
 
