@@ -656,10 +656,10 @@ namespace FenneTia
 		{
 			bool success = false;
 
-			ReportUpdateServiceResponse ts = sRes as ReportUpdateServiceResponse;
-			if (ts != null)
+			ReportUpdateServiceResponse ur = sRes as ReportUpdateServiceResponse;
+			if (ur != null)
 			{
-				if (ts.Success)
+				if (ur.Success)
 					success = true;
 				else
 					Log.SrvrLog("HandleUpdateReportRes Failed!");
