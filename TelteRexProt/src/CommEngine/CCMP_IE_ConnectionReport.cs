@@ -58,7 +58,7 @@ namespace CommEngine
             AccessPoint apToSend = null;
             if (ApFinder != null)
             {
-                apToSend = (AccessPoint)ApFinder.FindAPInList(WiFiImpl.GetAssociatedMacAddr());
+                apToSend = ApFinder.FindAPInList(WiFiImpl.GetAssociatedMacAddr());
             }
 			if (apToSend != null)
 			{
