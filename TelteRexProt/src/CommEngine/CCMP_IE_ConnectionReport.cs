@@ -38,8 +38,6 @@ namespace CommEngine
 			m_ieId = (int)CCMPIEIDS.CCMP_IE_ID_CONNECT_REPORT;
 			m_macAddr = new CT_MacAddr(WiFiImpl.GetAssociatedMacAddrOldFrmt());
 
-			byte connQ = 0;
-			
 			System.Net.IPAddress ipAdr = WiFiImpl.GetIPAddress();
 			if (ipAdr != null)
 			{
@@ -63,8 +61,7 @@ namespace CommEngine
 			if (apToSend != null)
 			{
 				// Scales the strength level by two; level 3 gives quality 6.
-				connQ = (byte)((byte)apToSend.StrengthType * 2);
-				this.m_connQ = new CT_ConntectionQuality(connQ);
+				this.m_connQ = new CT_ConntectionQuality((byte)((byte)apToSend.StrengthType * 2));
 				// Side effect: updates the global current access point id that the Header and
 				// later reports use.
 				Prot.Profs.Client.CurrAccessPointID = apToSend.CnrID;
