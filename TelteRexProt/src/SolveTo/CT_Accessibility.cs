@@ -39,7 +39,7 @@ namespace SolveTo
 		/// </summary>
 		public CT_Accessibility(EApAccessibilityIds val)
 		{
-			this.value = (Int16)(int) val;
+			this.value = (Int16)val;
 			this.value = (Int16)(this.value << 8);
 		}
 		// end cst
