@@ -29,11 +29,11 @@ namespace SolveTo
 
             for (int cnt = 0; cnt < 6; cnt++)
             {
-                byte b1 = byte.Parse(val[cnt * 2].ToString(), System.Globalization.NumberStyles.HexNumber);
+                byte high = byte.Parse(val[cnt * 2].ToString(), System.Globalization.NumberStyles.HexNumber);
                 // The first digit of each pair is the high nibble; for "1A", 1*16 + 10 = 26.
-                b1 = (byte)(b1 * 16);
-                byte b2 = byte.Parse(val[cnt * 2 + 1].ToString(), System.Globalization.NumberStyles.HexNumber);
-                bVal[cnt] = (byte)(b1 + b2);
+                high = (byte)(high * 16);
+                byte low = byte.Parse(val[cnt * 2 + 1].ToString(), System.Globalization.NumberStyles.HexNumber);
+                bVal[cnt] = (byte)(high + low);
             }
             this.value = bVal;
         }
