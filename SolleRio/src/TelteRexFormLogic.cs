@@ -159,7 +159,7 @@ namespace SolleRio
             }
             try
             {
-                Microsoft.Win32.RegistryKey zKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex", true);
+                Microsoft.Win32.RegistryKey todayKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex", true);
                 int val = 0;
                 if (m_CheckBoxTodayPlugIn.Checked)
                 {
@@ -167,8 +167,8 @@ namespace SolleRio
                 }
                 // If the subkey is missing, OpenSubKey returns null. SetValue then throws, the
                 // catch logs the error, and no broadcast is sent.
-                zKey.SetValue("Enabled", val);
-                zKey.Close();
+                todayKey.SetValue("Enabled", val);
+                todayKey.Close();
                 // 0xFFFF is the Win32 broadcast handle, so every top-level window receives the
                 // setting change. PostMessage doesn't wait for them to handle it.
                 const int WM_SETTINGCHANGE = 0x001A;
@@ -1038,14 +1038,14 @@ namespace SolleRio
             RegKey key = new RegKey();
             try
             {
-                Microsoft.Win32.RegistryKey zKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex");
+                Microsoft.Win32.RegistryKey todayKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex");
                 // The guard is set while Checked is assigned from the registry so the
                 // CheckStateChanged handler doesn't rewrite the key.
                 m_CheckBoxTodayPlugIn.Tag = 0;
                 // A missing "Enabled" value reads as 0, which means unchecked. Only exactly 1
                 // counts as enabled, which matches what the change handler writes.
-                m_CheckBoxTodayPlugIn.Checked = ((int)zKey.GetValue("Enabled", 0) == 1);
-                zKey.Close();
+                m_CheckBoxTodayPlugIn.Checked = ((int)todayKey.GetValue("Enabled", 0) == 1);
+                todayKey.Close();
             }
             catch(Exception e)
             {
