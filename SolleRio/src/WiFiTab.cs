@@ -801,8 +801,8 @@ namespace SolleRio
                 m_CpNotifier.RightSoftKey = new CalnoLia.Notification.NotificationSoftKey(CalnoLia.Notification.SoftKeyType.Dismiss, "Dismiss");
                 m_CpNotifier.InitialDuration = 60000;               
                     
-                m_CpNotifier.ResponseSubmitted += new ResponseSubmittedEventHandler(m_Notifier_ResponseSubmitted);
-                m_CpNotifier.RightSoftKeyClick += new System.EventHandler(m_Notifier_RightSoftKeyClick);
+                m_CpNotifier.ResponseSubmitted += new ResponseSubmittedEventHandler(m_CpNotifier_ResponseSubmitted);
+                m_CpNotifier.RightSoftKeyClick += new System.EventHandler(m_CpNotifier_RightSoftKeyClick);
             }
             else
             {
@@ -828,7 +828,7 @@ namespace SolleRio
             
         }
 
-        private void m_Notifier_RightSoftKeyClick(object sender, EventArgs e)
+        private void m_CpNotifier_RightSoftKeyClick(object sender, EventArgs e)
         {
             //dismiss - double seconds
             if (m_SecBetweenCPNotif < MAX_SEC_BTWN_NOTIF)
@@ -840,7 +840,7 @@ namespace SolleRio
             
         }
 
-        private void m_Notifier_ResponseSubmitted(object sender, ResponseSubmittedEventArgs e)
+        private void m_CpNotifier_ResponseSubmitted(object sender, ResponseSubmittedEventArgs e)
         {
             if (m_HtmlBtnsLst == null)
             {
