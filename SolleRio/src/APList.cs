@@ -295,8 +295,7 @@ namespace SolleRio
 		public void UpdateList(APInfo AP)
 		{
 			// Unseen APs are dropped, and with the strong-only filter so are weak ones.
-			bool isOk = AP.Seen && (!m_ShowOnlyStrong || (m_ShowOnlyStrong && AP.IsStrong()));
-			if (isOk)
+			if (AP.Seen && (!m_ShowOnlyStrong || (m_ShowOnlyStrong && AP.IsStrong())))
 			{
 				Update(AP);
 			}
