@@ -1060,8 +1060,8 @@ namespace SolleRio
             // stored flag is.
             m_DoNothingOnStartup.Checked = !m_TurnOnStartUp.Checked && !m_PromptOnStartup.Checked;
             m_CheckBoxSounds.Checked = key.GetBool("DisableSounds", false);
-            // With no stored value, the power mode defaults to 1.
-            m_WiFiTab.PowerOperMode = (WiFiTab.ModeOfOperation)key.GetInt("PowerMode", 1);
+            // With no stored value, the power mode defaults to DefaultMode.
+            m_WiFiTab.PowerOperMode = (WiFiTab.ModeOfOperation)key.GetInt("PowerMode", (int)WiFiTab.ModeOfOperation.DefaultMode);
             // "ShowStongAP" is spelled the same way in SaveOptions. Both names must stay identical
             // or the setting won't round-trip.
             m_ShowStrongAP.Checked = key.GetBool("ShowStongAP", false);
@@ -1069,7 +1069,7 @@ namespace SolleRio
             m_SpotsTab.SortDown = key.GetBool("SortOrder", false);
             // The stored int is cast through byte, so values wrap modulo 256; 257 becomes 1. A
             // value matching none of the cases below leaves no sort item checked.
-            m_SpotsTab.SortType = (APList.SortType)(byte)key.GetInt("SortType", 0);
+            m_SpotsTab.SortType = (APList.SortType)(byte)key.GetInt("SortType", (int)APList.SortType.SortByType);
             switch (m_SpotsTab.SortType)
             {
                 case APList.SortType.SortByName:
