@@ -258,7 +258,7 @@ namespace PelnoDor
             m_SpotsTb.APListView.KeyDown += new KeyEventHandler(APListView_KeyDown);
 
             m_HomeTb.SliderBtn.MouseDown += new System.Windows.Forms.MouseEventHandler(SliderBtn_MouseDown);
-            m_HomeTb.SliderBtn.KeyDown += new KeyEventHandler(LnkSlider_KeyDown);
+            m_HomeTb.SliderBtn.KeyDown += new KeyEventHandler(SliderBtn_KeyDown);
 
             m_TabCtlMain.SelectedIndexChanged += new EventHandler(m_TabCtlMain_SelectedIndexChanged);
             m_SpotsTb.APListView.SelectedIndexChanged += new EventHandler(APListView_SelectedIndexChanged);
@@ -441,7 +441,7 @@ namespace PelnoDor
         /// <summary>
         /// Left and Right step the power level by one, wrapping at either end.
         /// </summary>
-        private void LnkSlider_KeyDown(object sender, KeyEventArgs e)
+        private void SliderBtn_KeyDown(object sender, KeyEventArgs e)
         {
             if (e.KeyData == Keys.Right)
             {
