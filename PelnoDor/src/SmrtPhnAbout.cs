@@ -43,8 +43,7 @@ namespace PelnoDor
 
 		private void SmrtPhnAbout_Load(object sender, System.EventArgs e)
 		{
-			System.Version ver =BaseParams.SWVersion;
-			LabelVersion.Text = LabelVersion.Text + ver;
+			LabelVersion.Text = LabelVersion.Text + BaseParams.SWVersion;
 			this.LabelVersion.Text += " Release";
 			
 			// The adapter name and MAC address replace the "Card Type" and "<...>" placeholders
