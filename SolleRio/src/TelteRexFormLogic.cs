@@ -159,7 +159,7 @@ namespace SolleRio
             }
             try
             {
-                Microsoft.Win32.RegistryKey zKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex", true);
+                Microsoft.Win32.RegistryKey todayKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex", true);
                 int val = 0;
                 if (m_CheckBoxTodayPlugIn.Checked)
                 {
@@ -167,8 +167,8 @@ namespace SolleRio
                 }
                 // If the subkey is missing, OpenSubKey returns null. SetValue then throws, the
                 // catch logs the error, and no broadcast is sent.
-                zKey.SetValue("Enabled", val);
-                zKey.Close();
+                todayKey.SetValue("Enabled", val);
+                todayKey.Close();
                 // 0xFFFF is the Win32 broadcast handle, so every top-level window receives the
                 // setting change. PostMessage doesn't wait for them to handle it.
                 const int WM_SETTINGCHANGE = 0x001A;
@@ -1038,14 +1038,14 @@ namespace SolleRio
             RegKey key = new RegKey();
             try
             {
-                Microsoft.Win32.RegistryKey zKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex");
+                Microsoft.Win32.RegistryKey todayKey = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("Software\\Microsoft\\Today\\Items\\TelteRex");
                 // The guard is set while Checked is assigned from the registry so the
                 // CheckStateChanged handler doesn't rewrite the key.
                 m_CheckBoxTodayPlugIn.Tag = 0;
                 // A missing "Enabled" value reads as 0, which means unchecked. Only exactly 1
                 // counts as enabled, which matches what the change handler writes.
-                m_CheckBoxTodayPlugIn.Checked = ((int)zKey.GetValue("Enabled", 0) == 1);
-                zKey.Close();
+                m_CheckBoxTodayPlugIn.Checked = ((int)todayKey.GetValue("Enabled", 0) == 1);
+                todayKey.Close();
             }
             catch(Exception e)
             {
@@ -1060,8 +1060,8 @@ namespace SolleRio
             // stored flag is.
             m_DoNothingOnStartup.Checked = !m_TurnOnStartUp.Checked && !m_PromptOnStartup.Checked;
             m_CheckBoxSounds.Checked = key.GetBool("DisableSounds", false);
-            // With no stored value, the power mode defaults to 1.
-            m_WiFiTab.PowerOperMode = (WiFiTab.ModeOfOperation)key.GetInt("PowerMode", 1);
+            // With no stored value, the power mode defaults to DefaultMode.
+            m_WiFiTab.PowerOperMode = (WiFiTab.ModeOfOperation)key.GetInt("PowerMode", (int)WiFiTab.ModeOfOperation.DefaultMode);
             // "ShowStongAP" is spelled the same way in SaveOptions. Both names must stay identical
             // or the setting won't round-trip.
             m_ShowStrongAP.Checked = key.GetBool("ShowStongAP", false);
@@ -1069,7 +1069,7 @@ namespace SolleRio
             m_SpotsTab.SortDown = key.GetBool("SortOrder", false);
             // The stored int is cast through byte, so values wrap modulo 256; 257 becomes 1. A
             // value matching none of the cases below leaves no sort item checked.
-            m_SpotsTab.SortType = (APList.SortType)(byte)key.GetInt("SortType", 0);
+            m_SpotsTab.SortType = (APList.SortType)(byte)key.GetInt("SortType", (int)APList.SortType.SortByType);
             switch (m_SpotsTab.SortType)
             {
                 case APList.SortType.SortByName:
